@@ -1,0 +1,13 @@
+using System;
+
+namespace MessaggiTrayGeco
+{
+    public class CMessaggioRichiestaDatiLicenza : CMessaggioNamedPipesBase
+    {
+        public CMessaggioRichiestaDatiLicenza(): base()
+        {
+            Action = TipoMessaggioEnum.ChiediDatiLicenza;
+        }
+
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace MessaggiTrayGeco
+{
+    public class CMessaggioRichiestaGetClientiCaronte : CMessaggioNamedPipesBase
+    {
+        public CMessaggioRichiestaGetClientiCaronte(): base(){
+            Action = TipoMessaggioEnum.RichiestaGetClientiCaronte;
+        }
+
+    }
+}

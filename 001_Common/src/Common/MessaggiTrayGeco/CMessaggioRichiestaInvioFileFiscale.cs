@@ -1,0 +1,15 @@
+using System;
+
+namespace MessaggiTrayGeco
+{
+    public class CMessaggioRichiestaInvioFileFiscale : CMessaggioNamedPipesBase
+    {
+        public string PercorsoFile { get; set; }
+        public bool ForzaInvio { get; set; }
+
+        public CMessaggioRichiestaInvioFileFiscale() : base()
+        {
+            Action = TipoMessaggioEnum.RichiestaInvioFileFiscale;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace MessaggiTrayGeco
+{
+    public class CMessaggioRichiestaListino : CMessaggioNamedPipesBase
+    {
+        public CMessaggioRichiestaListino() : base()
+        {
+            Action = TipoMessaggioEnum.RichiestaListino;
+        }
+
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace MessaggiTrayGeco
+{
+    public class CMessaggioRispostaHello : CMessaggioNamedPipesBase
+    {
+        public CMessaggioRispostaHello() : base()
+        {
+            Action = TipoMessaggioEnum.RispostaHello;
+        }
+
+    }
+}

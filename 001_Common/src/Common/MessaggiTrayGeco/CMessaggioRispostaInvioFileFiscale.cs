@@ -1,0 +1,15 @@
+using System;
+
+namespace MessaggiTrayGeco
+{
+    public class CMessaggioRispostaInvioFileFiscale : CMessaggioNamedPipesBase
+    {
+        public string RispostaFormatoTesto { get; set; }
+
+        public CMessaggioRispostaInvioFileFiscale() : base()
+        {
+            Action = TipoMessaggioEnum.RispostaInvioFileFiscale;
+        }
+
+    }
+}

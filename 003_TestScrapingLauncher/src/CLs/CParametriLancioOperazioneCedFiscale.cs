@@ -1,0 +1,9 @@
+using SolteDex.Classi;
+
+
+namespace TestScrapingLauncher.Classi
+{
+    public class CParametriLancioOperazioneCedFiscale : CParametriLancioOperazioneBase
+    {
+    }
+}

@@ -1,0 +1,146 @@
+using MelreRenDLL;
+using EncodingVerifier;
+using GecoTMaxLab.Classi;
+using SolteDex.Classi;
+using NetworkModel;
+using NetWorkModelDoc;
+using NPOI.HPSF;
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Security.Cryptography;
+using System.Security.Policy;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using static SolteDex.Classi.CConfigurazioneAgenziaOperante;
+using static SolteDex.Classi.CImpostazioni;
+using TestScrapingLauncher.Classi;
+using Fiscali.Classi;
+using TestScrapingLauncher.Classi.Websql;
+using RestSharp;
+using System.Text.Json;
+using TestScrapingLauncher.Controlli;
+using TinyGeco.HTML;
+using TestScrapingLauncher.Dialogs;
+
+
+
+namespace TestScrapingLauncher.Classi
+{
+    public class CLMyKeys : CLancioOperazioneBase
+    {
+        protected override async Task<CEsitoOperazione> OperazioneAsync(CCredenzialiCorrenti pCredenzialiCorrenti, CConfigurazioneProfiloCaronte pProfilo)
+        {
+            CEsitoOperazione risultato = new(EsitoOperazioneEnum.Avviata, "Elaborazione My Keys");
+
+            formRef.InizializzaProgressoElaborazione(this);
+
+            #region preparazione
+
+            if (profiliDaElaborare == null || profiliDaElaborare.Count != 1)
+            {
+                risultato.AssegnaEsito(EsitoOperazioneEnum.Fallita, "Impossibile eseguire l'operazione: non è stato selezionato un profilo utente valido per l'operazione");
+                return risultato;
+            }
+
+            CConfigurazioneProfiloCaronte profilo = profiliDaElaborare.First();
+
+            if (profilo == null)
+            {
+                risultato.AssegnaEsito(EsitoOperazioneEnum.Fallita, "Impossibile eseguire l'operazione: il profilo utente selezionato per l'operazione non è valido");
+                return risultato;
+            }
+
+            if (BrowserHost == null)
+            {
+                risultato.AssegnaEsito(EsitoOperazioneEnum.Fallita, "Impossibile visualizzare il browser per l'operazione");
+                return risultato;
+            }
+
+            this.formRef.AbilitaDisabilitaPanelLog(false);
+
+            #endregion
+
+            UcBase? ucBrowser = BrowserHost as UcBase; //il cast serve per renderlo visibile
+
+            if (ucBrowser != null)
+            {
+                ucBrowser.OnAfterShow += async (s, e) =>
+                {
+                    risultato = await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo);
+
+                };
+                await (ucBrowser as UcBrowser).MostraForm(string.Empty, pProfilo, TipoOperazione);
+            }
+            else
+            {
+                risultato = await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo);
+            }
+
+            return risultato;
+        }
+
+        /// <summary>
+        /// Interno Task per eseguire l'operazione
+        /// </summary>
+        /// <param name="pCredenzialiCorrenti"></param>
+        /// <param name="pProfilo"></param>
+        /// <returns></returns>
+        private async Task<CEsitoOperazione> EseguiOperazioneAsync(CCredenzialiCorrenti pCredenzialiCorrenti, CConfigurazioneProfiloCaronte pProfilo)
+        {
+            CEsitoOperazione risultato = new CEsitoOperazione(EsitoOperazioneEnum.Avviata, "Elaborazione My Keys");
+
+            try
+            {
+
+                #region inizializzazioni
+                cancellationTokenSource = new CancellationTokenSource();
+                BrowserHost.GestoreBrowser.SetCancellationToken(cancellationTokenSource);
+
+                #endregion inizializzazioni
+
+                //caricamento della pagina
+                await BrowserHost.GestoreBrowser.NavigaEAttendiPagina("https://www.vendor-keys.example/my-keys/", 30);
+
+
+
+            }
+            catch (Exception ex)
+            {
+                risultato.AssegnaEsitoDaEccezione(ex, string.Empty);
+            }
+
+            return risultato;
+
+        }
+
+        protected override void IstanziaParametriDefault()
+        {
+            base.IstanziaParametriDefault();
+
+            ParametriLancio = new CParametriLancioOperazioneMyKeys()
+            {
+                AbilitaProfiliMultipli = false,
+                ModalitaLancioOperazione = CModalitaLancioOperazioneEnum.Asincrona,
+                MostraBrowser = settings.mostra_browser, //non ha senso utilizzare la modalità asincrona in uan situazione dove non mostro il browser                
+                AbilitaSceltaCondomini = false,
+                RichiedeCredenzialiAde = false
+            };
+        }
+
+        protected override bool CosaFareSeDemo(CConfigurazioneProfiloCaronte pProfilo)
+        {
+            base.CosaFareSeDemo(pProfilo);
+
+            CComuniStatiche.ApriUrlVideoDemo("https://www.gartevik.it/tphone.php", formRef, this, TipoOperazione, pProfilo);
+
+            return false;
+        }
+
+    }
+
+    public class CParametriLancioOperazioneMyKeys : CParametriLancioOperazioneBase
+    {
+
+    }
+}

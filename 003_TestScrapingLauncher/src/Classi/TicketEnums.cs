@@ -1,0 +1,22 @@
+namespace SolteDex.Classi
+{
+    public enum GruppiTicketEnum : int
+    {
+        TCK_TMX_AMMNE = 10,
+        TCK_TMX_CAF = 20,
+        TCK_TMX_ASSCLIENTI = 30,
+        TCK_TMX_ASS = 40,
+        TCK_TMX_ATTSERVIZI = 50,
+        TCK_TMX_COM = 60,
+        TCK_TMX_RECLAMO = 70,
+        TCK_TMX_SGR = 80,
+        TCK_TMX_TCN = 90,
+        TCK_TMX_VENDITA = 100,
+    }
+    public enum PrioritaTicketEnum : int
+    {
+        Base = 1,
+        Media = 2,
+        Alta = 3,
+    }
+}

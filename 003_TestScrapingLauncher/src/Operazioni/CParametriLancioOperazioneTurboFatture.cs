@@ -1,0 +1,6 @@
+using SolteDex.Classi;
+
+namespace TestScrapingLauncher.Classi {
+    public class CParametriLancioOperazioneChatGpt : CParametriLancioOperazioneBase {
+    }
+}

@@ -1,0 +1,8 @@
+using SolteDex.Classi;
+
+namespace TestScrapingLauncher.Classi
+{
+    public class CParametriLancioOperazioneDownloadBPIOL : CParametriLancioOperazioneBase
+    {
+    }
+}

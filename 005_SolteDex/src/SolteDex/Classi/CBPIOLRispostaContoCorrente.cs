@@ -1,0 +1,8 @@
+namespace SolteDex.Classi
+{
+    public class CBPIOLRispostaContoCorrente : CBPIOLBaseContoCorrente
+    {
+        public string NomeFile { get; set; } = "";
+        public CEsitoOperazione Esito { get; set; } = new CEsitoOperazione(EsitoOperazioneEnum.ok, "");
+    }
+}

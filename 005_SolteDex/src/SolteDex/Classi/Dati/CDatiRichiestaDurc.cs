@@ -1,0 +1,8 @@
+namespace SolteDex.Classi
+{
+    public enum OrigineRichiestaDurcEnum
+    {
+        CSV = 0,
+        API = 10
+    }
+}

@@ -1,0 +1,6 @@
+namespace SolteDex.Classi
+{
+    class CGestorePoste
+    {
+    }
+}
