@@ -57,7 +57,7 @@ namespace NorriNo
                 dictMessaggiRichiesteInSospeso[pMessaggio.Id] = tcs;
 
                 // Serializza i dati se non c'è bisogno di un tipizzato
-                if (pMessaggio.Action != TipoMessaggioEnum.HELLO)
+                if (pMessaggio.Action != TipoMessaggioEnum.Hello)
                 {
                     pMessaggio.Dati = JsonConvert.SerializeObject(pMessaggio);
                 }
@@ -128,7 +128,7 @@ namespace NorriNo
                     return CEsitoOperazione.CreaEsitoErrore("Impossibile connettersi con la tray app, timeout scaduto.", TipoErroreEnum.ErroreBloccante);
                 }
 
-                CEsitoOperazione<CMessaggioRispostaHello> esitoInvioHello = await InviaMessaggioEAttendiRisposta<CMessaggioRispostaHello>(new CMessaggioNamedPipesBase() { Action = TipoMessaggioEnum.HELLO, Dati = _id.ToString() });
+                CEsitoOperazione<CMessaggioRispostaHello> esitoInvioHello = await InviaMessaggioEAttendiRisposta<CMessaggioRispostaHello>(new CMessaggioNamedPipesBase() { Action = TipoMessaggioEnum.Hello, Dati = _id.ToString() });
                 if (!esitoInvioHello.IsOk)
                 {
                     return CEsitoOperazione.CreaEsitoErrore("Errore durante l'invio del messaggio di 'Hello', motivo: " + esitoInvioHello.descrizione, TipoErroreEnum.ErroreBloccante);

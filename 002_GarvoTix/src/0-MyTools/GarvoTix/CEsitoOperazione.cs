@@ -12,6 +12,8 @@ namespace AlteRia
         ok = 10,
         avviso = 20,
         errore = 30,
+        OK = ok,
+        KO = errore,
     }
 
     /// <summary>
@@ -80,6 +82,8 @@ namespace AlteRia
         SoggettoConSDIAssociato = 810,
 
         OperazioneInCorso = 900,
+
+        ErroreBloccante = 1000,
 
         erroreImprevisto = 9999,
     }
