@@ -14,6 +14,8 @@ namespace AlteRia
         errore = 30,
         OK = ok,
         KO = errore,
+        avvertimento = avviso,
+        Attenzione = avviso,
     }
 
     /// <summary>

@@ -6,7 +6,11 @@ namespace SolteDex.Classi
         Incaricato = 10,
         Delegato = 20,
         MeStesso = 30,
-        Intermediario = 40
+        Intermediario = 40,
+        // altri nomi usati nei file
+        GestoreIncaricato = Intermediario,
+        amministratore = Incaricato,
+        condomino = 50
     }
 
     public enum EnumTipoDataEstrazioneListaMovimenti
@@ -20,13 +24,31 @@ namespace SolteDex.Classi
         nonDefinito = 0,
         ok = 10,
         avviso = 20,
-        errore = 30
+        errore = 30,
+        // altri nomi usati nei file per gli stessi esiti
+        indefinito = nonDefinito, Undefinited = nonDefinito, nonEseguito = nonDefinito, nessunafunzione = nonDefinito,
+        OK = ok, Ok = ok, eseguitoOK = ok, Successo = ok, Corretto = ok, nessunErrore = ok, Normale = ok,
+        completato = ok, Completato = ok, Completata = ok, Fatta = ok, Stato_OK = ok, OKCONDATI = ok, INFORMATIVO = ok,
+        OperazioneEseguitaCorrettamente = ok, ESEGUITO_CON_SUCCESSO = ok, VERIFICA_PRE_ESECUZIONE_OK = ok,
+        Avviata = ok, InProgress = ok, InCorso = ok, Busy = ok,
+        Avviso = avviso, Avvisi = avviso, conAvvisi = avviso, avvertimento = avviso, Attenzione = avviso, attenzione = avviso,
+        WARNING = avviso, WarningGenerico = avviso, WARN_GENERICO = avviso, OkWarning = avviso, AVVISO_NON_CONTINUABILE = avviso,
+        ConAnomalieContinuabile = avviso, NessunRisultatoValido = avviso, Annullata = avviso, Annullato = avviso,
+        Errore = errore, ERRORE = errore, ERROR = errore, Errori = errore, conErrori = errore, KO = errore, Ko = errore,
+        Fallita = errore, NonRiuscito = errore, ERR_GENERICO = errore, ErroreGenerico = errore, erroreImprevisto = errore,
+        ERRORE_NON_CONTINUABILE = errore, ERRORE_BLOCCANTE = errore, ERROREBLOCCANTE = errore, StatoErrore = errore,
+        ESEGUITO_CON_ERRORI = errore, CompletatoConErrori = errore, ConErroriNessunaModifica = errore,
+        ErroreDatiObbligatoriMancanti = errore, ErroreNelMerito = errore
     }
 
     public enum FormatoFile
     {
         fileCSV = 0,
-        fileXML = 1
+        fileXML = 1,
+        PDF = 2,
+        Xls = 3,
+        NonDefinito = -1,
+        csv = fileCSV
     }
 
     public enum InstallType
@@ -45,7 +67,14 @@ namespace SolteDex.Classi
         errore = 20,
         successo = 30,
         altro = 40,
-        warning = 50
+        warning = 50,
+        ERRORE_BROWSER = 60,
+        OPERAZIONE_ERRORE = 70,
+        // altri nomi usati nei file
+        INFO = per_utente,
+        DEBUG = dettagliato,
+        ERRORE = errore,
+        OPERAZIONE = successo
     }
 
     public enum PosteBPIOLTipoDocumento
@@ -53,7 +82,10 @@ namespace SolteDex.Classi
         NonDefinito = 0,
         FileRH = 10,
         File896CBI = 20,
-        ListaMovimenti = 30
+        ListaMovimenti = 30,
+        MOVIMENTI_SCRITTURE = FileRH,
+        FILE_DI_TESORERIA = File896CBI,
+        MOVIMENTI_PDF = ListaMovimenti
     }
 
     public enum SoftwareImportAnagraficheEnum
@@ -62,7 +94,14 @@ namespace SolteDex.Classi
         Danea_1 = 380,
         Danea_2 = 390,
         BrainWare = 400,
-        Millesimo = 500
+        Millesimo = 500,
+        ARCHIVIO_COMPLETO_GESCON = 600,
+        // altri nomi usati nei file
+        NESSUN_TIPO = NonDefinito,
+        MILLESIMO_DANEA1 = Danea_1,
+        MILLESIMO_DANEA2 = Danea_2,
+        MILLESIMO_BRAINWARE = BrainWare,
+        MILLESIMO_V1_PERSONE = Millesimo
     }
 
     public enum SoftwareImportMillesimiEnum
@@ -75,7 +114,9 @@ namespace SolteDex.Classi
     {
         consultazione = 0,
         inserimentoNuovo = 10,
-        modificaEsistente = 20
+        modificaEsistente = 20,
+        Neutro = consultazione,
+        Inserimento = inserimentoNuovo
     }
 
     public enum TipoErroreEnum
@@ -137,6 +178,18 @@ namespace SolteDex.Classi
         SoggettoSenzaSDIAssociato = 800,
         SoggettoConSDIAssociato = 810,
         OperazioneInCorso = 900,
-        erroreImprevisto = 9999
+        erroreImprevisto = 9999,
+        ErroreGenerico = 1010,
+        Validazione = 1020,
+        ProgrammazioneCaronte = 1030,
+        ErroreFunzionePerOperazioneEsterna = 1040,
+        PreLancio = 1050,
+        SistemaErrore = 1060,
+        User = 1070,
+        Licenza = 1080,
+        // altri nomi usati nei file
+        Nessuno = nonDefinito, nessuno = nonDefinito, nessuna = nonDefinito, None = nonDefinito, ok = nonDefinito, Normale = nonDefinito,
+        NessunErrore = nonDefinito, nessunErrore = nonDefinito, Errori_Nessuno = nonDefinito, NoErroreSpecifico = nonDefinito, Undefinited = nonDefinito,
+        ERRORE_GENERICO = ErroreGenerico, GENERICO = ErroreGenerico, ErroreImprevisto = erroreImprevisto
     }
 }

@@ -25,5 +25,13 @@ namespace SolteDex.Classi.Dati
         FileMancante_Fisicamente = 60,
         NonEvadibile = 70,
         Evaso = 99,
+        // altri nomi usati nei file
+        daRichiedere = RichiestaNuova,
+        NuovaRichiesta = RichiestaNuova,
+        inAttesa = RichiestaInLavorazione,
+        InLavorazione = RichiestaInLavorazione,
+        Annullata = RichiestaAnnullata,
+        VALIDO = Valido,
+        NonPresente = NonEvadibile,
     }
 }

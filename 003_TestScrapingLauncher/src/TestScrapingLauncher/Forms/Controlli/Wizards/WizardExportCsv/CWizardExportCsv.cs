@@ -1469,23 +1469,23 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.WizardExportCsv
 
             if (!Stato.SceltaFileAnagrafica.DisponeFile)
             {
-                request.TipoFileAna = SoftwareImportAnagraficheEnum.NESSUN_TIPO;
+                request.TipoFileAna = SolteDex.Classi.SoftwareImportAnagraficheEnum.NESSUN_TIPO;
             }
             else if (Stato.SceltaFileAnagrafica.TracciatoIdentificato is CFileAnagraficheDanea1)
             {
-                request.TipoFileAna = SoftwareImportAnagraficheEnum.MILLESIMO_DANEA1;
+                request.TipoFileAna = SolteDex.Classi.SoftwareImportAnagraficheEnum.MILLESIMO_DANEA1;
             }
             else if (Stato.SceltaFileAnagrafica.TracciatoIdentificato is CFileAnagraficheDanea2)
             {
-                request.TipoFileAna = SoftwareImportAnagraficheEnum.MILLESIMO_DANEA2;
+                request.TipoFileAna = SolteDex.Classi.SoftwareImportAnagraficheEnum.MILLESIMO_DANEA2;
             }
             else if (Stato.SceltaFileAnagrafica.TracciatoIdentificato is CFileAnagraficheBrainWare)
             {
-                request.TipoFileAna = SoftwareImportAnagraficheEnum.MILLESIMO_BRAINWARE;
+                request.TipoFileAna = SolteDex.Classi.SoftwareImportAnagraficheEnum.MILLESIMO_BRAINWARE;
             }
             else if (Stato.SceltaFileAnagrafica.TracciatoIdentificato is CFilePersoneMillesimo1)
             {
-                request.TipoFileAna = SoftwareImportAnagraficheEnum.MILLESIMO_V1_PERSONE;
+                request.TipoFileAna = SolteDex.Classi.SoftwareImportAnagraficheEnum.MILLESIMO_V1_PERSONE;
             }
             else
             {
@@ -1541,7 +1541,7 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.WizardExportCsv
 
             if (Stato.SceltaFileArchivioCompleto.DisponeFile)
             {
-                request.TipoFileAna = SoftwareImportAnagraficheEnum.ARCHIVIO_COMPLETO_GESCON;
+                request.TipoFileAna = SolteDex.Classi.SoftwareImportAnagraficheEnum.ARCHIVIO_COMPLETO_GESCON;
 
                 // regalo i dati delle UI se possiedo il tracciato
                 request.UnitaImmobiliari = Stato.UnitaImmobiliariDaFileFiscale;
