@@ -7,13 +7,11 @@ using System;
 using SolteDex.Classi;
 using SolteDex;
 using System.Drawing;
-using static SolteDex.Classi.CTipologiaProfiloAdeGruppiEnum;
 
 
 
 using Application = System.Windows.Forms.Application;
 using DialogResult = System.Windows.Forms.DialogResult;
-using static SolteDex.Classi.CControlliParametriLancioOperazioni;
 
 namespace TestScrapingLauncher.Classi
 {

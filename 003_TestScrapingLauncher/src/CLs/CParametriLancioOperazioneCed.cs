@@ -1,6 +1,4 @@
 using SolteDex.Classi;
-using static SolteDex.Classi.CControlliParametriLancioOperazioni;
-using static SolteDex.Classi.CTipologiaProfiloAdeGruppiEnum;
 using System.Data.Common;
 using System.Security.Policy;
 

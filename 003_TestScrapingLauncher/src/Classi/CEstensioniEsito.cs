@@ -1,7 +1,6 @@
 using Common.Validatori;
 using SolteDex.Classi;
 using System.Diagnostics;
-using static SolteDex.Classi.CGestioneTags;
 
 namespace TestScrapingLauncher.Classi
 {

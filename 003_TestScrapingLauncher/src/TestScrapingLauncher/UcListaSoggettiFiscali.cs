@@ -8,7 +8,6 @@ using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Classi.enumeratori;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms;
-using static SolteDex.Classi.CDatiStationOperazioni;
 using static SolteDex.Classi.CUtility;
 
 namespace TestScrapingLauncher

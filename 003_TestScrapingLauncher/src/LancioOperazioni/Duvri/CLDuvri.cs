@@ -9,7 +9,6 @@ using SolteDex.Classi;
 using Telerik.WinControls.UI;
 
 using TestScrapingLauncher.Classi;
-using static TestScrapingLauncher.Main;
 
 namespace TestScrapingLauncher.Classi
 {

@@ -188,7 +188,7 @@ namespace TestScrapingLauncher.Classi
             {
                 notizie = pFormPrincipale.GestoreUserControl.GetUcBaseFromType<UcBrowser>().FirstOrDefault();
                 notizie.AttivaOrdine = false;
-                notizie.GestoreBrowser.Naviga(pUrl);
+                notizie.GestoreBrowser.NavigaVersoPagina(pUrl);
             }
         }
 

@@ -18,7 +18,6 @@ using Telerik.WinControls.UI.Localization;
 using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms;
-using static SolteDex.Classi.Dati.CDati;
 using static System.ComponentModel.Design.ObjectSelectorEditor;
 using static System.Net.Mime.MediaTypeNames;
 using SolteDex;
@@ -26,9 +25,7 @@ using SolteDex.Classi;
 using SolteDex.Classi.Dati;
 using SolteDex.Sito;
 using System.ComponentModel.Design;
-using static TestScrapingLauncher.Classi.CRequestAPIKsdo;
 using static Telerik.WinControls.UI.ShapedItem;
-using static SolteDex.Classi.AuthCaronte;
 
 namespace TestScrapingLauncher
 {

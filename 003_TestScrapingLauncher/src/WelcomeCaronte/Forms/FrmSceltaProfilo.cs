@@ -17,7 +17,6 @@ using TestScrapingLauncher.Forms.Controlli;
 using TestScrapingLauncher.Properties;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
-using static SolteDex.Classi.CCostanti;
 
 
 namespace TestScrapingLauncher

@@ -22,7 +22,6 @@ using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms.Controlli;
 using TestScrapingLauncher.Forms.Controlli.Wizards;
 using TestScrapingLauncher.Forms.Controlli.Wizards.WizardExportCsv;
-using static SolteDex.Classi.UIRadControlUtility;
 
 namespace TestScrapingLauncher.Forms
 {
@@ -2097,7 +2096,7 @@ namespace TestScrapingLauncher.Forms
                             notizie.AttivaOrdine = false;
 
                             await notizie.GestoreBrowser.InizializzaWebBrowser();
-                            notizie.GestoreBrowser.Naviga(url);
+                            notizie.GestoreBrowser.NavigaVersoPagina(url);
                         }
                     }
 

@@ -12,8 +12,6 @@ using System.Security.Cryptography;
 using System.Security.Policy;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static SolteDex.Classi.CConfigurazioneAgenziaOperante;
-using static SolteDex.Classi.CImpostazioni;
 using TestScrapingLauncher.Classi;
 using Fiscali.Classi;
 using TestScrapingLauncher.Classi.Websql;

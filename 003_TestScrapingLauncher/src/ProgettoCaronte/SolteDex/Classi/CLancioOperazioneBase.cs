@@ -13,9 +13,6 @@ using Newtonsoft.Json.Linq;
 using TestScrapingLauncher;
 using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Classi.Pagamenti;
-using static SolteDex.ClassiJSON.CniDati;
-using static TestScrapingLauncher.Classi.CAppDBManager;
-using static TestScrapingLauncher.Classi.CListaConfigurazioniProfili;
 
 namespace SolteDex.Classi
 {
