@@ -117,9 +117,9 @@ namespace Telerik.WinControls.UI
 
         internal override void ApplicaAlProprietario(RadProperty pProprieta, object pValore)
         {
-            if (pValore is ElementVisibility && Proprietario.Parent is RadPageView vista)
+            if (pValore is ElementVisibility)
             {
-                vista.AggiornaSchede();
+                ((RadPageViewPage)Proprietario).Vista?.AggiornaSchede();
             }
         }
     }
@@ -135,10 +135,13 @@ namespace Telerik.WinControls.UI
 
         public RadPageViewItem Item { get; }
 
+        /// <summary>La vista a cui la pagina appartiene, anche mentre la sua linguetta è nascosta.</summary>
+        internal RadPageView Vista { get; set; }
+
         public Image Image
         {
             get { return _image; }
-            set { _image = value; (Parent as RadPageView)?.AggiornaImmagine(this); }
+            set { _image = value; Vista?.AggiornaImmagine(this); }
         }
     }
 
@@ -191,6 +194,7 @@ namespace Telerik.WinControls.UI
             if (e.Control is RadPageViewPage pagina && !_pagine.Contains(pagina))
             {
                 _pagine.Add(pagina);
+                pagina.Vista = this;
                 AggiornaImmagine(pagina);
             }
         }
@@ -198,19 +202,13 @@ namespace Telerik.WinControls.UI
         /// <summary>Rimette fra le schede, nell'ordine delle pagine, quelle con la linguetta visibile e toglie le altre.</summary>
         internal void AggiornaSchede()
         {
-            int indice = 0;
-            foreach (RadPageViewPage pagina in _pagine)
+            TabPage[] visibili = _pagine.Where(x => x.Item.Visibility == ElementVisibility.Visible).ToArray<TabPage>();
+            if (!visibili.SequenceEqual(TabPages.Cast<TabPage>()))
             {
-                bool visibile = pagina.Item.Visibility == ElementVisibility.Visible;
-                if (!visibile && TabPages.Contains(pagina))
-                {
-                    TabPages.Remove(pagina);
-                }
-                else if (visibile && !TabPages.Contains(pagina))
-                {
-                    TabPages.Insert(indice, pagina);
-                }
-                indice += visibile ? 1 : 0;
+                TabPage selezionata = SelectedTab;
+                TabPages.Clear();
+                TabPages.AddRange(visibili);
+                SelectedTab = visibili.Contains(selezionata) ? selezionata : SelectedTab;
             }
         }
 

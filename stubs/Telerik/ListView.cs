@@ -374,15 +374,24 @@ namespace Telerik.WinControls.UI
                 return false;
             }
             pItem.Stato = pStato;
-            if (!pDallaVista && pItem.Vista?.ListView == _vista)
+            if (!pDallaVista)
             {
-                bool inAggiornamento = _inAggiornamento;
-                _inAggiornamento = true;
-                pItem.Vista.Checked = pStato == ToggleState.On;
-                _inAggiornamento = inAggiornamento;
+                RiallineaCasella(pItem);
             }
             ItemCheckedChanged?.Invoke(this, new ListViewItemEventArgs(pItem));
             return true;
+        }
+
+        /// <summary>Mette la casella della riga mostrata come la spunta dell'elemento, senza sollevare eventi.</summary>
+        private void RiallineaCasella(ListViewDataItem pItem)
+        {
+            if (pItem.Vista?.ListView == _vista)
+            {
+                bool inAggiornamento = _inAggiornamento;
+                _inAggiornamento = true;
+                pItem.Vista.Checked = pItem.Stato == ToggleState.On;
+                _inAggiornamento = inAggiornamento;
+            }
         }
 
         /// <summary>Ridisegna la vista appena il controllo è libero (una volta sola per più cambi di fila).</summary>
@@ -508,6 +517,8 @@ namespace Telerik.WinControls.UI
             if (_doppioClic || !CambiaSpunta(item, e.NewValue == CheckState.Checked ? ToggleState.On : ToggleState.Off, true))
             {
                 e.NewValue = e.CurrentValue;
+                // mono cambia la casella anche se NewValue la lascia com'era: la si rimette appena possibile.
+                BeginInvoke(new Action(() => RiallineaCasella(item)));
             }
         }
 

@@ -11,6 +11,7 @@ namespace Telerik.WinControls.UI.Localization
             { "CopyMenuItem", "Copy" },
             { "BestFitMenuItem", "Best Fit" },
             { "PleaseSetValidCellValue", "Please set a valid cell value" },
+            { "AddNewRowString", "Click here to add a new row" },
         };
 
         public static RadGridLocalizationProvider CurrentProvider { get; set; } = new RadGridLocalizationProvider();

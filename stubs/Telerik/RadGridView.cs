@@ -11,9 +11,9 @@ namespace Telerik.WinControls.UI
         private readonly Dictionary<(int, int), GridCellElement> _elementi = new Dictionary<(int, int), GridCellElement>();
         private object _dataSource;
         private IGridViewDefinition _viewDefinition;
-        private bool _readOnly, _allowEditRow = true, _ripristinoRiga, _nuovaRigaAnnullata;
-        private object _elementoCorrente;
-        private int _rigaAggiunta = -1;
+        private readonly Button _nuovaRiga = new Button { Dock = DockStyle.Top, FlatStyle = FlatStyle.Flat, TextAlign = System.Drawing.ContentAlignment.MiddleLeft, Visible = false };
+        private bool _readOnly, _allowEditRow = true, _allowAddNewRow = true, _ripristinoRiga, _nuovaRigaAnnullata;
+        private object _elementoCorrente, _nuovoElemento, _valoreValidato;
 
         public RadGridView()
         {
@@ -26,6 +26,8 @@ namespace Telerik.WinControls.UI
                 BackgroundColor = SystemColors.Window,
             };
             Controls.Add(Griglia);
+            Controls.Add(_nuovaRiga);
+            _nuovaRiga.Click += (s, e) => AggiungiRiga();
             MasterTemplate = new GridViewTemplate(this);
             MasterView = new GridViewInfo(this);
             TableElement = new GridTableElement(this);
@@ -38,10 +40,7 @@ namespace Telerik.WinControls.UI
             Griglia.CellDoubleClick += (s, e) => { if (e.RowIndex >= 0) CellDoubleClick?.Invoke(this, new GridViewCellEventArgs(Riga(e.RowIndex), Colonna(e.ColumnIndex))); };
             Griglia.CellBeginEdit += Griglia_CellBeginEdit;
             Griglia.CellValidating += Griglia_CellValidating;
-            Griglia.CellValidated += (s, e) => { if (e.RowIndex >= 0 && Colonna(e.ColumnIndex) != null) CellValidated?.Invoke(this, new CellValidatedEventArgs(Riga(e.RowIndex), Colonna(e.ColumnIndex), Griglia[e.ColumnIndex, e.RowIndex].Value)); };
-            Griglia.RowValidating += Griglia_RowValidating;
-            Griglia.RowValidated += (s, e) => { RowValidated?.Invoke(this, new RowValidatedEventArgs(Riga(e.RowIndex))); _rigaAggiunta = e.RowIndex == _rigaAggiunta ? -1 : _rigaAggiunta; };
-            Griglia.UserAddedRow += (s, e) => { _rigaAggiunta = e.Row.Index - 1; _nuovaRigaAnnullata = false; };
+            Griglia.CellValidated += (s, e) => { if (e.RowIndex >= 0 && Colonna(e.ColumnIndex) != null) CellValidated?.Invoke(this, new CellValidatedEventArgs(Riga(e.RowIndex), Colonna(e.ColumnIndex), _valoreValidato)); };
             Griglia.CurrentCellChanged += Griglia_CurrentCellChanged;
             Griglia.DataBindingComplete += (s, e) => _elementi.Clear();
             Griglia.DataError += Griglia_DataError;
@@ -72,10 +71,14 @@ namespace Telerik.WinControls.UI
         public GridViewRowCollection SelectedRows => new GridViewRowCollection(this, RigaSelezionata);
         public int RowCount => Rows.Count;
 
-        public bool AllowAddNewRow { get { return Griglia.AllowUserToAddRows; } set { Griglia.AllowUserToAddRows = value; } }
+        /// <summary>
+        /// Come in Telerik, una riga in cima ("clicca qui per aggiungere una nuova riga") aggiunge un oggetto alla lista;
+        /// la riga di inserimento del DataGridView non si usa perché sotto mono non funziona con una lista legata.
+        /// </summary>
+        public bool AllowAddNewRow { get { return _allowAddNewRow; } set { _allowAddNewRow = value; AggiornaModifica(); } }
         public bool AllowDeleteRow { get { return Griglia.AllowUserToDeleteRows; } set { Griglia.AllowUserToDeleteRows = value; } }
-        public bool AllowEditRow { get { return _allowEditRow; } set { _allowEditRow = value; Griglia.ReadOnly = _readOnly || !_allowEditRow; } }
-        public bool ReadOnly { get { return _readOnly; } set { _readOnly = value; Griglia.ReadOnly = _readOnly || !_allowEditRow; } }
+        public bool AllowEditRow { get { return _allowEditRow; } set { _allowEditRow = value; AggiornaModifica(); } }
+        public bool ReadOnly { get { return _readOnly; } set { _readOnly = value; AggiornaModifica(); } }
         public bool MultiSelect { get { return Griglia.MultiSelect; } set { Griglia.MultiSelect = value; } }
         public bool AutoSizeRows { get { return Griglia.AutoSizeRowsMode != DataGridViewAutoSizeRowsMode.None; } set { Griglia.AutoSizeRowsMode = value ? DataGridViewAutoSizeRowsMode.AllCells : DataGridViewAutoSizeRowsMode.None; } }
         public bool AutoGenerateColumns { get { return MasterTemplate.AutoGenerateColumns; } set { MasterTemplate.AutoGenerateColumns = value; } }
@@ -124,12 +127,15 @@ namespace Telerik.WinControls.UI
             set
             {
                 _dataSource = value;
+                _nuovoElemento = null;
                 _elementi.Clear();
                 if (value != null && AutoGenerateColumns)
                 {
                     GeneraColonne(value);
                 }
+                Griglia.AllowUserToAddRows = false;
                 Griglia.DataSource = value;
+                AggiornaModifica();
             }
         }
 
@@ -234,17 +240,45 @@ namespace Telerik.WinControls.UI
             }
         }
 
+        private IBindingList ListaModificabile => _dataSource == null ? null : ListBindingHelper.GetList(_dataSource) as IBindingList;
+
+        private void AggiornaModifica()
+        {
+            Griglia.ReadOnly = _readOnly || !_allowEditRow;
+            _nuovaRiga.Text = Localizza("AddNewRowString");
+            _nuovaRiga.Visible = _allowAddNewRow && !Griglia.ReadOnly && ListaModificabile?.AllowNew == true;
+        }
+
+        /// <summary>Aggiunge alla lista un oggetto nuovo e ne apre la prima cella: lasciando la riga si solleva UserAddingRow.</summary>
+        private void AggiungiRiga()
+        {
+            IBindingList lista = ListaModificabile;
+            if (lista == null || _nuovoElemento != null)
+            {
+                return;
+            }
+            _nuovoElemento = lista.AddNew();
+            (lista as ICancelAddNew)?.EndNew(lista.IndexOf(_nuovoElemento));
+            _nuovaRigaAnnullata = false;
+            DataGridViewRow riga = Griglia.Rows.Cast<DataGridViewRow>().FirstOrDefault(x => x.DataBoundItem == _nuovoElemento);
+            if (riga != null)
+            {
+                RendiCorrente(riga);
+                Griglia.BeginEdit(true);
+            }
+        }
+
         /// <summary>Annulla l'inserimento in corso della nuova riga: toglie dalla lista l'oggetto appena creato.</summary>
         internal void AnnullaNuovaRiga()
         {
-            if (_rigaAggiunta < 0 || _nuovaRigaAnnullata || Griglia.DataSource == null)
+            if (_nuovoElemento == null || _nuovaRigaAnnullata)
             {
                 return;
             }
             _nuovaRigaAnnullata = true;
             Griglia.CancelEdit();
-            var gestore = (CurrencyManager)Griglia.BindingContext[Griglia.DataSource];
-            Action annulla = () => { gestore.CancelCurrentEdit(); _rigaAggiunta = -1; };
+            object elemento = _nuovoElemento;
+            Action annulla = () => { ListaModificabile?.Remove(elemento); _nuovoElemento = null; };
             if (IsHandleCreated) BeginInvoke(annulla); else annulla();
         }
 
@@ -455,42 +489,37 @@ namespace Telerik.WinControls.UI
             {
                 return;
             }
-            var args = new CellValidatingEventArgs(Riga(e.RowIndex), colonna, e.FormattedValue, Griglia[e.ColumnIndex, e.RowIndex].Value);
+            // Il valore nuovo è quello scritto nella cella (sotto mono CellValidated arriva prima che sia salvato).
+            _valoreValidato = Griglia.IsCurrentCellInEditMode ? e.FormattedValue : Griglia[e.ColumnIndex, e.RowIndex].Value;
+            var args = new CellValidatingEventArgs(Riga(e.RowIndex), colonna, _valoreValidato, Griglia[e.ColumnIndex, e.RowIndex].Value);
             CellValidating?.Invoke(this, args);
             e.Cancel = args.Cancel;
         }
 
-        /// <summary>Lasciando la riga appena inserita dall'utente solleva UserAddingRow: annullato, l'utente resta sulla riga.</summary>
-        private void Griglia_RowValidating(object sender, DataGridViewCellCancelEventArgs e)
-        {
-            if (e.RowIndex == _rigaAggiunta && !_nuovaRigaAnnullata)
-            {
-                var aggiunta = new GridViewRowCancelEventArgs(new GridViewNewRowInfo(this, Griglia.Rows[e.RowIndex]));
-                UserAddingRow?.Invoke(this, aggiunta);
-                if (aggiunta.Cancel)
-                {
-                    e.Cancel = true;
-                    return;
-                }
-            }
-            var args = new RowValidatingEventArgs(Riga(e.RowIndex));
-            RowValidating?.Invoke(this, args);
-            e.Cancel = args.Cancel;
-        }
-
-        /// <summary>Cambio della riga corrente: CurrentRowChanging può annullarlo (si torna alla riga di prima).</summary>
+        /// <summary>
+        /// Cambio della riga corrente (i DataGridView di mono non sollevano RowValidating: la validazione della riga sta qui).
+        /// Lasciando la riga appena aggiunta solleva UserAddingRow, poi RowValidating/RowValidated e CurrentRowChanging:
+        /// se uno li annulla si torna alla riga di prima, altrimenti CurrentRowChanged.
+        /// </summary>
         private void Griglia_CurrentCellChanged(object sender, EventArgs e)
         {
             DataGridViewRow nuova = Griglia.CurrentRow;
             object elemento = nuova?.DataBoundItem;
-            if (_ripristinoRiga || (nuova != null && nuova.IsNewRow) || Equals(elemento, _elementoCorrente))
+            if (_ripristinoRiga || Equals(elemento, _elementoCorrente))
             {
                 return;
             }
-            DataGridViewRow precedente = Griglia.Rows.Cast<DataGridViewRow>().FirstOrDefault(x => !x.IsNewRow && x.DataBoundItem != null && Equals(x.DataBoundItem, _elementoCorrente));
+            DataGridViewRow precedente = Griglia.Rows.Cast<DataGridViewRow>().FirstOrDefault(x => x.DataBoundItem != null && Equals(x.DataBoundItem, _elementoCorrente));
             var args = new CurrentRowChangingEventArgs(new GridViewRowInfo(this, precedente), new GridViewRowInfo(this, nuova));
-            CurrentRowChanging?.Invoke(this, args);
-            if (args.Cancel && precedente != null && IsHandleCreated)
+            if (precedente != null && LasciaRiga(precedente))
+            {
+                CurrentRowChanging?.Invoke(this, args);
+            }
+            else if (precedente != null)
+            {
+                args.Cancel = true;
+            }
+            if (args.Cancel && IsHandleCreated)
             {
                 BeginInvoke(new Action(() =>
                 {
@@ -502,6 +531,33 @@ namespace Telerik.WinControls.UI
             }
             _elementoCorrente = elemento;
             CurrentRowChanged?.Invoke(this, new CurrentRowChangedEventArgs(new GridViewRowInfo(this, nuova), new GridViewRowInfo(this, precedente)));
+        }
+
+        /// <summary>Validazione della riga che si lascia; false se un gestore la annulla (si resta sulla riga).</summary>
+        private bool LasciaRiga(DataGridViewRow pRiga)
+        {
+            if (_nuovoElemento != null && pRiga.DataBoundItem == _nuovoElemento)
+            {
+                if (_nuovaRigaAnnullata)
+                {
+                    return true;
+                }
+                var aggiunta = new GridViewRowCancelEventArgs(new GridViewNewRowInfo(this, pRiga));
+                UserAddingRow?.Invoke(this, aggiunta);
+                if (aggiunta.Cancel)
+                {
+                    return _nuovaRigaAnnullata;
+                }
+                _nuovoElemento = null;
+            }
+            var validazione = new RowValidatingEventArgs(new GridViewRowInfo(this, pRiga));
+            RowValidating?.Invoke(this, validazione);
+            if (validazione.Cancel)
+            {
+                return false;
+            }
+            RowValidated?.Invoke(this, new RowValidatedEventArgs(new GridViewRowInfo(this, pRiga)));
+            return true;
         }
 
         private void Griglia_DataError(object sender, DataGridViewDataErrorEventArgs e)
