@@ -160,7 +160,7 @@ namespace Telerik.WinControls.UI
         public StripViewButtons StripButtons { get; set; }
     }
 
-    public class RadPageView : TabControl
+    public class RadPageView : TabControl, ISupportInitialize
     {
         private readonly List<RadPageViewPage> _pagine = new List<RadPageViewPage>();
 
@@ -223,6 +223,9 @@ namespace Telerik.WinControls.UI
             }
             pPagina.ImageKey = pPagina.Image != null ? chiave : "";
         }
+
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
     }
 
     public class WizardPage

@@ -1,11 +1,12 @@
 // Stand-in per Telerik UI for WinForms (non servito qui): l'editor di testo ricco sopra un RichTextBox. Il documento
 // e il suo editor agiscono sulla selezione del RichTextBox (carattere e dimensione); interlinea e spaziatura dei
 // paragrafi, che il RichTextBox non ha, restano quelle predefinite.
+using System.ComponentModel;
 using Telerik.WinForms.Documents.Model;
 
 namespace Telerik.WinControls.UI
 {
-    public class RadRichTextEditor : RichTextBox
+    public class RadRichTextEditor : RichTextBox, ISupportInitialize
     {
         public RadRichTextEditor()
         {
@@ -19,6 +20,9 @@ namespace Telerik.WinControls.UI
             get { return ReadOnly; }
             set { ReadOnly = value; }
         }
+
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
     }
 }
 
