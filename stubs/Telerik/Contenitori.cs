@@ -100,7 +100,7 @@ namespace Telerik.WinControls.UI
         void ISupportInitialize.EndInit() { }
     }
 
-    public enum PageViewItemSizeMode { Individual, EqualWidth, EqualHeight, EqualSize }
+    public enum PageViewItemSizeMode { Individual, EqualHeight }
     public enum StripViewButtons { None, Scroll }
 
     /// <summary>La linguetta di una pagina: nasconderla (Collapsed/Hidden) toglie la pagina dalle schede visibili.</summary>
@@ -252,13 +252,11 @@ namespace Telerik.WinControls.UI
 
     public class SelectedPageChangedEventArgs : EventArgs
     {
-        public SelectedPageChangedEventArgs(WizardPage pPrecedente, WizardPage pSelezionata)
+        internal SelectedPageChangedEventArgs(WizardPage pSelezionata)
         {
-            PreviousPage = pPrecedente;
             SelectedPage = pSelezionata;
         }
 
-        public WizardPage PreviousPage { get; }
         public WizardPage SelectedPage { get; }
     }
 
@@ -314,7 +312,7 @@ namespace Telerik.WinControls.UI
                 MostraPagina();
                 if (precedente != value)
                 {
-                    SelectedPageChanged?.Invoke(this, new SelectedPageChangedEventArgs(precedente, value));
+                    SelectedPageChanged?.Invoke(this, new SelectedPageChangedEventArgs(value));
                 }
             }
         }

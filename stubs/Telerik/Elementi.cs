@@ -9,7 +9,7 @@ namespace Telerik.WinControls
 {
     public enum ElementVisibility { Visible, Hidden, Collapsed }
     public enum ValueResetFlags { Local }
-    public enum DisplayStyle { None, Image, Text, ImageAndText }
+    public enum DisplayStyle { ImageAndText, Text }
     public enum BorderBoxStyle { SingleBorder, FourBorders }
     public enum GradientStyles { Solid, Linear }
     public enum RadDropDownStyle { DropDown, DropDownList }
@@ -132,8 +132,8 @@ namespace Telerik.WinControls
 
 namespace Telerik.WinControls.Enumerations
 {
-    public enum ToggleState { Off, On, Indeterminate }
-    public enum ImageScaling { None, SizeToFit }
+    public enum ToggleState { Off, On }
+    public enum ImageScaling { None }
 }
 
 namespace Telerik.WinControls.Primitives

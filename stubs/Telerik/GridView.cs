@@ -22,7 +22,7 @@ namespace Telerik.WinControls.UI
     {
         public object Value { get; internal set; }
         public GridViewRowInfo RowInfo { get; internal set; }
-        public GridViewDataColumn ColumnInfo { get; internal set; }
+        internal GridViewDataColumn ColumnInfo { get; set; }
 
         /// <summary>Applica allo stile della cella del DataGridView quanto impostato sull'elemento.</summary>
         internal void ApplicaStile(DataGridViewCellStyle pStile)
@@ -485,8 +485,6 @@ namespace Telerik.WinControls.UI
 
     public class RowValidatingEventArgs : CancelEventArgs
     {
-        internal RowValidatingEventArgs(GridViewRowInfo pRiga) { Row = pRiga; }
-        public GridViewRowInfo Row { get; }
     }
 
     public class RowValidatedEventArgs : EventArgs
@@ -503,25 +501,11 @@ namespace Telerik.WinControls.UI
 
     public class CurrentRowChangingEventArgs : CancelEventArgs
     {
-        internal CurrentRowChangingEventArgs(GridViewRowInfo pCorrente, GridViewRowInfo pNuova)
-        {
-            CurrentRow = pCorrente;
-            NewRow = pNuova;
-        }
-
-        public GridViewRowInfo CurrentRow { get; }
-        public GridViewRowInfo NewRow { get; }
     }
 
     public class CurrentRowChangedEventArgs : EventArgs
     {
-        internal CurrentRowChangedEventArgs(GridViewRowInfo pCorrente, GridViewRowInfo pPrecedente)
-        {
-            CurrentRow = pCorrente;
-            OldRow = pPrecedente;
-        }
-
+        internal CurrentRowChangedEventArgs(GridViewRowInfo pCorrente) { CurrentRow = pCorrente; }
         public GridViewRowInfo CurrentRow { get; }
-        public GridViewRowInfo OldRow { get; }
     }
 }

@@ -51,7 +51,7 @@ namespace Telerik.WinControls.Data
 
 namespace Telerik.WinControls.UI
 {
-    public enum ListViewType { ListView, IconsView, DetailsView }
+    public enum ListViewType { ListView, DetailsView }
 
     public class ListViewDetailColumn
     {

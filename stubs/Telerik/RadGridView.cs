@@ -21,6 +21,7 @@ namespace Telerik.WinControls.UI
             {
                 Dock = DockStyle.Fill,
                 AutoGenerateColumns = false,
+                AllowUserToAddRows = false,
                 SelectionMode = DataGridViewSelectionMode.FullRowSelect,
                 MultiSelect = false,
                 BackgroundColor = SystemColors.Window,
@@ -133,7 +134,6 @@ namespace Telerik.WinControls.UI
                 {
                     GeneraColonne(value);
                 }
-                Griglia.AllowUserToAddRows = false;
                 Griglia.DataSource = value;
                 AggiornaModifica();
             }
@@ -510,7 +510,7 @@ namespace Telerik.WinControls.UI
                 return;
             }
             DataGridViewRow precedente = Griglia.Rows.Cast<DataGridViewRow>().FirstOrDefault(x => x.DataBoundItem != null && Equals(x.DataBoundItem, _elementoCorrente));
-            var args = new CurrentRowChangingEventArgs(new GridViewRowInfo(this, precedente), new GridViewRowInfo(this, nuova));
+            var args = new CurrentRowChangingEventArgs();
             if (precedente != null && LasciaRiga(precedente))
             {
                 CurrentRowChanging?.Invoke(this, args);
@@ -530,7 +530,7 @@ namespace Telerik.WinControls.UI
                 return;
             }
             _elementoCorrente = elemento;
-            CurrentRowChanged?.Invoke(this, new CurrentRowChangedEventArgs(new GridViewRowInfo(this, nuova), new GridViewRowInfo(this, precedente)));
+            CurrentRowChanged?.Invoke(this, new CurrentRowChangedEventArgs(new GridViewRowInfo(this, nuova)));
         }
 
         /// <summary>Validazione della riga che si lascia; false se un gestore la annulla (si resta sulla riga).</summary>
@@ -550,7 +550,7 @@ namespace Telerik.WinControls.UI
                 }
                 _nuovoElemento = null;
             }
-            var validazione = new RowValidatingEventArgs(new GridViewRowInfo(this, pRiga));
+            var validazione = new RowValidatingEventArgs();
             RowValidating?.Invoke(this, validazione);
             if (validazione.Cancel)
             {
