@@ -25,7 +25,7 @@ namespace SolteDex.Classi
         ok = 10,
         avviso = 20,
         errore = 30,
-        InCorso = 40,
+        InCorso = 5, // stato iniziale di un'operazione avviata: sotto ok, così i sotto-esiti lo sostituiscono
         // altri nomi usati nei file per gli stessi esiti
         indefinito = nonDefinito, Undefinited = nonDefinito, nonEseguito = nonDefinito, nessunafunzione = nonDefinito,
         OK = ok, Ok = ok, eseguitoOK = ok, Successo = ok, Corretto = ok, nessunErrore = ok, Normale = ok,
