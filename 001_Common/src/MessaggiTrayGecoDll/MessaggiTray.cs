@@ -104,7 +104,10 @@ namespace MessaggiTrayGeco
         RispostaGetCondomini = 560,
 
         RichiestaInvioFileFiscale = 600,
-        RispostaInvioFileFiscale = 610
+        RispostaInvioFileFiscale = 610,
+
+        RichiestaInviaDatiPrivacy = 620,
+        RispostaInviaDatiPrivacy = 630
     }
 
 

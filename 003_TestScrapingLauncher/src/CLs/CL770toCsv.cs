@@ -1,4 +1,3 @@
-using MelreRenDLL.Classi.Varie;
 using SolteDex;
 using SolteDex.Classi;
 using Newtonsoft.Json;

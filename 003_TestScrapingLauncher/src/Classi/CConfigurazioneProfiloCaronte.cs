@@ -16,6 +16,9 @@ namespace TestScrapingLauncher.Classi
         [JsonIgnore]
         public CGestoreLicenze gestoreLicenza { get; set; }
 
+        [JsonIgnore]
+        public bool escludi_sdi_dalrinix { get { return escludi_sdi_tmax; } set { escludi_sdi_tmax = value; } }
+
         public List<OperazioniDisponibiliEnum> GetListaOperazioniConsentite()
         {
             List<OperazioniDisponibiliEnum> operazioniConsentite = new List<OperazioniDisponibiliEnum>();

@@ -1,5 +1,4 @@
 using SolteDex.Classi;
-using SolteDex.Scrapinghe;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;

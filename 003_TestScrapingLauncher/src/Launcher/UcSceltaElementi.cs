@@ -1,5 +1,4 @@
 using SolteDex.Classi;
-using SolteDex.Scrapinghe;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

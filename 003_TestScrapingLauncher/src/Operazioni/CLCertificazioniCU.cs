@@ -9,12 +9,10 @@ namespace TestScrapingLauncher.Classi
     using MelreRenDLL;
     using SolteDex;
     using SolteDex.Classi;
-    using SolteDex.Interfacce;
     using Newtonsoft.Json;
     using TestScrapingLauncher.Controlli;
     using static SolteDex.Classi.GestoreServiziAzienda;
     using ILogWriter = SolteDex.Classi.CLogWriter;
-    using LogLevel = SolteDex.Classi.CLogWriter.LogLevelEnum;
     using Label = System.Windows.Forms.Label;
     using DialogResult = System.Windows.Forms.DialogResult;
     using Environment = System.Environment;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using SolteDex.Classi;
-using LogLevel = SolteDex.Classi.CLogWriter.LogLevelEnum;
 using TestScrapingLauncher.Controlli;
 
 namespace TestScrapingLauncher.Classi {

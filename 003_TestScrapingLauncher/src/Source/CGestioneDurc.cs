@@ -10,7 +10,6 @@ using LiteDB;
 using TestScrapingLauncher.Classi.Mapping;
 using TestScrapingLauncher.Classi.Mapping.Dto;
 using SolteDex.Classi.Dati;
-using Caronte;
 using MimeKit;
 using MailKit.Net.Smtp;
 using MessaggiTrayGeco.ClassiDati;
@@ -18,7 +17,6 @@ using System.Net.Http.Headers;
 using TestScrapingLauncher.Classi.API;
 using System.Xml;
 using System.IO.Compression;
-using MessaggiTrayGeco.Comunicazioni.Api.Durc;
 
 namespace TestScrapingLauncher.Classi
 {

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using TestScrapingLauncher.Classi;
-using TestScrapingLauncher.Classi.enumeratori;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms;
 using static SolteDex.Classi.CDatiStationOperazioni;

@@ -16,7 +16,6 @@ using System.Drawing.Imaging;
 using System.Security.Policy;
 using AutoUpdaterDotNET;
 using TestScrapingLauncher.Controlli;
-using DalriNixLabCommon;
 
 namespace TestScrapingLauncher
 {

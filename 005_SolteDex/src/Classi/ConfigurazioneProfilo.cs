@@ -1,6 +1,3 @@
-using SolteDex.db;
-using SolteDex.Properties;
-using SolteDex.Scraping;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -201,6 +201,8 @@ namespace SolteDex.Classi
         public List<MelreRenDLL.Classi.Dati.CResponsabilePrivacy> responsabili_privacy { get; set; } = new List<MelreRenDLL.Classi.Dati.CResponsabilePrivacy>();
         [XmlIgnore]
         public bool PresenzaDatiPrivacy { get { return responsabili_privacy != null && responsabili_privacy.Count > 0 ? true : false; } }
+        [XmlIgnore]
+        public bool PrivacyInTedesco { get; set; } = false;
 
         [JsonIgnore]
         [XmlIgnore]

@@ -1,7 +1,5 @@
 using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco;
 using SolteDex.Classi;
-using SolteDex.Siti_Catasto_e_Aggiornamenti.Catasto;
-using SolteDex.DialogBox;
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;

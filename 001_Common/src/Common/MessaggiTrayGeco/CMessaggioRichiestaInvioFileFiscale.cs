@@ -6,6 +6,8 @@ namespace MessaggiTrayGeco
     {
         public string PercorsoFile { get; set; }
         public bool ForzaInvio { get; set; }
+        public int AnnoFiscale { get; set; }
+        public Fiscali.TipoFileFiscaleEnum Tipo { get; set; }
 
         public CMessaggioRichiestaInvioFileFiscale() : base()
         {

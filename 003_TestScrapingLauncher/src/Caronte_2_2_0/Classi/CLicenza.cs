@@ -1,4 +1,3 @@
-using SolteDex.Enumeratori;
 
 namespace SolteDex.Classi;
 using System.Collections.Generic;

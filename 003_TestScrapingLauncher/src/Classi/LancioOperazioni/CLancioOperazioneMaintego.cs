@@ -1,9 +1,5 @@
 using MelreRenDLL;
-using EncodingVerifier;
-using GecoTMaxLab.Classi;
 using SolteDex.Classi;
-using NetworkModel;
-using NetWorkModelDoc;
 using NPOI.HPSF;
 using System;
 using System.Linq;
@@ -15,13 +11,9 @@ using System.Windows.Forms;
 using static SolteDex.Classi.CConfigurazioneAgenziaOperante;
 using static SolteDex.Classi.CImpostazioni;
 using TestScrapingLauncher.Classi;
-using Fiscali.Classi;
-using TestScrapingLauncher.Classi.Websql;
 using RestSharp;
 using System.Text.Json;
 using TestScrapingLauncher.Controlli;
-using TinyGeco.HTML;
-using TestScrapingLauncher.Dialogs;
 
 
 

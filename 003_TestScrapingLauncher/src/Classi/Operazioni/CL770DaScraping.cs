@@ -1,9 +1,7 @@
 using MelreRenDLL;
-using ComuniItaliani;
 using Common.Entità;
 using Fiscali;
 using SolteDex.Classi;
-using MessaggiTrayGeco.Classi;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;
 using System.Collections.Concurrent;

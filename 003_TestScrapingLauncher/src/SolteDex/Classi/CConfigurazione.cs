@@ -1,6 +1,3 @@
-using SolteDex.Condomini;
-using SolteDex.Utility;
-using SolteDex.Utility.Api;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,12 +1,10 @@
 using AutoUpdaterDotNET;
 using MelreRenDLL.Classi.Dati;
-using Common.GestioneDispositivi.Classi.Dati.Catasto;
 using Common.GestioneErrori;
 using SolteDex.Classi;
 using System.Data;
 using System.Drawing;
 using TMaxLabCommon;
-using TMaxLabCommon.Classi;
 using System.Net;
 using SolteDex;
 using System.Collections.Generic;
@@ -27,6 +25,28 @@ namespace TestScrapingLauncher.Classi
     /// </summary>
     public static class CComuniStatiche
     {
+        /// <summary>
+        /// Scrive il testo nel file di log del programma
+        /// </summary>
+        public static void ScriviLog(string pTesto)
+        {
+            new CLogWriter().LogWrite(pTesto);
+        }
+
+        /// <summary>
+        /// Restituisce i controlli del tipo richiesto contenuti, anche a più livelli, nei controlli indicati
+        /// </summary>
+        public static List<T> getControlliRicorsiva<T>(Control.ControlCollection pControlli) where T : Control
+        {
+            List<T> risultato = new List<T>();
+            foreach (Control controllo in pControlli)
+            {
+                if (controllo is T trovato) risultato.Add(trovato);
+                risultato.AddRange(getControlliRicorsiva<T>(controllo.Controls));
+            }
+            return risultato;
+        }
+
         public static void AggiornaTitoloVersioneCaronte(Form pForm)
         {
             pForm.Text = AppCaronte.Session.tema != null ? AppCaronte.Session.tema.titolo + " (Versione " + Application.ProductVersion + ")" : CIstanzaScraping.nomeProdotto + " (Versione " + AppCaronte.Versione + ")";

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using SolteDex;
 using SolteDex.Classi;
-using SolteDex.Classi.WS;
 using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms.Controlli;

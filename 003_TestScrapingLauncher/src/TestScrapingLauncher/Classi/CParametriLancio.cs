@@ -35,6 +35,8 @@ public class CParametriLancio
     public bool pValoreAdesioneAutomatica { get; set; }
     public bool pVisibilitaEscludiSdiDalrinix { get; set; }
     public bool pValoreEscludiSdiDalrinix { get; set; }
+    public bool pVisibilitaEscludiSdiTmax { get { return pVisibilitaEscludiSdiDalrinix; } set { pVisibilitaEscludiSdiDalrinix = value; } }
+    public bool pValoreEscludiSdiTmax { get { return pValoreEscludiSdiDalrinix; } set { pValoreEscludiSdiDalrinix = value; } }
     public bool pVisibilitaVerificaDurc { get; set; }
     public bool pValoreVerificaDurc { get; set; }
     public bool pVisibilitaSuddividiSDI { get; set; }

@@ -1,4 +1,3 @@
-using SolteDex.Attributi;
 using System.Collections.Generic;
 
 namespace TestScrapingLauncher

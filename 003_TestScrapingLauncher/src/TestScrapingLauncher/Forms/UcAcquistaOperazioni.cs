@@ -2,7 +2,6 @@ using SolteDex.Classi;
 using System.Data;
 using System.Windows.Forms;
 using TestScrapingLauncher.Classi;
-using TestScrapingLauncher.Classi.Licenze;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms;
 using static System.Net.Mime.MediaTypeNames;

@@ -24,7 +24,6 @@ using static System.Net.Mime.MediaTypeNames;
 using SolteDex;
 using SolteDex.Classi;
 using SolteDex.Classi.Dati;
-using SolteDex.Sito;
 using System.ComponentModel.Design;
 using static TestScrapingLauncher.Classi.CRequestAPIKsdo;
 using static Telerik.WinControls.UI.ShapedItem;

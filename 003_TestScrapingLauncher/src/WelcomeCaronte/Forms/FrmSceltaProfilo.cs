@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using SolteDex.Classi;
 using TestScrapingLauncher;
 using TestScrapingLauncher.Classi;
-using TestScrapingLauncher.Classi.CBimbi;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms;
 using TestScrapingLauncher.Forms.Controlli;

@@ -1,12 +1,9 @@
 using Newtonsoft.Json;
 using MelreRenDLL.Classi;
-using MelreRenDLL.Classi.ComunicazioniConGeco;
 using MelreRenDLL.Classi.Dati.ImportDati;
 using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles;
 using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco;
-using MelreRenDLL.Classi.ExtensionMethods;
 using SolteDex;
-using SolteDex.WindowsForms;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using System;
@@ -25,7 +22,6 @@ using System.Threading;
 using System.Runtime.InteropServices;
 using System.Reflection;
 using SolteDex.Classi;
-using Comunicazioni_da_GECO_al_terzo;
 using System.Data.SQLite;
 
 namespace SolteDex.Classi

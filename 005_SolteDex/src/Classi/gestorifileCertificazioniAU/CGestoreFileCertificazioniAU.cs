@@ -1,7 +1,3 @@
-using BrowserExtensions;
-using MelreRenDLL.Classi.Dati.ExportDati;
-using ExtensionMethodsNs;
-using SolteDex.Controls;
 using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.WinForms;
 using Newtonsoft.Json;

@@ -1,7 +1,5 @@
 using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco;
 using SolteDex.Classi;
-using SolteDex.Siti_Catasto_e_Aggiornamenti.Catasto;
-using SolteDex.Siti_Catasto_e_Aggiornamenti.Catasto_Agenzia_Entrate.Classi;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,3 @@
-using FormLicenza;
-using SolteDex.Classi.InteractionV3;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -106,6 +106,10 @@ namespace SolteDex.Classi
 
         public List<CPianoDeiContiCSV> PianoDeiConti { get; set; } = new List<CPianoDeiContiCSV>();
 
+        public List<CEsercizioCSV> Esercizi { get; set; } = new List<CEsercizioCSV>();
+
+        public List<CUnitaImmobiliareCSV> UnitaImmobiliari { get; set; } = new List<CUnitaImmobiliareCSV>();
+
         public CReqImportDatiPerGeco()
         {
         }

@@ -1,5 +1,4 @@
 using AppCaronte;
-using Caronte;
 using SolteDex;
 using SolteDex.Classi;
 using TestScrapingLauncher;

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Caronte;
-using Caronte.Classi;
 using MelreRenDLL.Classi.Dati;
 using CommandLine;
 using SolteDex.Classi;

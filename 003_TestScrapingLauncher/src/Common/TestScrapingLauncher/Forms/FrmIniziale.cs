@@ -1,7 +1,3 @@
-using Common.Classi;
-using Common.Classi.CostantiUIFiscali;
-using Common.Classi.Enumerators;
-using Common.Classi.Pdf;
 using SolteDex;
 using SolteDex.Classi;
 using JR.Utils.GUI.Forms;
@@ -14,9 +10,6 @@ using Telerik.WinControls;
 using Telerik.WinControls.UI;
 using TestScrapingLauncher;
 using TestScrapingLauncher.Classi;
-using TestScrapingLauncher.Classi.ApplicationIO;
-using TestScrapingLauncher.Classi.AppsettingsJSON;
-using TestScrapingLauncher.Classi.CostantiUI;
 using TestScrapingLauncher.Classi.Migrations;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms.Controlli;
@@ -1131,7 +1124,7 @@ namespace TestScrapingLauncher.Forms
         /// <returns></returns>
         public async Task<CEsitoOperazione> InviaSoggettiACrm(CConfigurazioneProfiloCaronte profilo, IProgress<CProgressoElaborazione> progress = null, bool pNonMostrareMessaggi = false)
         {
-            CEsitoOperazione esito = new CEsitoOperazione(esito: EsitoOperazioneEnum.OK, pOperazione: "Invio soggetti fiscali a crm");
+            CEsitoOperazione esito = new CEsitoOperazione(pEsito: EsitoOperazioneEnum.OK, pTitolo: "Invio soggetti fiscali a crm");
             try
             {
                 DateTime dataInvioCrm = DateTime.Now;
@@ -1342,8 +1335,8 @@ namespace TestScrapingLauncher.Forms
         /// <param name="profilo"></param>
         private CEsitoOperazione GenerazioneFileXml(CConfigurazioneProfiloCaronte profilo, bool pDettaglioCondomini = true)
         {
-            CEsitoOperazione esito = new CEsitoOperazione(esito: EsitoOperazioneEnum.OK,
-                                                          pOperazione: "Generazione xml per invio dati al portale.");
+            CEsitoOperazione esito = new CEsitoOperazione(pEsito: EsitoOperazioneEnum.OK,
+                                                          pTitolo: "Generazione xml per invio dati al portale.");
             try
             {
                 AttivazioneLicenzeXML licenze = new AttivazioneLicenzeXML();

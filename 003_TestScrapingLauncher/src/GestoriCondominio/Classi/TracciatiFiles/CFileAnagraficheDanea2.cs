@@ -1,7 +1,5 @@
 using SolteDex.Classi;
-using SolteDex.Utility;
 using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco;
-using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.DettagliSpese;
 using NPOI.Util;
 using System;
 using System.Threading.Tasks;

@@ -63,6 +63,10 @@ namespace SolteDex.Classi
             CEsitoSoggetto.ResetIdCounter();
         }
 
+        public CEsitoOperazione(EsitoOperazioneEnum esito) : this(esito, "")
+        {
+        }
+
         public CEsitoOperazione()
         {
             esito = EsitoOperazioneEnum.nonDefinito;

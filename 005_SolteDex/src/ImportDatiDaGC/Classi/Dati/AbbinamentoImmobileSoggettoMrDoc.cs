@@ -1,5 +1,4 @@
-using MelreRenDLL.Classi.Dati.ImportDati;
-using MelreRenDLL.Utilita;
+using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco;
 using System.CodeDom;
 
 namespace SolteDex.Classi.Dati.ImportDatiDaGC

@@ -1,4 +1,3 @@
-using SolteDex.Classi.Portali.Base;
 using Microsoft.Web.WebView2.WinForms;
 using System;
 using System.Collections.Generic;

@@ -56,6 +56,15 @@ namespace SolteDex.Classi.Dati
         public string PercorsoFileXmlScaricato { get; set; }
         public string PercorsoFilePdfScaricato { get; set; }
         public bool HaAllegati { get; set; }
+
+        // nomi usati dall'archivio fatture (CFatturaDB) per gli stessi dati
+        public string IdCedentePrestatore { get { return IdentificativoFornitore; } set { IdentificativoFornitore = value; } }
+        public string RagSocCedentePrestatore { get { return NomeFornitore; } set { NomeFornitore = value; } }
+        public string RagSocCessionarioCommittente { get { return NomeCliente; } set { NomeCliente = value; } }
+        public string IdCessionarioCommittente { get; set; }
+        public string EmessaRicevuta { get; set; }
+        public bool InConservazioneSuServer { get; set; }
+        public DateTime DataDownload { get; set; }
         public override string ToString()
         {
             return string.Format("Fattura {0} Data {1} ", NumeroFattura, DataEmissione) +

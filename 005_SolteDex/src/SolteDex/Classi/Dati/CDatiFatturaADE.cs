@@ -1,4 +1,3 @@
-using MelreRenDLL.Utilita;
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -158,7 +157,7 @@ namespace SolteDex.Classi.Dati
                 }
                 catch (Exception ex)
                 {
-                    esitoOperazione.AggiungiSottoEsito(new CEsitoOperazione(EsitoOperazioneEnum.avviso, "Errore nell'estrazione campi aggiuntivi: " + ex.Message), mostraSubito: false);
+                    esitoOperazione.AggiungiSottoEsito(new CEsitoOperazione(EsitoOperazioneEnum.avviso, "Errore nell'estrazione campi aggiuntivi: " + ex.Message), pModificaEsitoGlobale: false);
                 }
 
                 try
@@ -185,7 +184,7 @@ namespace SolteDex.Classi.Dati
                 }
                 catch (Exception ex)
                 {
-                    esitoOperazione.AggiungiSottoEsito(new CEsitoOperazione(EsitoOperazioneEnum.avviso, "Errore nell'estrazione degli allegati: " + ex.Message), mostraSubito: false);
+                    esitoOperazione.AggiungiSottoEsito(new CEsitoOperazione(EsitoOperazioneEnum.avviso, "Errore nell'estrazione degli allegati: " + ex.Message), pModificaEsitoGlobale: false);
                 }
 
             }
@@ -207,7 +206,7 @@ namespace SolteDex.Classi.Dati
             {
                 if (this.Allegati == null || !this.Allegati.Any())
                 {
-                    esitoOperazione.AggiungiSottoEsito(new CEsitoOperazione(EsitoOperazioneEnum.avviso, "Nessun allegato presente nella fattura"), mostraSubito: true);
+                    esitoOperazione.AggiungiSottoEsito(new CEsitoOperazione(EsitoOperazioneEnum.avviso, "Nessun allegato presente nella fattura"), pModificaEsitoGlobale: true);
                     return esitoOperazione;
                 }
                 foreach (var allegato in this.Allegati)
@@ -218,7 +217,7 @@ namespace SolteDex.Classi.Dati
                         string outputFile = Path.Combine(outputDir, allegato.Nome);
                         if (!PercorsoInCartella(outputDir, outputFile))
                         {
-                            esitoOperazione.AggiungiSottoEsito(new CEsitoOperazione(EsitoOperazioneEnum.avviso, "Nome allegato non valido: " + allegato.Nome), mostraSubito: false);
+                            esitoOperazione.AggiungiSottoEsito(new CEsitoOperazione(EsitoOperazioneEnum.avviso, "Nome allegato non valido: " + allegato.Nome), pModificaEsitoGlobale: false);
                             continue;
                         }
                         byte[] byteArray = Convert.FromBase64String(allegato.ContenutoBase64);

@@ -1,4 +1,3 @@
-using MelreRenDLL.Classi.Gestori;
 using System;
 using System.Threading.Tasks;
 

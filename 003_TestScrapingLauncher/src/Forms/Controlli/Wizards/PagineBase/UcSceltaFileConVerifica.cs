@@ -1,13 +1,9 @@
 using SolteDex.Classi;
 using System.ComponentModel;
 using System.Windows.Forms;
-using TestScrapingLauncher.Classi.CaronteTabelle;
 using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Classi.TracciatiFiles;
-using TestScrapingLauncher.Classi.TracciatiFiles.Lavori;
-using TestScrapingLauncher.Classi.TracciatiFiles.MrDoc;
 using TestScrapingLauncher.Forms.Controlli.Wizards.Engine;
-using TestScrapingLauncher.Forms.Controlli.Wizards.WizardLavoori;
 using static TestScrapingLauncher.Forms.Controlli.Wizards.Engine.WizardEngine;
 
 

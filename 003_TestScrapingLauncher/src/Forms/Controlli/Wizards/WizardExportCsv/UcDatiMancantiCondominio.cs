@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles;
 using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco;
-using Geco.UI.Controlli.Common;
 using SolteDex.Classi;
 using TestScrapingLauncher.Forms.Controlli.Wizards.Engine;
 

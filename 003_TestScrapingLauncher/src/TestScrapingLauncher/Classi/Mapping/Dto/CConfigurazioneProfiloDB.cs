@@ -37,6 +37,8 @@ namespace TestScrapingLauncher.Classi.Mapping.Dto
         public bool modificato { get; set; }
 
         public bool escludi_sdi_dalrinix { get; set; }
+        [LiteDB.BsonIgnore]
+        public bool escludi_sdi_tmax { get { return escludi_sdi_dalrinix; } set { escludi_sdi_dalrinix = value; } }
 
         public bool accedi_tramite_caf { get; set; }
 

@@ -18,6 +18,8 @@ namespace TestScrapingLauncher.Classi.Mapping.Dto
         public string Cartella { get; set; }
         public bool VerificaDurc { get; set; }
         public bool EscludiSDIDalrinix { get; set; }
+        [LiteDB.BsonIgnore]
+        public bool EscludiSDITmax { get { return EscludiSDIDalrinix; } set { EscludiSDIDalrinix = value; } }
         public bool SuddividiPerSDI { get; set; }
         public bool SalvaPDF { get; set; }
         public bool Convertip7mInXml { get; set; }

@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using TestScrapingLauncher.Classi;
 using System.Windows.Forms;
-using SolteDex.Classi.Eventi;
 using TestScrapingLauncher.Properties;
 using System.Linq;
 using Telerik.WinControls.Documents.FormatProviders.Xml;

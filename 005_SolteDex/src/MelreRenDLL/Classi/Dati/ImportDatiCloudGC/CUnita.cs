@@ -1,12 +1,12 @@
 using MelreRenDLL.Classi.Dati.ImportDati;
 using System.Numerics;
 
-namespace SolteDex.Classi.Dati.ImportDatiDaGC
+namespace MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco
 {
     /// <summary>
     /// Classe che rappresenta un anagrafico nominativo e le sue informazioni correlate.
     /// </summary>
-    public class CUnitaImmobiliare
+    public class CUnitaImmobiliareCSV
     {
         /// <summary>
         /// Identificativo dell'unità immobiliare
@@ -172,6 +172,17 @@ namespace SolteDex.Classi.Dati.ImportDatiDaGC
 
         public bool CodiceFiscalePresente { get; set; }
 
+        public string Progressivo { get; set; }
+        public string codice_unita { get; set; } = "";
+        public string ChiaveCalcolataBrainware { get { return codice_unita; } }
+        public string categoria { get; set; }
+        public string classe { get; set; }
+        public string consistenza { get; set; }
+        public string rendita { get; set; }
+        public string partita_catastale { get; set; }
+        public bool AggiuntaDaElaborazione { get; set; }
+        public bool CompletatoDaCatastoAdE { get; set; }
+
         public string GetChiave()
         {
             return this.codice_fiscale + "|" +
@@ -189,5 +200,13 @@ namespace SolteDex.Classi.Dati.ImportDatiDaGC
         public int Tipologia { get; set; }
 
         public int PresenzaNonPrincipali { get; set; }
+    }
+
+    /// <summary>
+    /// Tipologia del soggetto nella composizione dell'unità immobiliare (uiComposizione.Tipologia del database GC)
+    /// </summary>
+    public enum CPercentualeAttributoEnum
+    {
+        Comproprietario = 3
     }
 }

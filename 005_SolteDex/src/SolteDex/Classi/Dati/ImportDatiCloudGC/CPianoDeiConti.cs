@@ -1,8 +1,8 @@
 using MelreRenDLL.Classi.Dati.ImportDati;
 
-namespace SolteDex.Classi.Dati.ImportDatiDaGC
+namespace MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco
 {
-    public class CPianoDeiConti
+    public class CPianoDeiContiCSV
     {
         [CAnnotationPerCsv(Ordine = 10, Titolo = "Id_Bilancio")]
         public string id_bilancio { get; set; }
@@ -11,7 +11,7 @@ namespace SolteDex.Classi.Dati.ImportDatiDaGC
         public string CodCond { get; set; }
 
         [CAnnotationPerCsv(Ordine = 30, Titolo = "Nome breve esercizio")]
-        public string NomeBreve { get; set; }
+        public string NomeBreveEsercizio { get; set; }
 
         [CAnnotationPerCsv(Ordine = 35, Titolo = "Id_Capitolo")]
         public string id_capitolo { get; set; }
@@ -29,7 +29,7 @@ namespace SolteDex.Classi.Dati.ImportDatiDaGC
         public string id_tabella { get; set; }
 
         [CAnnotationPerCsv(Ordine = 70, Titolo = "Codice tabella")]
-        public string TabMill { get; set; }
+        public string CodiceTabella { get; set; }
 
         [CAnnotationPerCsv(Ordine = 80, Titolo = "Id_Sottocapitolo")]
         public string id_sottocapitolo { get; set; }

@@ -1,6 +1,5 @@
 using TestScrapingLauncher.Classi;
 
-using LibGestioneCondomini.Classi;
 using SolteDex.Classi;
 
 

@@ -1,7 +1,6 @@
 using Telerik.WinControls.UI;
 using TestScrapingLauncher.Forms.Controlli.Wizards.Engine;
 
-using LibGestioneCondomini.Classi;
 using SolteDex.Classi;
 
 namespace TestScrapingLauncher.Forms.Controlli.Wizards.TestWizard

@@ -1,4 +1,3 @@
-using LibGestioneCondomini.Classi;
 using Telerik.WinControls.UI;
 using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Forms.Controlli.Wizards.Engine;

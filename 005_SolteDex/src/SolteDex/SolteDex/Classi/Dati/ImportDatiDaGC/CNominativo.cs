@@ -1,4 +1,4 @@
-using MelreRenDLL.Classi.Dati.ImportDati;
+using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco;
 
 namespace SolteDex.Classi.Dati.ImportDatiDaGC
 {

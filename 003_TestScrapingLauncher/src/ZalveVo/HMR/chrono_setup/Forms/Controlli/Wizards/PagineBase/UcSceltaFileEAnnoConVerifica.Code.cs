@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Classi.TracciatiFiles;
 using TestScrapingLauncher.Controlli;
-using TestScrapingLauncher.Forms.Controlli.Wizards.DatiBinding;
 using TestScrapingLauncher.Forms.Controlli.Wizards.Engine;
 
 namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase

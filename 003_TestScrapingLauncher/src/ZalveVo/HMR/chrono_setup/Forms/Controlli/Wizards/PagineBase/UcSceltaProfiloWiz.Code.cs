@@ -6,7 +6,6 @@ using Telerik.WinControls.Data;
 using Telerik.WinControls.Enumerations;
 using Telerik.WinControls.UI;
 using TestScrapingLauncher.Classi;
-using TestScrapingLauncher.Forms.Controlli.Wizards.DatiBinding;
 using TestScrapingLauncher.Forms.Controlli.Wizards.Engine;
 
 namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase

@@ -1,0 +1,9 @@
+namespace Common.Entità
+{
+    /// <summary>
+    /// Radice dei dati che le librerie Fiscali importano nei tracciati
+    /// </summary>
+    public abstract class CBase
+    {
+    }
+}
