@@ -1,9 +1,5 @@
 using MelreRenDLL;
-using EncodingVerifier;
-using GecoTMaxLab.Classi;
 using SolteDex.Classi;
-using NetworkModel;
-using NetWorkModelDoc;
 using NPOI.HPSF;
 using System;
 using System.Linq;
@@ -13,14 +9,9 @@ using System.Security.Policy;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using TestScrapingLauncher.Classi;
-using Fiscali.Classi;
-using TestScrapingLauncher.Classi.Websql;
 using RestSharp;
 using System.Text.Json;
 using TestScrapingLauncher.Controlli;
-using TinyGeco.HTML;
-using TestScrapingLauncher.Dialogs;
-using SolteDex.Interfacce;
 using TestScrapingLauncher.Forms.Controlli;
 
 namespace TestScrapingLauncher.Classi

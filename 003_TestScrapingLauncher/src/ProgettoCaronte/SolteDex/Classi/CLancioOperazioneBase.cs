@@ -6,13 +6,18 @@ using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.Marshalling;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Policy;
-using SolteDex.Classi.Pagamenti;
 using Microsoft.Web.WebView2.WinForms;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using TestScrapingLauncher;
 using TestScrapingLauncher.Classi;
+<<<<<<< HEAD
 using TestScrapingLauncher.Classi.Pagamenti;
+=======
+using static SolteDex.ClassiJSON.CniDati;
+using static TestScrapingLauncher.Classi.CAppDBManager;
+using static TestScrapingLauncher.Classi.CListaConfigurazioniProfili;
+>>>>>>> main
 
 namespace SolteDex.Classi
 {
