@@ -57,10 +57,16 @@ namespace SolteDex.Classi
             return new CEsitoOperazione(EsitoOperazioneEnum.ok, TipoErroreEnum.nonDefinito, "Validazione");
         }
 
-        // Prepara il browser della finestra e lo porta alla pagina da cui parte l'operazione
+        // Prepara il browser della finestra e lo porta alla pagina da cui parte l'operazione;
+        // se il browser non si avvia l'operazione si ferma con l'errore dell'inizializzazione
         protected async Task InizializzaWebBrowser(string pUrlIniziale)
         {
             Logga($"Inizializzazione browser su {pUrlIniziale}", LogGravitaEnum.dettagliato);
+            if (formRef.getBrowser().CoreWebView2 == null)
+            {
+                CEsitoOperazione esitoBrowser = await formRef.InizializzaWebBrowser();
+                if (!esitoBrowser.IsOk) throw new InvalidOperationException(esitoBrowser.descrizione);
+            }
             await formRef.NavigaEAttendiPagina(pUrlIniziale, 30);
         }
 
