@@ -25,5 +25,25 @@ namespace Caronte.Tests
                 Assert.True(finestra.PresenzaErrori);
             }
         }
+
+        // Scarico fatture AdE (come CLFatture.OperazioneSync) e verifica delle credenziali (come FrmIniziale.VerificaCredenziali):
+        // il login e la navigazione partono dal browser, che qui non ha runtime, e finiscono nel suo errore
+        [Fact]
+        public async Task FattureELogin_SenzaRuntimeWebView2_FinisconoInErrore()
+        {
+            using (var finestra = new FrmEdge(CGestoreBrowser.ChiaveGeco.ToString()))
+            {
+                CEsitoOperazione esitoFatture = finestra.OttieniFattureXMLSync("utente", "password", "pin", new DateTime(2024, 1, 1), new DateTime(2024, 3, 31),
+                    new List<string> { "80012345678" }, new List<string>(), new List<string>(), new CancellationTokenSource(), "", "", false,
+                    pCartellaDownloadFileFatture: Path.GetTempPath());
+                CEsitoOperazione esitoLogin = await finestra.VerificaAutenticazioneAsync("utente", "password", "pin", new CancellationTokenSource());
+
+                foreach (CEsitoOperazione esito in new[] { esitoFatture, esitoLogin })
+                {
+                    Assert.Equal(EsitoOperazioneEnum.errore, esito.esito);
+                    Assert.Contains("inizializzazione del modulo webBrowser/webView2", esito.descrizione);
+                }
+            }
+        }
     }
 }

@@ -53,6 +53,9 @@ namespace SolteDex.Classi
 
         public TipologiaUtenza_Enum _tipologiaUtente { get; set; } = TipologiaUtenza_Enum.AmministratoreCondominio;
 
+        // righe dei tributi lette dalle pagine del cassetto, per chi usa i dati oltre al file CSV (770)
+        public List<CTributiF24> DatiF24Scaricati { get; } = new List<CTributiF24>();
+
         public CGestoreFileF24(FrmEdge pformRef) : base(pformRef)
         {
             _gestoreLogin = new CGestoreLogin(pformRef);
@@ -410,6 +413,7 @@ namespace SolteDex.Classi
             }
             if (tributi.Count > 0)
             {
+                DatiF24Scaricati.AddRange(tributi);
                 string csv = CTributiF24.GeneraFileCsv(tributi, pIntestazioni);
 
                 return (csv, esito);
@@ -678,7 +682,7 @@ namespace SolteDex.Classi
                                                         TipoErroreEnum.nonDefinito,
                                                         $"Completata generazione file dati f24 {nomeFile}",
                                                         false,
-                                                        percorsoFileProdotto: percorsoCompleto);
+                                                        pPercorsoFile: percorsoCompleto);
                     return true;
                 }
                 else

@@ -212,7 +212,7 @@ namespace TestScrapingLauncher.Classi
                 elencoPraticheDaElaborare = elencoPraticheDaElaborare.Take(10).ToList();
 
             //Esegue il gecoScraping lanciando l'operazione vera e propria
-            var gestore = new CGestoreDurcDaInailNew(formRef.FinestraBrowser);
+            var gestore = new CGestoreDurcDaInail(formRef.FinestraBrowser);
 
             risultato = await gestore.EffettuaVerifica(pCredenzialiCorrenti.pUserName,
                                                        pCredenzialiCorrenti.pPassword,

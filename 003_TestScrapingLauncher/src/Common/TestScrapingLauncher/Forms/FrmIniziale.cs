@@ -2397,7 +2397,7 @@ namespace TestScrapingLauncher.Forms
                 request.Add(dati);
 
                 frmBrowser.GestoreBrowser.AutenticazioneConSPID = true;
-                CEsitoOperazione esitoVerifica = await new CGestoreDatiCatastali(frmBrowser).EffettuaVerifica("BNCLGU75C10F205X", "", "", "", request);
+                CEsitoOperazione esitoVerifica = await new CGestoreDatiCatastali(frmBrowser).EffettuaVerifica("BNCLGU75C10F205X", "", "", "", request, CancellationToken.None, "", "", false);
 
                 if (esitoVerifica.IsOk)
                 {

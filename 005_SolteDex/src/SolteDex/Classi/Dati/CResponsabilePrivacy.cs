@@ -1,6 +1,5 @@
 using SolteDex.Classi;
 using System;
-using TestScrapingLauncher.Classi;
 
 namespace MelreRenDLL.Classi.Dati
 {
@@ -42,7 +41,7 @@ namespace MelreRenDLL.Classi.Dati
         /// <summary>
         /// Copia nel responsabile i dati dell'amministratore del profilo
         /// </summary>
-        public void CopiaDatiDaProfilo(CConfigurazioneProfiloCaronte pProfilo)
+        public void CopiaDatiDaProfilo(CConfigurazioneProfilo pProfilo)
         {
             RagioneSociale = pProfilo.ragsoc_amm;
             Presso = pProfilo.presso_amm;

@@ -71,7 +71,7 @@ namespace SolteDex.Classi
                     if (pConvertiP7mInXml)
                     {
                         CConvertitoreFileFattura stampantePdf = new CConvertitoreFileFattura();
-                        var esitoConvertiP7mToXml = await stampantePdf.convertiP7mToXml(pPercorsoFileXml);
+                        var esitoConvertiP7mToXml = await stampantePdf.convertiP7mToXml(pPercorsoFileXml, "", true, true);
                         if (esitoConvertiP7mToXml.IsOk)
                         {
                             percorsoXml = stampantePdf.nomeFileXml;
