@@ -11,13 +11,6 @@ using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using TestScrapingLauncher;
 using TestScrapingLauncher.Classi;
-<<<<<<< HEAD
-using TestScrapingLauncher.Classi.Pagamenti;
-=======
-using static SolteDex.ClassiJSON.CniDati;
-using static TestScrapingLauncher.Classi.CAppDBManager;
-using static TestScrapingLauncher.Classi.CListaConfigurazioniProfili;
->>>>>>> main
 
 namespace SolteDex.Classi
 {
