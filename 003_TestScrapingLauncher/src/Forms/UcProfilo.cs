@@ -12,7 +12,7 @@ using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco;
 using SolteDex.Classi;
 using Telerik.WinControls.UI;
 using TestScrapingLauncher.Classi;
-using TestScrapingLauncher.Classi.AppCaronte;
+using static TestScrapingLauncher.Classi.AppCaronte;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms;
 using TestScrapingLauncher.Forms.Controlli;

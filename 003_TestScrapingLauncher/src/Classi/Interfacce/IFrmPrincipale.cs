@@ -36,13 +36,13 @@ namespace TestScrapingLauncher.Classi.Interfacce
         Task<CEsitoOperazione> InviaSoggettiACrm(CConfigurazioneProfiloCaronte profilo, IProgress<CProgressoElaborazione> progress = null, bool pNonMostrareMessaggi = false);
         Task<CEsitoOperazione> VerificaCredenziali(string pUtente, string pPassword, string pPin, TipoLoginEnum pTipoLogin = default(TipoLoginEnum), bool pDeterminaScadenzaPwd = false);
         Task<CEsitoOperazione> CaricaConfigurazione(bool pVerificaSeEsistonoProfili = true);
-        Task<bool> RicaricaDatiLicenze(bool pMessaggiConferma = true);
+        Task<bool> RicaricaDatiLicenze(bool pMessaggiConferma = true, CConfigurazioneProfiloCaronte pProfilo = null);
         Task<CEsitoOperazione> EstraiCondomini(CConfigurazioneProfiloCaronte profilo, bool pAggiornaAutomaticamenteAnagraficaProfilo = true, IProgress<CProgressoElaborazione> progress = null);
         Task<CEsitoOperazione> EstraiCondominiEAggiornaDati(CConfigurazioneProfiloCaronte profilo, IProgress<CProgressoElaborazione> progress);
         Task MostraBrowser(string pUrl = "");
         Form getForm();
         Task<CConfigurazioneProfiloCaronte> GetProfiloLicenziato(object pPadre, OperazioniDisponibiliEnum pOperazione = OperazioniDisponibiliEnum.nonDefinito, string pTitolo = "", string pSottoTitolo = "");
-        (RadSvgImage, string) GetIconaNomeOperazione(OperazioniDisponibiliEnum pOperazione);
+        (RadSvgImage radSvgImage, string nomeComando) GetIconaNomeOperazione(OperazioniDisponibiliEnum pOperazione);
         void AbilitaDisabilitaPanelLog(bool pAbilitaDisabilita);
         Task<bool> AcquistaOperazioni(CConfigurazioneProfiloCaronte profilo, OperazioniDisponibiliEnum pOperazioneDaPreselezionare = OperazioniDisponibiliEnum.nonDefinito);
         Task<bool> AcquistaOperazioni(OperazioniDisponibiliEnum pOperazioneDaPreselezionare = OperazioniDisponibiliEnum.nonDefinito);

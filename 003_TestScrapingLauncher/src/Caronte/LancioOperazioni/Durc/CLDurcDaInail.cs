@@ -1,4 +1,4 @@
-using AppCaronte;
+using static TestScrapingLauncher.Classi.AppCaronte;
 using SolteDex;
 using SolteDex.Classi;
 using TestScrapingLauncher;

@@ -10,6 +10,7 @@ using Telerik.WinControls;
 using Telerik.WinControls.UI;
 using TestScrapingLauncher;
 using TestScrapingLauncher.Classi;
+using TestScrapingLauncher.Classi.Interfacce;
 using TestScrapingLauncher.Classi.Migrations;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms.Controlli;
@@ -19,7 +20,7 @@ using static SolteDex.Classi.UIRadControlUtility;
 
 namespace TestScrapingLauncher.Forms
 {
-    public partial class FrmIniziale : RadForm
+    public partial class FrmIniziale : RadForm, IFrmPrincipale
     {
         #region Properties
 
@@ -466,6 +467,11 @@ namespace TestScrapingLauncher.Forms
         public FrmIniziale()
         {
             InitializeComponent();
+
+            GestoreUserControl = new CGestoreUserControl(this);
+            InizializzaOperazioniBottoni();
+            SetToolTips(new ToolTip(components));
+            ConfiguraTableLayoutPanel();
         }
 
         /// <summary>
