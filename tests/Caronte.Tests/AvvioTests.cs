@@ -1,0 +1,63 @@
+using SolteDex.Classi;
+using TestScrapingLauncher.Classi;
+using TestScrapingLauncher.Forms;
+using Xunit;
+
+namespace Caronte.Tests
+{
+    // L'avvio senza la finestra della splash: la finestra principale e il caricamento della configurazione (caronte.db).
+    // La cartella dati è quella dell'utente: caronte.db e configurazione.json già presenti sono messi da parte e rimessi al loro posto.
+    public class AvvioTests : IDisposable
+    {
+        private readonly string[] _fileDati = { CLiteDB.GetConnectionString(), AppSettings<CConfigurazione>.PercorsoFileConfigurazione };
+
+        public AvvioTests()
+        {
+            foreach (string file in _fileDati.Where(File.Exists))
+            {
+                File.Move(file, file + ".test");
+            }
+        }
+
+        public void Dispose()
+        {
+            foreach (string file in _fileDati)
+            {
+                File.Delete(file);
+                if (File.Exists(file + ".test")) File.Move(file + ".test", file);
+            }
+        }
+
+        [Fact]
+        public void FrmIniziale_RegistraUnPulsanteDiLancioPerOgniOperazione()
+        {
+            using var frm = new FrmIniziale();
+
+            List<string> pulsanti = Enum.GetValues(typeof(OperazioniDisponibiliEnum)).Cast<OperazioniDisponibiliEnum>()
+                .Where(x => x != OperazioniDisponibiliEnum.segnalaErrore)
+                .Select(x => frm.GetIconaNomeOperazione(x).nomeComando)
+                .Where(x => !string.IsNullOrEmpty(x)).ToList();
+
+            Assert.Equal(27, pulsanti.Count);
+            Assert.Equal(27, pulsanti.Distinct().Count());
+        }
+
+        [Fact]
+        public async Task CaricaConfigurazione_SenzaDbNessunProfilo_PoiRestituisceIlProfiloSalvato()
+        {
+            using var frm = new FrmIniziale { SplashInFaseInizializzazione = true };
+
+            await frm.CaricaConfigurazione(false);
+            Assert.Empty(AppCaronte.Session.settings.lstProfili);
+
+            AppCaronte.Session.settings.lstProfili.Add(new CConfigurazioneProfiloCaronte { nome = "Studio Rossi", codice_licenza = "000123" });
+            frm.SalvaConfigurazione();
+            AppCaronte.Session.settings = null;
+
+            await frm.CaricaConfigurazione(false);
+            CConfigurazioneProfiloCaronte profilo = Assert.Single(AppCaronte.Session.settings.lstProfili);
+            Assert.Equal("Studio Rossi", profilo.nome);
+            Assert.Equal("000123", profilo.codice_licenza);
+        }
+    }
+}
