@@ -176,6 +176,7 @@ namespace TestScrapingLauncher.Forms
             // 
             // cmdWizardProfilo
             // 
+            this.cmdWizardProfilo.BackColor = System.Drawing.Color.Transparent;
             this.cmdWizardProfilo.Name = "cmdWizardProfilo";
             this.cmdWizardProfilo.Size = new System.Drawing.Size(88, 72);
             this.cmdWizardProfilo.Text = "Nuovo profilo";
@@ -183,6 +184,7 @@ namespace TestScrapingLauncher.Forms
             // 
             // cmdProfiliUtente
             // 
+            this.cmdProfiliUtente.BackColor = System.Drawing.Color.Transparent;
             this.cmdProfiliUtente.Name = "cmdProfiliUtente";
             this.cmdProfiliUtente.Size = new System.Drawing.Size(88, 72);
             this.cmdProfiliUtente.Text = "Profili utente";
@@ -190,6 +192,7 @@ namespace TestScrapingLauncher.Forms
             // 
             // cmdSoggettiFiscali
             // 
+            this.cmdSoggettiFiscali.BackColor = System.Drawing.Color.Transparent;
             this.cmdSoggettiFiscali.Name = "cmdSoggettiFiscali";
             this.cmdSoggettiFiscali.Size = new System.Drawing.Size(88, 72);
             this.cmdSoggettiFiscali.Text = "Soggetti fiscali";
@@ -197,6 +200,7 @@ namespace TestScrapingLauncher.Forms
             // 
             // cmdArchivioFatture
             // 
+            this.cmdArchivioFatture.BackColor = System.Drawing.Color.Transparent;
             this.cmdArchivioFatture.Name = "cmdArchivioFatture";
             this.cmdArchivioFatture.Size = new System.Drawing.Size(88, 72);
             this.cmdArchivioFatture.Text = "Archivio fatture";
@@ -204,6 +208,7 @@ namespace TestScrapingLauncher.Forms
             // 
             // cmdAggiornaDatiLicenze
             // 
+            this.cmdAggiornaDatiLicenze.BackColor = System.Drawing.Color.Transparent;
             this.cmdAggiornaDatiLicenze.Name = "cmdAggiornaDatiLicenze";
             this.cmdAggiornaDatiLicenze.Size = new System.Drawing.Size(88, 72);
             this.cmdAggiornaDatiLicenze.Text = "Aggiorna licenze";
@@ -211,6 +216,7 @@ namespace TestScrapingLauncher.Forms
             // 
             // cmdOpzioniAvanzate
             // 
+            this.cmdOpzioniAvanzate.BackColor = System.Drawing.Color.Transparent;
             this.cmdOpzioniAvanzate.Name = "cmdOpzioniAvanzate";
             this.cmdOpzioniAvanzate.Size = new System.Drawing.Size(88, 72);
             this.cmdOpzioniAvanzate.Text = "Opzioni";
@@ -218,6 +224,7 @@ namespace TestScrapingLauncher.Forms
             // 
             // cmdAreaRiservata
             // 
+            this.cmdAreaRiservata.BackColor = System.Drawing.Color.Transparent;
             this.cmdAreaRiservata.Name = "cmdAreaRiservata";
             this.cmdAreaRiservata.Size = new System.Drawing.Size(88, 72);
             this.cmdAreaRiservata.Text = "Area riservata";
@@ -225,6 +232,7 @@ namespace TestScrapingLauncher.Forms
             // 
             // cmdDownloadSoftware
             // 
+            this.cmdDownloadSoftware.BackColor = System.Drawing.Color.Transparent;
             this.cmdDownloadSoftware.Name = "cmdDownloadSoftware";
             this.cmdDownloadSoftware.Size = new System.Drawing.Size(88, 72);
             this.cmdDownloadSoftware.Text = "Gestionale";
@@ -232,6 +240,7 @@ namespace TestScrapingLauncher.Forms
             // 
             // cmdEseguiAssistenzaRemota
             // 
+            this.cmdEseguiAssistenzaRemota.BackColor = System.Drawing.Color.Transparent;
             this.cmdEseguiAssistenzaRemota.Name = "cmdEseguiAssistenzaRemota";
             this.cmdEseguiAssistenzaRemota.Size = new System.Drawing.Size(88, 72);
             this.cmdEseguiAssistenzaRemota.Text = "Assistenza remota";
@@ -239,6 +248,7 @@ namespace TestScrapingLauncher.Forms
             // 
             // cmdCambiaPassword
             // 
+            this.cmdCambiaPassword.BackColor = System.Drawing.Color.Transparent;
             this.cmdCambiaPassword.Name = "cmdCambiaPassword";
             this.cmdCambiaPassword.Size = new System.Drawing.Size(88, 72);
             this.cmdCambiaPassword.Text = "Cambia password";
@@ -246,6 +256,7 @@ namespace TestScrapingLauncher.Forms
             // 
             // cmdApriCartellaCaronte
             // 
+            this.cmdApriCartellaCaronte.BackColor = System.Drawing.Color.Transparent;
             this.cmdApriCartellaCaronte.Name = "cmdApriCartellaCaronte";
             this.cmdApriCartellaCaronte.Size = new System.Drawing.Size(88, 72);
             this.cmdApriCartellaCaronte.Text = "Cartella dati";
@@ -253,6 +264,7 @@ namespace TestScrapingLauncher.Forms
             // 
             // cmdAbout
             // 
+            this.cmdAbout.BackColor = System.Drawing.Color.Transparent;
             this.cmdAbout.Name = "cmdAbout";
             this.cmdAbout.Size = new System.Drawing.Size(88, 72);
             this.cmdAbout.Text = "Novità";

@@ -468,6 +468,7 @@ namespace TestScrapingLauncher.Forms
             InitializeComponent();
 
             GestoreUserControl = new CGestoreUserControl(this);
+            bottoniToolBar.AddRange(getBottoniToolbar());
             InizializzaOperazioniBottoni();
             SetToolTips(new ToolTip(components));
             ConfiguraTableLayoutPanel();
