@@ -5,6 +5,8 @@ namespace TestScrapingLauncher.Controlli
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
+            contextMenuStrip = new ContextMenuStrip(components);
+            dimensioniColonneToolStripMenuItem = new ToolStripMenuItem();
             listViewSoggetti = new Telerik.WinControls.UI.RadListView();
             radPanel1 = new Telerik.WinControls.UI.RadPanel();
             picIconaOperazione = new Telerik.WinControls.UI.RadPictureBox();
@@ -20,7 +22,15 @@ namespace TestScrapingLauncher.Controlli
             cmdNuovo = new Telerik.WinControls.UI.RadButton();
             cmdSelTutti = new Telerik.WinControls.UI.RadButton();
             SuspendLayout();
+            // contextMenuStrip
+            contextMenuStrip.Name = "contextMenuStrip";
+            contextMenuStrip.Size = new Size(190, 26);
+            contextMenuStrip.Items.Add(dimensioniColonneToolStripMenuItem);
+            // dimensioniColonneToolStripMenuItem
+            dimensioniColonneToolStripMenuItem.Text = "Dimensioni colonne...";
+            dimensioniColonneToolStripMenuItem.Click += dimensioniColonneToolStripMenuItem_Click;
             // listViewSoggetti
+            listViewSoggetti.ContextMenuStrip = contextMenuStrip;
             listViewSoggetti.Dock = DockStyle.Fill;
             listViewSoggetti.Name = "listViewSoggetti";
             // radPanel1
@@ -106,5 +116,8 @@ namespace TestScrapingLauncher.Controlli
             ResumeLayout(false);
             PerformLayout();
         }
+
+        private ContextMenuStrip contextMenuStrip;
+        private ToolStripMenuItem dimensioniColonneToolStripMenuItem;
     }
 }
