@@ -10,6 +10,7 @@ using Telerik.WinControls;
 using Telerik.WinControls.UI;
 using TestScrapingLauncher;
 using TestScrapingLauncher.Classi;
+using TestScrapingLauncher.Classi.Interfacce;
 using TestScrapingLauncher.Classi.Migrations;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms.Controlli;
@@ -18,7 +19,7 @@ using TestScrapingLauncher.Forms.Controlli.Wizards.WizardExportCsv;
 
 namespace TestScrapingLauncher.Forms
 {
-    public partial class FrmIniziale : RadForm
+    public partial class FrmIniziale : RadForm, IFrmPrincipale
     {
         #region Properties
 
@@ -465,6 +466,12 @@ namespace TestScrapingLauncher.Forms
         public FrmIniziale()
         {
             InitializeComponent();
+
+            GestoreUserControl = new CGestoreUserControl(this);
+            bottoniToolBar.AddRange(getBottoniToolbar());
+            InizializzaOperazioniBottoni();
+            SetToolTips(new ToolTip(components));
+            ConfiguraTableLayoutPanel();
         }
 
         /// <summary>
