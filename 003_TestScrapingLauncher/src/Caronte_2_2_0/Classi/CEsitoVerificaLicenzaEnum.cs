@@ -1,0 +1,10 @@
+namespace SolteDex.Classi;
+
+// Esito dell'ultima richiesta al server licenze (CGestoreLicenze.infoLicenza)
+public enum CEsitoVerificaLicenzaEnum
+{
+    nonVerificata = 0,
+    licenzaValida,
+    licenzaNonValida,
+    erroreComunicazione
+}
