@@ -6,7 +6,6 @@ partial class UcOrdinaServizio
     private Telerik.WinControls.UI.RadLabel lblTitoloOperazione;
     private Telerik.WinControls.UI.RadLabel lblTitolo;
     private Telerik.WinControls.UI.RadListView listViewServizi;
-    private Telerik.WinControls.UI.RadLabel lblNota;
     private Telerik.WinControls.UI.RadButton cmdAnnulla;
     private Telerik.WinControls.UI.RadButton cmdProcedi;
 
@@ -24,13 +23,11 @@ partial class UcOrdinaServizio
         this.lblTitoloOperazione = new Telerik.WinControls.UI.RadLabel();
         this.lblTitolo = new Telerik.WinControls.UI.RadLabel();
         this.listViewServizi = new Telerik.WinControls.UI.RadListView();
-        this.lblNota = new Telerik.WinControls.UI.RadLabel();
         this.cmdAnnulla = new Telerik.WinControls.UI.RadButton();
         this.cmdProcedi = new Telerik.WinControls.UI.RadButton();
         ((System.ComponentModel.ISupportInitialize)(this.lblTitoloOperazione)).BeginInit();
         ((System.ComponentModel.ISupportInitialize)(this.lblTitolo)).BeginInit();
         ((System.ComponentModel.ISupportInitialize)(this.listViewServizi)).BeginInit();
-        ((System.ComponentModel.ISupportInitialize)(this.lblNota)).BeginInit();
         ((System.ComponentModel.ISupportInitialize)(this.cmdAnnulla)).BeginInit();
         ((System.ComponentModel.ISupportInitialize)(this.cmdProcedi)).BeginInit();
         this.SuspendLayout();
@@ -42,7 +39,7 @@ partial class UcOrdinaServizio
         this.lblTitoloOperazione.Name = "lblTitoloOperazione";
         this.lblTitoloOperazione.Size = new System.Drawing.Size(700, 25);
         this.lblTitoloOperazione.TabIndex = 0;
-        this.lblTitoloOperazione.Text = "Richiesta attivazione servizi";
+        this.lblTitoloOperazione.Text = "Acquista servizi";
         // 
         // lblTitolo
         // 
@@ -59,17 +56,8 @@ partial class UcOrdinaServizio
         | System.Windows.Forms.AnchorStyles.Right)));
         this.listViewServizi.Location = new System.Drawing.Point(12, 66);
         this.listViewServizi.Name = "listViewServizi";
-        this.listViewServizi.Size = new System.Drawing.Size(776, 300);
+        this.listViewServizi.Size = new System.Drawing.Size(776, 306);
         this.listViewServizi.TabIndex = 2;
-        // 
-        // lblNota
-        // 
-        this.lblNota.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-        this.lblNota.Location = new System.Drawing.Point(12, 376);
-        this.lblNota.Name = "lblNota";
-        this.lblNota.Size = new System.Drawing.Size(600, 36);
-        this.lblNota.TabIndex = 3;
-        this.lblNota.Text = "Non viene effettuato alcun acquisto: sarà creato un modulo di richiesta attivazione da inviare al servizio clienti.";
         // 
         // cmdAnnulla
         // 
@@ -77,7 +65,7 @@ partial class UcOrdinaServizio
         this.cmdAnnulla.Location = new System.Drawing.Point(632, 382);
         this.cmdAnnulla.Name = "cmdAnnulla";
         this.cmdAnnulla.Size = new System.Drawing.Size(75, 25);
-        this.cmdAnnulla.TabIndex = 4;
+        this.cmdAnnulla.TabIndex = 3;
         this.cmdAnnulla.Text = "Annulla";
         this.cmdAnnulla.Click += new System.EventHandler(this.cmdAnnulla_Click);
         // 
@@ -87,7 +75,7 @@ partial class UcOrdinaServizio
         this.cmdProcedi.Location = new System.Drawing.Point(713, 382);
         this.cmdProcedi.Name = "cmdProcedi";
         this.cmdProcedi.Size = new System.Drawing.Size(75, 25);
-        this.cmdProcedi.TabIndex = 5;
+        this.cmdProcedi.TabIndex = 4;
         this.cmdProcedi.Text = "Procedi";
         this.cmdProcedi.Click += new System.EventHandler(this.cmdProcedi_Click);
         // 
@@ -99,7 +87,6 @@ partial class UcOrdinaServizio
         this.Controls.Add(this.lblTitoloOperazione);
         this.Controls.Add(this.lblTitolo);
         this.Controls.Add(this.listViewServizi);
-        this.Controls.Add(this.lblNota);
         this.Controls.Add(this.cmdAnnulla);
         this.Controls.Add(this.cmdProcedi);
         this.Name = "UcOrdinaServizio";
@@ -107,7 +94,6 @@ partial class UcOrdinaServizio
         ((System.ComponentModel.ISupportInitialize)(this.lblTitoloOperazione)).EndInit();
         ((System.ComponentModel.ISupportInitialize)(this.lblTitolo)).EndInit();
         ((System.ComponentModel.ISupportInitialize)(this.listViewServizi)).EndInit();
-        ((System.ComponentModel.ISupportInitialize)(this.lblNota)).EndInit();
         ((System.ComponentModel.ISupportInitialize)(this.cmdAnnulla)).EndInit();
         ((System.ComponentModel.ISupportInitialize)(this.cmdProcedi)).EndInit();
         this.ResumeLayout(false);

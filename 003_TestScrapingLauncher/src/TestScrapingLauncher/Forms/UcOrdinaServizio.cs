@@ -1,6 +1,5 @@
-using System.IO;
-using System.Net;
 using SolteDex.Classi;
+using SolteDex.Classi.Ticket;
 using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms;
@@ -8,8 +7,9 @@ using TestScrapingLauncher.Forms;
 namespace TestScrapingLauncher;
 
 /// <summary>
-/// Richiesta di attivazione dei servizi di un profilo: Caronte non effettua transazioni di acquisto, crea il modulo
-/// di richiesta da inviare al servizio clienti; i servizi diventano attivi quando il server licenze li riporta.
+/// Ordine dei servizi di un profilo: i servizi scelti vanno al crm del produttore come richiesta di attivazione
+/// (ticket al gruppo Attivazione servizi, con la schermata ticket della richiesta); i servizi diventano attivi
+/// quando il server licenze li riporta.
 /// </summary>
 public partial class UcOrdinaServizio : UcBase
 {
@@ -27,13 +27,13 @@ public partial class UcOrdinaServizio : UcBase
         this.listViewServizi.ItemCheckedChanged += listView_ItemCheckedChanged;
     }
 
-    /// <param name="pServizi">servizi da attivare; quelli con abilitato a true sono già scelti</param>
+    /// <param name="pServizi">servizi da ordinare; quelli con abilitato a true sono già scelti</param>
     public async Task<CEsitoOperazione> Mostra(CConfigurazioneProfiloCaronte pProfilo, List<CServizio> pServizi)
     {
         _profilo = pProfilo;
         _servizi = pServizi;
 
-        this.lblTitoloOperazione.Text = $"Richiesta attivazione servizi per il profilo \"{pProfilo.nome}\"";
+        this.lblTitoloOperazione.Text = $"Acquista servizi per il profilo \"{pProfilo.nome}\"";
         this.Text = "Seleziona i servizi di cui richiedere l'attivazione";
         this.lblTitolo.Text = this.Text;
 
@@ -48,57 +48,38 @@ public partial class UcOrdinaServizio : UcBase
             return new CEsitoOperazione(EsitoOperazioneEnum.Annullata, "Richiesta attivazione servizi annullata");
         }
 
-        return CreaModuloRichiesta();
+        string messaggio = $"Richiesta di attivazione dei seguenti servizi per la licenza {_profilo.codice_licenza}:\n" +
+                           string.Join("\n", _servizi.Where(s => s.abilitato).Select(s => $"- {s.codice} {s.nome} {DescrizioneVariante(s)}"));
+
+        using (UcParametriLancioTicket frmRichiesta = new UcParametriLancioTicket(formRef, OperazioniDisponibiliEnum.inviaRichiestaAttivazioneServizi, formRef))
+        {
+            CRispostaParametriLancio richiesta = await frmRichiesta.MostraForm(OperazioniDisponibiliEnum.inviaRichiestaAttivazioneServizi, false, false, true,
+                                                                               false, false, false, false, "Richiesta attivazione servizi", messaggio, _profilo);
+            if (richiesta == null)
+            {
+                return new CEsitoOperazione(EsitoOperazioneEnum.Annullata, "Richiesta attivazione servizi annullata");
+            }
+
+            CEsitoOperazione esito = await new CGestioneTicketCrm().CreazioneTicketCrm(_profilo.codice_licenza, _profilo.password_licenza,
+                richiesta.OggettoTicket, richiesta.MessaggioTicket, richiesta.AllegatiTicket, GruppiTicketEnum.AttivazioneServizi,
+                PrioritaTicketEnum.Media, false, false, true);
+            if (esito.IsOk)
+            {
+                esito.descrizione += "\n\nI servizi saranno attivi quando la licenza li riporterà (Aggiorna dati licenze).";
+            }
+            CUtility.CaronteMessageBox(esito);
+            return esito;
+        }
     }
 
     protected override bool Validazione(bool pSpostaInMultitab = true)
     {
         if (!_servizi.Any(s => s.abilitato))
         {
-            CUtility.CaronteMessageBox("Seleziona almeno un servizio da attivare.", "");
-            return false;
-        }
-
-        CEsitoOperazione esitoFatturazione = _profilo.VerificaDatiFatturazione();
-        if (!esitoFatturazione.IsOk)
-        {
-            CUtility.CaronteMessageBox("Per richiedere l'attivazione completa i dati di fatturazione del profilo:\n\n" + esitoFatturazione.descrizione,
-                                       "Dati di fatturazione", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            CUtility.CaronteMessageBox("Seleziona almeno un servizio da acquistare.", "");
             return false;
         }
         return true;
-    }
-
-    // Modulo di richiesta (html, da stampare) con i dati di fatturazione del profilo e i servizi scelti
-    private CEsitoOperazione CreaModuloRichiesta()
-    {
-        CEsitoOperazione esito = new CEsitoOperazione(EsitoOperazioneEnum.OK, "Modulo di richiesta attivazione servizi creato");
-        try
-        {
-            string righe = string.Concat(_servizi.Where(s => s.abilitato).Select(s =>
-                $"<tr><td>{WebUtility.HtmlEncode(s.codice)}</td><td>{WebUtility.HtmlEncode(s.nome)}</td><td>{WebUtility.HtmlEncode(DescrizioneVariante(s))}</td></tr>"));
-
-            string html = "<html><head><meta charset=\"utf-8\"><title>Richiesta attivazione servizi</title></head><body>" +
-                          $"<h2>Richiesta attivazione servizi {WebUtility.HtmlEncode(CIstanzaScraping.nomeProdotto)}</h2>" +
-                          $"<p>Data: {DateTime.Now:dd/MM/yyyy}<br>Codice licenza: {WebUtility.HtmlEncode(_profilo.codice_licenza)}</p>" +
-                          $"<p>{WebUtility.HtmlEncode(_profilo.ragsoc_fatturazione)}<br>C.F. / P.Iva: {WebUtility.HtmlEncode(_profilo.cf_piva_fatturazione)}<br>" +
-                          $"{WebUtility.HtmlEncode(_profilo.GetIndirizzoFatturazioneCompleto())}<br>Email: {WebUtility.HtmlEncode(_profilo.email_fatturazione)}<br>" +
-                          $"Pec: {WebUtility.HtmlEncode(_profilo.pec_fatturazione)}<br>Codice SDI: {WebUtility.HtmlEncode(_profilo.sdi_fatturazione)}</p>" +
-                          $"<table border=\"1\" cellpadding=\"4\"><tr><th>Codice</th><th>Servizio</th><th>Variante / prezzo</th></tr>{righe}</table></body></html>";
-
-            esito.fileProdotto = Path.Combine(CUtility.GetPercorsoCartellaUtenteWindows(), $"RichiestaAttivazioneServizi_{_profilo.codice_licenza}_{DateTime.Now:yyyyMMddHHmmss}.html");
-            File.WriteAllText(esito.fileProdotto, html);
-
-            CUtility.CaronteMessageBox("È stato creato il modulo di richiesta attivazione dei servizi scelti:\n" + esito.fileProdotto +
-                                       "\n\nStampalo e invialo al servizio clienti: i servizi saranno attivi quando la licenza li riporterà (Aggiorna dati licenze).",
-                                       "Richiesta attivazione servizi", MessageBoxButtons.OK, MessageBoxIcon.Information);
-            formRef.ApriUrlInBrowserEsterno(esito.fileProdotto);
-        }
-        catch (Exception ex)
-        {
-            esito.AssegnaEsitoDaEccezione(ex, "Richiesta attivazione servizi");
-        }
-        return esito;
     }
 
     // Variante predefinita del servizio (catalogo del crm) con il suo prezzo
