@@ -256,15 +256,20 @@ namespace TestScrapingLauncher
         /// <summary>
         /// Il trasferimento avviene da model verso i controlli
         /// </summary>
-        public virtual CEsitoOperazione BindingModel2Controls(bool pAncheListe = false)
+        public virtual CEsitoOperazione BindingModel2Controls(bool pAncheListe = false, bool pBloccaUserInterface = false)
         {
             try
             {
+                if (pBloccaUserInterface) DisabilitaTuttiControlliUI(true);
                 this.bindingSourceWizard.ResetBindings(pAncheListe);
             }
             catch (Exception ex)
             {
                 return new CEsitoOperazione(EsitoOperazioneEnum.errore, $"Errore imprevisto in '{CUtility.GetFunzioneChiamante()}' - '{ex}'");
+            }
+            finally
+            {
+                if (pBloccaUserInterface) DisabilitaTuttiControlliUI(false);
             }
 
             return new CEsitoOperazione(EsitoOperazioneEnum.ok, "Binding model to controls ok");

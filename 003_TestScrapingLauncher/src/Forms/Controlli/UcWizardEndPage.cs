@@ -21,11 +21,11 @@ namespace TestScrapingLauncher.Forms.Controlli
         public Func<string> GetTestoRiepilogo { get; set; }
         public Func<CEsitoOperazione> ValidazioneFinale { get; set; }
 
-        public UcWizardEndPage(string paginaDoveProcedere = "")
+        public UcWizardEndPage(string UltimaPagina = "")
         {
             InitializeComponent();
             cmdAvanti.Text = "Fine";
-            _paginaDoveProcedere = paginaDoveProcedere;
+            _paginaDoveProcedere = UltimaPagina;
         }
 
         public override async Task<CEsitoOperazione<CWizardNextPageResult>> PossoAndareAvanti()

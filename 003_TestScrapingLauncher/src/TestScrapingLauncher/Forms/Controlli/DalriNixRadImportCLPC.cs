@@ -146,7 +146,7 @@ namespace TestScrapingLauncher
         }
 
         #region Eventi form
-        protected override void AfterShown()
+        protected override void OnAfterShown()
         {
             CaricaComboComuni();
 
@@ -188,9 +188,9 @@ namespace TestScrapingLauncher
         }
         #endregion
 
-        protected override bool Closing()
+        protected override Task<bool> Closing()
         {
-            return true;
+            return Task.FromResult(true);
         }
 
         #endregion

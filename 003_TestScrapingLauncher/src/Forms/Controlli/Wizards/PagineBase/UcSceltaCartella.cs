@@ -20,14 +20,14 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
 
         public Func<string, CSceltaCartella, Task<CEsitoOperazione>> OperazioneDopoValidazioneAsync { get; set; }
 
-        public UcSceltaCartella(string pTestoRichiestaFile, string pPaginaSeOK, CSceltaCartella pOggettoBinding, Func<string, CSceltaCartella, Task<CEsitoOperazione>> pFunzioneDopoSceltaFileOK = null)
+        public UcSceltaCartella(string pTestoRichiestaFile, string ProssimaPagina, CSceltaCartella CartellaScelta, Func<string, CSceltaCartella, Task<CEsitoOperazione>> pFunzioneDopoSceltaFileOK = null)
         {
             InitializeComponent();
 
-            OggettoBinding = pOggettoBinding;
+            OggettoBinding = CartellaScelta;
             _testoRichiestaSceltaFile = pTestoRichiestaFile ?? _testoRichiestaSceltaFile;
             lblSceltaFile.Text = _testoRichiestaSceltaFile;
-            _paginaDoveProcedere = pPaginaSeOK;
+            _paginaDoveProcedere = ProssimaPagina;
 
             this.cmdFileSelect.Click += CmdFileSelect_Click;
 

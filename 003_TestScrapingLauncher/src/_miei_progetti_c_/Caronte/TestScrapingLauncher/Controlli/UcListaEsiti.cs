@@ -19,6 +19,7 @@ namespace TestScrapingLauncher
 	{
 		private CEsitoOperazione _esito = null;
 		private bool _ignoraEsitiOK = false;
+		private bool _mostraColonnaFile = true;
 		private System.ComponentModel.IContainer components = null;
 		private ContextMenuStrip contextMenuStrip;
 		private ToolStripMenuItem dimensioniColonneToolStripMenuItem;
@@ -95,10 +96,11 @@ namespace TestScrapingLauncher
 			}
 		}
 
-		public async Task<DialogResult> MostraEsiti(CEsitoOperazione pEsito, bool pVisualizzaAncheSottoEsiti = false, bool pRinumeraEsiti = false, bool pIgnoraEsitiOk = false)
+		public async Task<DialogResult> MostraEsiti(CEsitoOperazione pEsito, bool pVisualizzaAncheSottoEsiti = false, bool pRinumeraEsiti = false, bool pIgnoraEsitiOk = false, bool mostraColonnaFile = true)
 		{
 			_esito = pEsito;
 			_ignoraEsitiOK = pIgnoraEsitiOk;
+			_mostraColonnaFile = mostraColonnaFile;
 
 			if (pVisualizzaAncheSottoEsiti)
 			{
@@ -263,6 +265,7 @@ namespace TestScrapingLauncher
 
 			filenameCommand = new GridViewCommandColumn("percorsoFile");
 			filenameCommand.HeaderText = "File";
+			filenameCommand.IsVisible = _mostraColonnaFile;
 			filenameCommand.Width = 80;
 			filenameCommand.ImageAlignment = System.Drawing.ContentAlignment.MiddleLeft;
 			filenameCommand.TextAlignment = System.Drawing.ContentAlignment.MiddleRight;
