@@ -78,8 +78,6 @@ public abstract class CWizardEngine
 
     protected abstract Task<CEsitoOperazione<CWizardNextPageResult>> ApplicaRegoleNavigazione(string pIdPagina, WizardDirectionEnum pDirezione);
 
-    public UcWizardPageBase PaginaCorrente => _paginaCorrente;
-
     public void AggiungiPaginaIniziale(UcWizardStartPage pPagina, string pId, string pTitolo, string pTesto)
     {
         AggiungiPagina(pPagina, pId, pTitolo);

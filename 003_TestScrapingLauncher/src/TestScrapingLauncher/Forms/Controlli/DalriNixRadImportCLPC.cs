@@ -2,6 +2,7 @@ using SolteDex.Classi;
 using SolteDex.Classi.Dati.ImportDatiDaGC;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;

@@ -40,9 +40,7 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
             using (FolderBrowserDialog openFileDialog = new FolderBrowserDialog())
             {
                 openFileDialog.Description = "Seleziona la cartella desiderata";
-                openFileDialog.UseDescriptionForTitle = true;
                 openFileDialog.ShowNewFolderButton = true;
-                openFileDialog.AutoUpgradeEnabled = false;
 
                 string FilePath = "";
                 // Mostra la finestra di dialogo e verifica il risultato
