@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms;
-using static SolteDex.Classi.CDatiStationOperazioni;
 using static SolteDex.Classi.CUtility;
 
 namespace TestScrapingLauncher

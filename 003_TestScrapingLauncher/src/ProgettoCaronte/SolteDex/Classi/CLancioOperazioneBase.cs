@@ -11,9 +11,6 @@ using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using TestScrapingLauncher;
 using TestScrapingLauncher.Classi;
-using static SolteDex.ClassiJSON.CniDati;
-using static TestScrapingLauncher.Classi.CAppDBManager;
-using static TestScrapingLauncher.Classi.CListaConfigurazioniProfili;
 
 namespace SolteDex.Classi
 {
