@@ -114,7 +114,7 @@ namespace TestScrapingLauncher.Controlli
         /// <summary>I colori del tema grafico, come per FrmIniziale</summary>
         protected virtual void ApplicaTemaGrafico()
         {
-            AppCaronte.Session.tema?.ConfigurazioneGrafica(this, null);
+            AppCaronte.Session.tema?.ConfigurazioneGrafica(formRef, this);
         }
 
         /// <summary>Pulsante "?" della schermata, visibile quando la schermata ha un aiuto (ridefinisce HelpClick)</summary>
