@@ -38,13 +38,10 @@ namespace TestScrapingLauncher.Controlli
             Controls.Add(cmdHelp);
         }
 
-        public UcBase(FrmIniziale pForm, OperazioniDisponibiliEnum pOperazione, object pPadre) : this()
+        /// <summary>pForm è la finestra principale (FrmIniziale), nella cui zona centrale la schermata si mostra</summary>
+        public UcBase(IFrmPrincipale pForm, OperazioniDisponibiliEnum pOperazione, object pPadre) : this()
         {
-            formRef = pForm;
-        }
-
-        public UcBase(IFrmPrincipale pForm, OperazioniDisponibiliEnum pOperazione, object pPadre) : this(pForm as FrmIniziale, pOperazione, pPadre)
-        {
+            formRef = (FrmIniziale)pForm;
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace TestScrapingLauncher
             _indirizzo = pUsername ?? "";
             _profilo = pProfilo ?? _profilo;
             _operazione = pOperazione;
-            lblTitolo.Text = formRef.GetIconaNomeOperazione(pOperazione).Item2;
+            lblTitolo.Text = formRef.GetIconaNomeOperazione(pOperazione).nomeComando;
             cmdOrdina.Visible = AttivaOrdine;
 
             return await ShowIntoPanelAsync(formRef.RenderingZone);

@@ -292,7 +292,7 @@ public abstract class CWizardEngine
 
     public IFrmPrincipale GetInterfacciaFormEsecuzioneWizard()
     {
-        return _formRef as IFrmPrincipale;
+        return _formRef;
     }
 }
 
