@@ -20,14 +20,14 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
 
         public Func<string, CSceltaCartella, Task<CEsitoOperazione>> OperazioneDopoValidazioneAsync { get; set; }
 
-        public UcSceltaCartella(string pTestoRichiestaFile, string pPaginaSeOK, CSceltaCartella pOggettoBinding, Func<string, CSceltaCartella, Task<CEsitoOperazione>> pFunzioneDopoSceltaFileOK = null)
+        public UcSceltaCartella(string pTestoRichiestaFile, string ProssimaPagina, CSceltaCartella CartellaScelta, Func<string, CSceltaCartella, Task<CEsitoOperazione>> pFunzioneDopoSceltaFileOK = null)
         {
             InitializeComponent();
 
-            OggettoBinding = pOggettoBinding;
+            OggettoBinding = CartellaScelta;
             _testoRichiestaSceltaFile = pTestoRichiestaFile ?? _testoRichiestaSceltaFile;
             lblSceltaFile.Text = _testoRichiestaSceltaFile;
-            _paginaDoveProcedere = pPaginaSeOK;
+            _paginaDoveProcedere = ProssimaPagina;
 
             this.cmdFileSelect.Click += CmdFileSelect_Click;
 
@@ -40,9 +40,7 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
             using (FolderBrowserDialog openFileDialog = new FolderBrowserDialog())
             {
                 openFileDialog.Description = "Seleziona la cartella desiderata";
-                openFileDialog.UseDescriptionForTitle = true;
                 openFileDialog.ShowNewFolderButton = true;
-                openFileDialog.AutoUpgradeEnabled = false;
 
                 string FilePath = "";
                 // Mostra la finestra di dialogo e verifica il risultato
