@@ -11,6 +11,7 @@ using SolteDex.Classi;
 using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms.Controlli;
+using TestScrapingLauncher.Forms;
 using Telerik.WinControls.UI;
 using static TestScrapingLauncher.Forms.FrmIniziale;
 using Telerik.WinControls;
