@@ -32,7 +32,7 @@ namespace TestScrapingLauncher.Classi
         {            
             try
             {
-                _npClient = new NorriNo.CNamedPipesClient(AppCaronte.Session.NPName, NorriNo.Utils.TipoSoftwareClient.Caronte);
+                _npClient = new NorriNo.CNamedPipesClient(AppCaronte.Session.NPName, Guid.Parse(AppCaronte.Session.NPClientID));
                 _npClient.OnRicezioneMessaggio += _npClient_OnRicezioneMessaggio;    
                 AlteRia.CEsitoOperazione connessione = await _npClient.Connetti();                
                 if (!connessione.IsOk)
@@ -443,7 +443,7 @@ namespace TestScrapingLauncher.Classi
 		public async Task<CEsitoOperazione> GetAnagraficaServizi()
         {
             CEsitoOperazione esito = new CEsitoOperazione() { codiceErrore = TipoErroreEnum.nessuno, esito = EsitoOperazioneEnum.ok, descrizione = "" };
-            if(AppCaronte.Session.Brand != EnumBrandSoftware.BelteDex)
+            if(AppCaronte.Session.Brand != EnumBrandSoftware.DalriNixLab)
             {
                 return esito;
             }
@@ -779,10 +779,10 @@ namespace TestScrapingLauncher.Classi
 							tipoFinaleLauncher = MessaggiTrayGeco.Fiscali.TipoFileFiscaleEnum.cu;
 							break;
 						case TipoFileFiscaleEnum.mod770:
-							tipoFinaleLauncher = MessaggiTrayGeco.Fiscali.TipoFileFiscaleEnum.cs;
+							tipoFinaleLauncher = MessaggiTrayGeco.Fiscali.TipoFileFiscaleEnum.mod770;
 							break;
 						case TipoFileFiscaleEnum.cs:
-							tipoFinaleLauncher = MessaggiTrayGeco.Fiscali.TipoFileFiscaleEnum.mod770;
+							tipoFinaleLauncher = MessaggiTrayGeco.Fiscali.TipoFileFiscaleEnum.cs;
 							break;
 						default:
 							tipoFinaleLauncher = MessaggiTrayGeco.Fiscali.TipoFileFiscaleEnum.nessuno;

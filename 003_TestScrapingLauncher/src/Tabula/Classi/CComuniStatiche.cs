@@ -52,7 +52,7 @@ namespace TestScrapingLauncher.Classi
             pForm.Text = AppCaronte.Session.tema != null ? AppCaronte.Session.tema.titolo + " (Versione " + Application.ProductVersion + ")" : CIstanzaScraping.nomeProdotto + " (Versione " + AppCaronte.Versione + ")";
 
             if (!AppCaronte.Session.EseguitoDaLauncher)
-                pForm.Text += " " + AppCaronte.Session.GestoreComunicazioni.urlBaseCrmTMaxLab;
+                pForm.Text += " " + AppCaronte.Session.GestoreComunicazioni.urlBaseCrmBelteDex;
 
             pForm.Text += " - (.Net 8.0)";
         }

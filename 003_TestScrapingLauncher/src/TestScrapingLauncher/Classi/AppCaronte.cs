@@ -25,6 +25,9 @@ public static class AppCaronte
         // Canale NamedPipe del Launcher (opzione -N)
         public static string NPName { get; set; }
 
+        // Id del client NamedPipe dato dal Launcher (opzione -I)
+        public static string NPClientID { get; set; }
+
         public static bool EseguitoDaLauncher => !string.IsNullOrEmpty(NPName);
 
         public static bool EseguitoInDebugVisualStudio => CIstanzaScraping.EsecuzioneDaVisualStudio;

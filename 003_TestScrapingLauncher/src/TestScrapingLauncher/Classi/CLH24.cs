@@ -58,33 +58,41 @@ namespace TestScrapingLauncher.Classi
             return risultato;
         }
 
-        private async Task<CEsitoOperazione> EseguiOperazioneAsync(CCredenzialiCorrenti pCredenzialiCorrenti, CConfigurazioneProfiloCaronte pProfilo)
+        protected virtual Task<CEsitoOperazione> EseguiOperazioneAsync(CCredenzialiCorrenti pCredenzialiCorrenti, CConfigurazioneProfiloCaronte pProfilo)
         {
-            var risultato = new CEsitoOperazione(EsitoOperazioneEnum.InProgress, "Elaborazione h.24");
+            return AccediAlServizioAsync(pProfilo.login_tphone, pProfilo.password_tphone, "https://pbx.t-phone.it/", "https://t-phone.it/");
+        }
+
+        /// <summary>
+        /// Accede con le credenziali del profilo alla pagina di login del servizio; senza credenziali apre la pagina del servizio
+        /// </summary>
+        protected async Task<CEsitoOperazione> AccediAlServizioAsync(string pUtente, string pPassword, string pUrlLogin, string pUrlServizio)
+        {
+            var risultato = new CEsitoOperazione(EsitoOperazioneEnum.InProgress, "Elaborazione " + NomeOperazione);
             try
             {
-                if (!string.IsNullOrEmpty(pProfilo.login_tphone) && !string.IsNullOrEmpty(pProfilo.password_tphone))
+                if (!string.IsNullOrEmpty(pUtente) && !string.IsNullOrEmpty(pPassword))
                 {
-                    await BrowserHost.GestoreBrowser.NavigaEAttendiPagina("https://pbx.t-phone.it/");
+                    await BrowserHost.GestoreBrowser.NavigaEAttendiPagina(pUrlLogin);
                     cancellationTokenSource = new CancellationTokenSource();
                     BrowserHost.GestoreBrowser.SetCancellationToken(cancellationTokenSource);
 
                     // Attende la presenza del pulsante di login
                     if (!await BrowserHost.GestoreBrowser.WaitForVisibility("button[type='submit']"))
                     {
-                        risultato.AssegnaEsito(EsitoOperazioneEnum.Errore, TipoErroreEnum.ErroreImprevisto, "Impossibile accedere all'area di login t-phone del proprio profilo utente");
+                        risultato.AssegnaEsito(EsitoOperazioneEnum.Errore, TipoErroreEnum.ErroreImprevisto, $"Impossibile accedere all'area di login {NomeOperazione} del proprio profilo utente");
                     }
 
                     // Incolla le credenziali nei campi
-                    await BrowserHost.GestoreBrowser.ImpostaTestoCampoForm("username", pProfilo.login_tphone);
-                    await BrowserHost.GestoreBrowser.ImpostaTestoCampoForm("password", pProfilo.password_tphone);
+                    await BrowserHost.GestoreBrowser.ImpostaTestoCampoForm("username", pUtente);
+                    await BrowserHost.GestoreBrowser.ImpostaTestoCampoForm("password", pPassword);
 
                     // Effettua il login cliccando sul pulsante
                     await BrowserHost.GestoreBrowser.querySelectorAllClick("button[type='submit']");
                 }
                 else
                 {
-                    await BrowserHost.GestoreBrowser.NavigaEAttendiPagina("https://t-phone.it/");
+                    await BrowserHost.GestoreBrowser.NavigaEAttendiPagina(pUrlServizio);
                 }
             }
             catch (Exception ex)
@@ -109,10 +117,13 @@ namespace TestScrapingLauncher.Classi
             };
         }
 
+        // Pagina di presentazione del servizio, aperta ai profili demo al posto dell'operazione
+        protected virtual string UrlDemo => "https://www.vendor-site.example/tphone.php";
+
         override protected bool CosaFareSeDemo(CConfigurazioneProfiloCaronte pProfilo)
         {
             base.CosaFareSeDemo(pProfilo);
-            CComuniStatiche.ApriUrlVideoDemo("https://www.vendor-site.example/tphone.php", formRef, this, TipoOperazione, pProfilo);
+            CComuniStatiche.ApriUrlVideoDemo(UrlDemo, formRef, this, TipoOperazione, pProfilo);
             return false;
         }
     }

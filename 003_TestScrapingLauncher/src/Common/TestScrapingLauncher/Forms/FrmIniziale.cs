@@ -1204,7 +1204,7 @@ namespace TestScrapingLauncher.Forms
                 if (CIstanzaScraping.EsecuzioneDaVisualStudio == true)
                 {
                     if (CUtility.CaronteMessageBox($"Si stanno per inviare i condomini di {CIstanzaScraping.nomeProdotto}\n" +
-                                     $"al Crm su canale {AppCaronte.Session.GestoreComunicazioni.urlBaseCrmDalriNixLab}\n\n" +
+                                     $"al Crm su canale {AppCaronte.Session.GestoreComunicazioni.urlBaseCrmBelteDex}\n\n" +
                                      $"Vuoi davvero proseguire ?",
                                "Invio soggetti a Crm",
                                MessageBoxButtons.YesNo,
@@ -2074,7 +2074,7 @@ namespace TestScrapingLauncher.Forms
                 }
                 else if (AppCaronte.Session.Brand == EnumBrandSoftware.DalriNixLab)
                 {
-                    var urlBase = AppCaronte.Session.GestoreComunicazioni.urlBaseCrmDalriNixLab;
+                    var urlBase = AppCaronte.Session.GestoreComunicazioni.urlBaseCrmBelteDex;
 
                     url = urlBase + "/login.php";
 

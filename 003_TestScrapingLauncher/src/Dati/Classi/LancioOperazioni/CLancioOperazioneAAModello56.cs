@@ -82,7 +82,7 @@ namespace TestScrapingLauncher.Classi
 
             try
             {
-                string url_base = AppCaronte.Session.GestoreComunicazioni.urlBaseCrmTMaxLab;
+                string url_base = AppCaronte.Session.GestoreComunicazioni.urlBaseCrmBelteDex;
 
                 #region accesso all-area riservata
                 await this.BrowserHost.GestoreBrowser.NavigaEAttendiPagina(url_base + "/login.php", 30);

@@ -84,7 +84,7 @@ namespace TestScrapingLauncher.Classi
             {
 
                 #region inizializzazioni
-                var url_base = AppCaronte.Session.GestoreComunicazioni.urlBaseCrmTMaxLab;
+                var url_base = AppCaronte.Session.GestoreComunicazioni.urlBaseCrmBelteDex;
                 await BrowserHost.GestoreBrowser.NavigaEAttendiPagina(url_base + "/login.php", 30);
 
                 cancellationTokenSource = new CancellationTokenSource();

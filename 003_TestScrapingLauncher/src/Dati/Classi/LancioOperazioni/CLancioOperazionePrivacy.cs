@@ -120,7 +120,7 @@ namespace TestScrapingLauncher.Classi
                 {
                     risultato.AggiungiSottoEsito(new CEsitoOperazione(EsitoOperazioneEnum.Avviata, "Accesso all'area riservata"), true);
                     #region accesso all-area riservata
-                    string url_base = AppCaronte.Session.GestoreComunicazioni.urlBaseCrmTMaxLab;
+                    string url_base = AppCaronte.Session.GestoreComunicazioni.urlBaseCrmBelteDex;
                     await this.BrowserHost.GestoreBrowser.NavigaEAttendiPagina(url_base + "/login.php", 30);
 
                     cancellationTokenSource = new CancellationTokenSource();

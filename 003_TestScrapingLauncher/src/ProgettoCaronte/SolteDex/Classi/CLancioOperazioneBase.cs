@@ -3,7 +3,6 @@ using System.IO.Compression;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
-using System.Runtime.InteropServices.Marshalling;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Policy;
 using Microsoft.Web.WebView2.WinForms;

@@ -178,7 +178,7 @@ namespace TestScrapingLauncher
                 Classi.AppCaronte.Session.settings.timeout = Decimal.ToInt32(nudTimeout.Value);
                 Classi.AppCaronte.Session.settings.usaAttesaDOMInveceDiCompleted = chkAttendiDOM.Checked;
                 Classi.AppCaronte.Session.attivaGestioneLicenze = !chkDemo.Checked;
-                Classi.AppCaronte.Session.GestoreComunicazioni.urlBaseCrmDalriNixLab = cmbWebService.Text;
+                Classi.AppCaronte.Session.GestoreComunicazioni.urlBaseCrmBelteDex = cmbWebService.Text;
                 Classi.AppCaronte.Session.settings.AttivaArchiviazioneFatture = chkAttivaArchiviazioneFatture.Checked;
                 Classi.AppCaronte.Session.settings.DisabilitaRicezioneSoggettiDaCrm = chkNonRicevereSoggettiCrm.Checked;
                 Classi.AppCaronte.Session.settings.url_api_durc = cmbDurcApiUrl.Text;

@@ -5,12 +5,42 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using TestScrapingLauncher.Controlli;
+using TestScrapingLauncher.Forms.Controlli;
 using TMaxLabCommon;
 
 namespace TestScrapingLauncher.Classi.Operazioni
 {
-    public class CLAssociaSDIAssocia : CLancioOperazioneBase
+    /// <summary>
+    /// Verifica, associazione o eliminazione dell'associazione del codice SDI (indirizzo telematico delle fatture) dei soggetti fiscali: la sceglie l'utente
+    /// </summary>
+    public class CLAssociaSDIVerificaAssocia : CLancioOperazioneBase
     {
+        private TipoSottoOperazioneSDIEnum _sottoOperazione = TipoSottoOperazioneSDIEnum.annulla;
+
+        public CLAssociaSDIVerificaAssocia() : base()
+        {
+            BeforeChoosingSubjects += CLAssociaSDIVerificaAssocia_BeforeChoosingSubjects;
+        }
+
+        private async Task CLAssociaSDIVerificaAssocia_BeforeChoosingSubjects(object sender, BeforeChoosingSubjectsEventArgs e)
+        {
+            using (UcSceltaSottoOperazioneSDI sceltaSottoOperazione = new UcSceltaSottoOperazioneSDI(formRef, TipoOperazione, this))
+            {
+                await sceltaSottoOperazione.MostraForm(TipoOperazione);
+                _sottoOperazione = sceltaSottoOperazione.SottoOperazione;
+            }
+
+            // Per associare serve il codice; senza codice il gestore elimina l'associazione presente
+            string sdi = "";
+            if (_sottoOperazione == TipoSottoOperazioneSDIEnum.associa
+                && (CUtility.ShowInputDialog(ref sdi, 320, 70, "Codice SDI da associare") != DialogResult.OK || string.IsNullOrEmpty(sdi)))
+            {
+                _sottoOperazione = TipoSottoOperazioneSDIEnum.annulla;
+            }
+            GetParametriLancio<CParamsAssociaSDIAssocia>().sdi = sdi;
+            e.Cancel = _sottoOperazione == TipoSottoOperazioneSDIEnum.annulla;
+        }
+
         protected override async Task<CEsitoOperazione> OperazioneAsync(
             CCredenzialiCorrenti pCredenzialiCorrenti,
             CConfigurazioneProfiloCaronte pProfilo)
@@ -38,6 +68,13 @@ namespace TestScrapingLauncher.Classi.Operazioni
                 esito.esito = EsitoOperazioneEnum.errore;
                 esito.descrizione = string.Format("Impossibile eseguire l'operazione {0}", NomeOperazione);
                 return (esito);
+            }
+
+            if (_sottoOperazione == TipoSottoOperazioneSDIEnum.verifica)
+            {
+                return await gestoreVerificaCredenziali.OttieniStatoAssociazioneSDI(pCredenzialiCorrenti.pUserName, pCredenzialiCorrenti.pPassword, pCredenzialiCorrenti.pCodPin,
+                    pCredenzialiCorrenti.listaSoggettiFiscali, cancellationTokenSource.Token, pProfilo.codice_licenza, pProfilo.password_licenza,
+                    parametriElab.AbilitaControlloServiziNeiGestori, parametriElab.MostraBrowser, progress, pProfilo.tipologiaUtenza).ConfigureAwait(false);
             }
 
             esito = await gestoreVerificaCredenziali.AssociaSDI(
