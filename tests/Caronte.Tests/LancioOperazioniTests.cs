@@ -47,12 +47,12 @@ namespace Caronte.Tests
         [Fact]
         public void IstanziaOperazione_OgniPulsanteHaLaSuaClasse_SoloPecESegnalaErroreNonImplementate()
         {
-            AppCaronte.Session.settings = new CConfigurazione();
+            AppCaronte.Session.settings ??= new CConfigurazione();
             using var frm = new FrmIniziale();
             var pulsanti = (Dictionary<string, COpzioniOperazione>)typeof(FrmIniziale)
                 .GetField("_dictComandiLancioOperazioni", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
             using var chiudiMessaggi = new System.Windows.Forms.Timer { Interval = 200 };
-            chiudiMessaggi.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.Close());
+            chiudiMessaggi.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal && !f.InvokeRequired).ToList().ForEach(f => f.Close());
             chiudiMessaggi.Start();
 
             var operazioni = pulsanti.Values.Where(o => o.WizardLancio == null).Select(o => o.operazione)

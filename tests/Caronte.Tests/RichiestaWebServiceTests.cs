@@ -1,7 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Classi.API;
 using Xunit;
 
@@ -32,9 +31,7 @@ namespace Caronte.Tests
                 }
             });
 
-            // indirizzo del Crm impostato come fa la schermata delle opzioni
-            AppCaronte.Session.GestoreComunicazioni.urlBaseCrmBelteDex = indirizzo;
-            var form = new CRichiestaWebService("/api/servizi.php").AggiungiParametro("whois", "caronte");
+            var form = new CRichiestaWebService("/api/servizi.php") { urlBase = indirizzo }.AggiungiParametro("whois", "caronte");
             form.AggiungiIntestazione("cod_cliente", "000123");
             string[] rispostaForm = (await form.PostAsync()).Split('|');
             Assert.Equal("/api/servizi.php", rispostaForm[0]);
