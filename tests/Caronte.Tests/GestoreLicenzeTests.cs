@@ -7,7 +7,7 @@ using Xunit;
 namespace Caronte.Tests
 {
     // Il server licenze è una piccola risposta locale a /script/verifica_servizio.php; il programma è puntato lì
-    // con l'indirizzo dei web service delle opzioni (CComunicazioni.urlBaseCrmDalriNixLab)
+    // con l'indirizzo dei web service delle opzioni (CComunicazioni.urlBaseCrmBelteDex)
     public class GestoreLicenzeTests
     {
         const string CONDOMINIO = "80012345678";
@@ -54,7 +54,7 @@ namespace Caronte.Tests
                 server.Prefixes.Add($"http://127.0.0.1:{porta}/");
                 server.Start();
                 Task ascolto = RispondiLicenze(server);
-                AppCaronte.Session.GestoreComunicazioni.urlBaseCrmDalriNixLab = $"http://127.0.0.1:{porta}";
+                AppCaronte.Session.GestoreComunicazioni.urlBaseCrmBelteDex = $"http://127.0.0.1:{porta}";
 
                 var concessa = Profilo("000100");
                 Assert.True((await concessa.gestoreLicenza.VerificaLicenza(true, true)).IsOk);
@@ -82,7 +82,7 @@ namespace Caronte.Tests
         [Fact]
         public async Task ServerLicenzeIrraggiungibile_NessunServizio()
         {
-            AppCaronte.Session.GestoreComunicazioni.urlBaseCrmDalriNixLab = $"http://127.0.0.1:{PortaLibera()}";
+            AppCaronte.Session.GestoreComunicazioni.urlBaseCrmBelteDex = $"http://127.0.0.1:{PortaLibera()}";
             var profilo = Profilo("000100");
 
             CEsitoOperazione esito = await profilo.gestoreLicenza.VerificaLicenza(true, true);
