@@ -48,7 +48,7 @@ namespace MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles
         /// </summary>
         /// <param name="destinazione"></param>
         /// <param name="sorgente"></param>
-        public static void AggiornaOggettoConReflection(object destinazione, object sorgente)
+        public static void AggiornaOggettoConReflection<T>(T destinazione, T sorgente)
         {
             var lAttributiSorgente = sorgente.GetType().GetProperties();
 

@@ -1303,49 +1303,31 @@ namespace SolteDex.Classi
 
         public CEsitoOperazione<List<CCondominioCSV>> GetListaCondominiInCLPC(string pPercorsoFileCLPC)
         {
-            CEsitoOperazione<List<CCondominioCSV>> esito = new CEsitoOperazione<List<CCondominioCSV>>(EsitoOperazioneEnum.ok, TipoErroreEnum.nonDefinito, "Rilevazione condomini presenti nel file");
-            List<CCondominioCSV> lc = new List<CCondominioCSV>();
-            try
+            return new TestScrapingLauncher.Classi.TracciatiFiles.CFileCLPC().GetListaCondominiInCLPC(pPercorsoFileCLPC);
+        }
+
+        /// <summary>
+        /// Condomini del file CLPC nelle classi di importazione dati (CCondominio)
+        /// </summary>
+        public Task<(CEsitoOperazione, List<CCondominio>)> GetListaCondominiNelFile(string pPercorsoFile)
+        {
+            CEsitoOperazione<List<CCondominioCSV>> esito = GetListaCondominiInCLPC(pPercorsoFile);
+            List<CCondominio> lista = new List<CCondominio>();
+            foreach (CCondominioCSV c in esito.datoAggiuntivo)
             {
-                // Leggo il testo dal file
-                CEsitoOperazione<string> esitoLeggiFile = CUtility.GetTestoDelFile(pPercorsoFileCLPC);
-                esito.AggiungiSottoEsito(esitoLeggiFile);
-                if (!esito.IsOk)
-                    return esito;
-                string testoFile = esitoLeggiFile.datoAggiuntivo;
-                var righe = testoFile.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
-                int nr_condominii = 0;
-                int rigaFile = 0;
-                foreach (string r in righe)
-                {
-                    rigaFile += 1;
-                    if (r.StartsWith("B"))
-                    {
-                        nr_condominii += 1;
-                        CCondominioCSV condominio = new CCondominioCSV();
-                        condominio.c_fisc = ValoreCampo(r, 245, 11);
-                        CComuneGeco? comune = CComuneGeco.GetComuneDaCatastale(ValoreCampo(r, 259, 4));
-                        condominio.comune = comune == null ? string.Empty : comune.Descrizione;
-                        condominio.provincia = comune == null ? string.Empty : comune.CodiceProvincia;
-                        condominio.codice_catastale_comune = comune == null ? string.Empty : comune.CodiceCatastale;
-                        condominio.sigla_provincia = comune == null ? string.Empty : comune.CodiceProvincia;
-                        condominio.nome_cassa1 = "Cassa Contanti presso amministratore";
-                        condominio.nome_fondo1 = "Fondo Accantonamento";
-                        condominio.anno_riferimento = int.Parse(ValoreCampo(r, 26, 4));
-                        // Assegnazione di un codice al condominio importato
-                        AssegnaCodiceCondominio(condominio);
-                        // Inserimento del dato nella lista
-                        lc.Add(condominio);
-                    }
-                }
+                CCondominio condominio = new CCondominio();
+                CUtilityImportazione.AggiornaOggettoConReflection<object>(condominio, c);
+                lista.Add(condominio);
             }
-            catch (Exception ex)
-            {
-                esito.AggiungiSottoEsito(new CEsitoOperazione(EsitoOperazioneEnum.errore, string.Format("Errore imprevisto in '{0}' - '{1}'", CUtility.GetFunzioneChiamante("GetListaCondominiInCLPC"), ex)));
-                AggiungiSottoEsitoErrore($"Lettura file CLPC", TipoErroreEnum.erroreImprevisto, ex.Message);
-            }
-            esito.datoAggiuntivo = lc;
-            return esito;
+            return Task.FromResult<(CEsitoOperazione, List<CCondominio>)>((esito, lista));
+        }
+
+        /// <summary>
+        /// Il file dei comuni (codice catastale, nome, provincia) è quello che Caronte installa nella sua cartella 'Dati'
+        /// </summary>
+        public void ImpostaPercorsoFileComuniCaronte()
+        {
+            CComuneGeco.PercorsoFileComuni = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dati", "770_codici_comuni.txt");
         }
         
         string getCfSconosciuto(string pSezione,string pFoglio,string pParticella,string pEstParticella,string pSubalterno)

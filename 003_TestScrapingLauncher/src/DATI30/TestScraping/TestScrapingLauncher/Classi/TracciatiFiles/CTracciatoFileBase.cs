@@ -6,6 +6,11 @@ public class CTracciatoLeggiDatiContextBase
 {
 }
 
+// Oggetto con i dati letti da un tracciato (LetturaDati)
+public interface IRisultatoLetturaFile
+{
+}
+
 public abstract class CTracciatoFileBase
 {
     public virtual string GetTipoFilePerUtente()

@@ -1,0 +1,60 @@
+using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco;
+using NPOI.XSSF.UserModel;
+using SolteDex;
+using SolteDex.Classi;
+using TestScrapingLauncher.Classi.TracciatiFiles;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Caronte.Tests
+{
+    public class ImportDatiGecoTests
+    {
+        [Fact]
+        public async Task AnagraficheDanea_DiventanoIFileCsvPerGeco()
+        {
+            // File anagrafiche Danea (33 colonne): due proprietari dell'edificio A
+            string cartella = Path.Combine(Path.GetTempPath(), "geco-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(cartella);
+            string xlsx = Path.Combine(cartella, "anagrafiche.xlsx");
+            var workbook = new XSSFWorkbook();
+            var foglio = workbook.CreateSheet();
+            string[] titoli = { "Palazzina", "Gruppo unità", "Progressivo", "Piano", "Interno" };
+            string[][] persone = {
+                new[] { "A", "1", "1", "1", "1", "", "Appartamento", "Pr", "", "Rossi Mario", "", "Via Roma 1", "00100", "Roma", "RM", "IT", "", "", "", "", "", "", "RSSMRA70A01H501U" },
+                new[] { "A", "1", "2", "2", "2", "", "Garage", "Pr", "", "Bianchi Anna", "", "Via Roma 1", "00100", "Roma", "RM", "IT", "", "", "", "", "", "", "BNCNNA75B41H501X" } };
+            for (int r = 0; r <= persone.Length; r++)
+            {
+                var riga = foglio.CreateRow(r);
+                for (int c = 0; c < 33; c++)
+                    riga.CreateCell(c).SetCellValue(r == 0 ? (c < titoli.Length ? titoli[c] : "Colonna " + c) : (c < persone[r - 1].Length ? persone[r - 1][c] : ""));
+            }
+            using (var fs = File.Create(xlsx))
+                workbook.Write(fs);
+
+            var lettura = await new CFileAnagraficheDanea1().LetturaDati<CRisultatoLetturaAnagrafiche>(xlsx, new CTracciatoLeggiDatiContextBase());
+            var request = new CReqImportDatiPerGeco()
+            {
+                Profilo = new CConfigurazioneProfilo(),
+                TipoFileAna = SoftwareImportAnagraficheEnum.MILLESIMO_DANEA1,
+                AnagraficheUlteriori = lettura.datoAggiuntivo.Nominativi,
+                Condomini = new List<CCondominioCSV>() { new CCondominioCSV() { codice = "C80012345678", c_fisc = "80012345678", nome = "Condominio Aurora" } },
+                CartellaDoveSalvareFile = cartella,
+                EffettuaVerificheCatastoAdE = false,
+            };
+
+            // Come FrmIniziale crea la finestra del browser (qui senza ciclo dei messaggi di WinForms); WebView2 non c'è e l'import dai file non ne ha bisogno
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            var esito = await new CGestoreImportDatiGeco(new FrmEdge(MelreRenDLL.CGestoreBrowser.ChiaveGeco.ToString())).ImportazioneDatiDaAltroGestionale(request);
+
+            string[] Righe(string nome) => File.ReadAllLines(Path.Combine(esito.fileProdotto, nome));
+            Assert.Contains("C80012345678;", Righe("condomini.csv")[1]);
+            Assert.Equal(3, Righe("ui.csv").Length);
+            Assert.Contains(Righe("ui.csv"), r => r.Contains(";GAR;") && r.EndsWith("BNCNNA75B41H501X;"));
+            Assert.Equal(new[] { "RSSMRA70A01H501U", "BNCNNA75B41H501X" }, Righe("nominativi.csv").Skip(1).Select(r => r.Split(';')[5]));
+            Assert.Equal(2, Righe("esercizi.csv").Length);
+            Assert.Single(Righe("piano_dei_conti.csv"));
+            Directory.Delete(cartella, true);
+        }
+    }
+}
