@@ -8,8 +8,6 @@ using System.Security.Cryptography;
 using System.Security.Policy;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static SolteDex.Classi.CConfigurazioneAgenziaOperante;
-using static SolteDex.Classi.CImpostazioni;
 using TestScrapingLauncher.Classi;
 using RestSharp;
 using System.Text.Json;

@@ -10,16 +10,16 @@ using Telerik.WinControls;
 using Telerik.WinControls.UI;
 using TestScrapingLauncher;
 using TestScrapingLauncher.Classi;
+using TestScrapingLauncher.Classi.Interfacce;
 using TestScrapingLauncher.Classi.Migrations;
 using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms.Controlli;
 using TestScrapingLauncher.Forms.Controlli.Wizards;
 using TestScrapingLauncher.Forms.Controlli.Wizards.WizardExportCsv;
-using static SolteDex.Classi.UIRadControlUtility;
 
 namespace TestScrapingLauncher.Forms
 {
-    public partial class FrmIniziale : RadForm
+    public partial class FrmIniziale : RadForm, IFrmPrincipale
     {
         #region Properties
 
@@ -466,6 +466,12 @@ namespace TestScrapingLauncher.Forms
         public FrmIniziale()
         {
             InitializeComponent();
+
+            GestoreUserControl = new CGestoreUserControl(this);
+            bottoniToolBar.AddRange(getBottoniToolbar());
+            InizializzaOperazioniBottoni();
+            SetToolTips(new ToolTip(components));
+            ConfiguraTableLayoutPanel();
         }
 
         /// <summary>
@@ -2090,7 +2096,7 @@ namespace TestScrapingLauncher.Forms
                             notizie.AttivaOrdine = false;
 
                             await notizie.GestoreBrowser.InizializzaWebBrowser();
-                            notizie.GestoreBrowser.Naviga(url);
+                            notizie.GestoreBrowser.NavigaVersoPagina(url);
                         }
                     }
 
