@@ -110,7 +110,9 @@ namespace SolteDex.Classi
         {
             try
             {
-                await InizializzaWebBrowser("https://portale.agenziaentrate.gov.it/PortaleWeb/home");
+                // Il browser serve solo alle verifiche catasto (che lo riaprono da sé): senza, i file si generano lo stesso
+                try { await InizializzaWebBrowser("https://portale.agenziaentrate.gov.it/PortaleWeb/home"); }
+                catch (InvalidOperationException ex) { esitoOperazione.AggiungiSottoEsito(new CEsitoOperazione(EsitoOperazioneEnum.avviso, ex.Message), false); }
 
                 CEsitoOperazione esitoElimina = await EliminaFiles();
                 if (!esitoElimina.IsOk)
