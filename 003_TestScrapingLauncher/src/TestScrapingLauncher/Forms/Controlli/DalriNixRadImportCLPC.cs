@@ -2,6 +2,7 @@ using SolteDex.Classi;
 using SolteDex.Classi.Dati.ImportDatiDaGC;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -146,7 +147,7 @@ namespace TestScrapingLauncher
         }
 
         #region Eventi form
-        protected override void AfterShown()
+        protected override void OnAfterShown()
         {
             CaricaComboComuni();
 
@@ -188,9 +189,9 @@ namespace TestScrapingLauncher
         }
         #endregion
 
-        protected override bool Closing()
+        protected override Task<bool> Closing()
         {
-            return true;
+            return Task.FromResult(true);
         }
 
         #endregion
