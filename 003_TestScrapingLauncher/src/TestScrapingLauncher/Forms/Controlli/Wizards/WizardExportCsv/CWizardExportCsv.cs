@@ -369,7 +369,6 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.WizardExportCsv
                 {
                     dialog.Description = descrizione;
                     dialog.ShowNewFolderButton = true;
-                    dialog.UseDescriptionForTitle = true;
                     if (dialog.ShowDialog() == DialogResult.OK)
                     {
                         return new CEsitoOperazione<string>(EsitoOperazioneEnum.OK, "Cartella selezionata con successo.")
