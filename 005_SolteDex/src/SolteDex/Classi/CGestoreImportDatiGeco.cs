@@ -1315,7 +1315,7 @@ namespace SolteDex.Classi
         {
             CEsitoOperazione<List<CCondominioCSV>> esito = GetListaCondominiInCLPC(pPercorsoFile);
             List<CCondominio> lista = new List<CCondominio>();
-            foreach (CCondominioCSV c in esito.datoAggiuntivo)
+            foreach (CCondominioCSV c in esito.datoAggiuntivo ?? new List<CCondominioCSV>())
             {
                 CCondominio condominio = new CCondominio();
                 CUtilityImportazione.AggiornaOggettoConReflection<object>(condominio, c);
