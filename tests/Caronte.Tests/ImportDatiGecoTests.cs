@@ -45,7 +45,15 @@ namespace Caronte.Tests
 
             // Come FrmIniziale crea la finestra del browser (qui senza ciclo dei messaggi di WinForms); WebView2 non c'è e l'import dai file non ne ha bisogno
             WindowsFormsSynchronizationContext.AutoInstall = false;
-            var esito = await new CGestoreImportDatiGeco(new FrmEdge(MelreRenDLL.CGestoreBrowser.ChiaveGeco.ToString())).ImportazioneDatiDaAltroGestionale(request);
+            CEsitoOperazione esito;
+            try
+            {
+                esito = await new CGestoreImportDatiGeco(new FrmEdge(MelreRenDLL.CGestoreBrowser.ChiaveGeco.ToString())).ImportazioneDatiDaAltroGestionale(request);
+            }
+            finally
+            {
+                WindowsFormsSynchronizationContext.AutoInstall = true;
+            }
 
             string[] Righe(string nome) => File.ReadAllLines(Path.Combine(esito.fileProdotto, nome));
             Assert.Contains("C80012345678;", Righe("condomini.csv")[1]);

@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using SolteDex.Classi;
 using TestScrapingLauncher;
 using TestScrapingLauncher.Forms;

@@ -46,10 +46,10 @@ namespace TestScrapingLauncher.Classi
             {
                 bool esistonoUltimiParametriLancio = (ultimiParametriLancio != null);
                 rispostaParametriProfili = await frmSceltaDate.MostraForm(
-                                            pTipoOperazione: TipoOperazione,
-                                            pAnnoDefault: (esistonoUltimiParametriLancio) ? ultimiParametriLancio.Anno : DateTime.Now.Year - 1,
-                                            pAnnoMassimo: null,
-                                            pParametriAggiuntivi: new UcSceltaAnno.UcSceltaAnnoParams
+                                            pOperazione: TipoOperazione,
+                                            pAnnoDa: (esistonoUltimiParametriLancio) ? ultimiParametriLancio.Anno : DateTime.Now.Year - 1,
+                                            pAnnoA: null,
+                                            pParametri: new UcSceltaAnno.UcSceltaAnnoParams
                                             {
                                                 EtichettaAnnoDa = new UcSceltaAnno.CLabelParams("Anno di riferimento CU", true),
                                                 DownloadFile = new UcSceltaAnno.CCheckBoxParams("Scarica anche i pdf dell'intera certificazione.", true, esistonoUltimiParametriLancio && ultimiParametriLancio.DownloadFile),
@@ -290,7 +290,7 @@ namespace TestScrapingLauncher.Classi
                 Logga("Errore nella generazione file certificazioni", Color.Red);
                 using (UcListaEsiti frmMostraEsiti = new UcListaEsiti(formRef, TipoOperazione, formRef))
                 {
-                    await frmMostraEsiti.MostraEsiti(contenutoRisposta, mostraColonnaFile: false, mostraStipula: false, mostraTab: false);
+                    await frmMostraEsiti.MostraEsiti(contenutoRisposta, mostraColonnaFile: false);
                 }
             }
         }

@@ -209,8 +209,8 @@ namespace TestScrapingLauncher
             cmdVerifica.Visible = this.AbilitaVerifica;
 
             var iconaNomeOperazione = formRef.GetIconaNomeOperazione(_operazione);
-            var icona = iconaNomeOperazione.Icona;
-            var nomeOpe = iconaNomeOperazione.NomeOperazione;
+            var icona = iconaNomeOperazione.radSvgImage;
+            var nomeOpe = iconaNomeOperazione.nomeComando;
             this.picIconaOperazione.SvgImage = icona;
             this.lblTitoloOperazione.Text = string.IsNullOrEmpty(nomeOpe) ? "Elenco documenti" : nomeOpe;
 

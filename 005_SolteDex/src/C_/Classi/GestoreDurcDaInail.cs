@@ -104,6 +104,7 @@ namespace SolteDex.Classi
         {
             List<CApiDurcElencoPraticheResponse> elencoDaPopolare = _listaDurcDaElaborare.Where(x=>x.cf == cf).ToList();
             foreach (var elemento in elencoDaPopolare) {
+                elemento.erroriNelDownloadPdf = string.IsNullOrEmpty(nomeFilePdfScaricato);
                 if (elemento.origine == OrigineRichiestaDurcEnum.CSV)
                 {
                     elemento.linkFileDurc = nomeFilePdfScaricato;
@@ -468,6 +469,7 @@ namespace SolteDex.Classi
         public string data_richiesta_piu_vecchia { get; set; }
         public Boolean durc_disponibile { get; set; }
         public string linkFileDurc { get; set; }
+        public bool erroriNelDownloadPdf { get; set; }
         public OrigineRichiestaDurcEnum origine { get; set; }
     }
     #endregion

@@ -2380,8 +2380,8 @@ namespace TestScrapingLauncher.Forms
             {
                 CEsitoOperazione esito = new();
 
-                //Prendo la prima finestra UcBrowser
-                var frmBrowser = this.GestoreUserControl.GetUcBaseFromType<UcBrowser>().FirstOrDefault();
+                //Prendo la finestra del browser delle operazioni (i gestori lavorano su FrmEdge)
+                var frmBrowser = this.FinestraBrowser;
 
                 if (frmBrowser == null)
                 {

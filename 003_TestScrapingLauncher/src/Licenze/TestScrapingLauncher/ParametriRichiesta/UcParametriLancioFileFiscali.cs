@@ -56,8 +56,8 @@ namespace TestScrapingLauncher
 			this.operazione = pOperazione;
 			SolteDex.Classi.CRispostaParametriLancio risultato = new SolteDex.Classi.CRispostaParametriLancio();
 			var formInfo = formRef.GetIconaNomeOperazione(operazione);
-			Telerik.WinControls.RadSvgImage icona = formInfo.Icona;
-			string nomeOperazione = formInfo.NomeCliente;
+			Telerik.WinControls.RadSvgImage icona = formInfo.radSvgImage;
+			string nomeOperazione = formInfo.nomeComando;
 			picIconaOperazione.SvgImage = icona;
 			lblTitoloOperazione.Text = nomeOperazione;
 			if (await ShowIntoPanelAsync(formRef.RenderingZone) == DialogResult.OK)

@@ -141,10 +141,11 @@ namespace SolteDex.Classi
 
 
 
-        public CEsitoSoggetto AggiungiEsitoSoggetto(string pIdentificativoSoggetto, EsitoOperazioneEnum pEsito, TipoErroreEnum pCodice, string pDescrizione, bool pModificaEsitoGlobale = true, string pPercorsoFile="")
+        public CEsitoSoggetto AggiungiEsitoSoggetto(string pIdentificativoSoggetto, EsitoOperazioneEnum pEsito, TipoErroreEnum pCodice, string pDescrizione, bool pModificaEsitoGlobale = true, string pPercorsoFile="", OperazioneSuFileEnum pOperazioneSuFile = OperazioneSuFileEnum.nessunaOperazione)
         {
             CEsitoSoggetto esitoSoggetto = new CEsitoSoggetto(pIdentificativoSoggetto, pEsito, pCodice, pDescrizione);
             esitoSoggetto.percorsoFile = pPercorsoFile;
+            esitoSoggetto.operazioneSuFile = pOperazioneSuFile;
             listaEsitiSoggetti.Add(esitoSoggetto);
             if (pModificaEsitoGlobale && esitoSoggetto.esito > this.esito)
             {

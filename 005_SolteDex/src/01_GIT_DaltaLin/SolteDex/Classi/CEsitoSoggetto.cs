@@ -27,6 +27,7 @@ namespace SolteDex.Classi
         // inserirvi informazioni extra
         public object datoAggiuntivo { get; set; } = null;
         public string percorsoFile { get; set; } = "";
+        public OperazioneSuFileEnum operazioneSuFile { get; set; } = OperazioneSuFileEnum.nessunaOperazione;
 
         public CEsitoSoggetto(string pIdentificativoSoggetto, EsitoOperazioneEnum pEsito, TipoErroreEnum pCodice, string pDescrizione)
         {

@@ -39,7 +39,7 @@ namespace SolteDex.Classi
     CDatiFattura pDatiFattura,
     List<CDatiFattura> pListaFatture,
     MelreRenDLL.Classi.Dati.IFatturaStorage pFatturaStorage,
-    bool pDaScraper)
+    bool pDaScraper = false)
         {
             CEsitoOperazione esito = new CEsitoOperazione(EsitoOperazioneEnum.ok, TipoErroreEnum.nonDefinito, "Converti xml fattura " + pPercorsoFileXml + " e leggi dati dettaglio");
             try
