@@ -48,6 +48,9 @@ namespace TestScrapingLauncher
             pnlComandi.Controls.AddRange(new Control[] { cmdChiudi, cmdFinestra, cmdOrdina, txtIndirizzo, lblTitolo });
 
             webBrowser.Dock = DockStyle.Fill;
+            // visibile solo quando il motore del browser è partito: senza runtime WebView2 il controllo non si disegna
+            webBrowser.Visible = false;
+            webBrowser.CoreWebView2InitializationCompleted += (s, e) => webBrowser.Visible = e.IsSuccess;
             Controls.Add(webBrowser);
             Controls.Add(pnlComandi);
 
