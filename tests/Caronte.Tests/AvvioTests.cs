@@ -31,33 +31,39 @@ namespace Caronte.Tests
         [Fact]
         public void FrmIniziale_RegistraUnPulsanteDiLancioPerOgniOperazione()
         {
-            using var frm = new FrmIniziale();
+            ThreadUI.Esegui(() =>
+            {
+                using var frm = new FrmIniziale();
 
-            List<string> pulsanti = Enum.GetValues(typeof(OperazioniDisponibiliEnum)).Cast<OperazioniDisponibiliEnum>()
-                .Where(x => x != OperazioniDisponibiliEnum.segnalaErrore)
-                .Select(x => frm.GetIconaNomeOperazione(x).nomeComando)
-                .Where(x => !string.IsNullOrEmpty(x)).ToList();
+                List<string> pulsanti = Enum.GetValues(typeof(OperazioniDisponibiliEnum)).Cast<OperazioniDisponibiliEnum>()
+                    .Where(x => x != OperazioniDisponibiliEnum.segnalaErrore)
+                    .Select(x => frm.GetIconaNomeOperazione(x).nomeComando)
+                    .Where(x => !string.IsNullOrEmpty(x)).ToList();
 
-            Assert.Equal(27, pulsanti.Count);
-            Assert.Equal(27, pulsanti.Distinct().Count());
+                Assert.Equal(27, pulsanti.Count);
+                Assert.Equal(27, pulsanti.Distinct().Count());
+            });
         }
 
         [Fact]
-        public async Task CaricaConfigurazione_SenzaDbNessunProfilo_PoiRestituisceIlProfiloSalvato()
+        public void CaricaConfigurazione_SenzaDbNessunProfilo_PoiRestituisceIlProfiloSalvato()
         {
-            using var frm = new FrmIniziale { SplashInFaseInizializzazione = true };
+            ThreadUI.Esegui(async () =>
+            {
+                using var frm = new FrmIniziale { SplashInFaseInizializzazione = true };
 
-            await frm.CaricaConfigurazione(false);
-            Assert.Empty(AppCaronte.Session.settings.lstProfili);
+                await frm.CaricaConfigurazione(false);
+                Assert.Empty(AppCaronte.Session.settings.lstProfili);
 
-            AppCaronte.Session.settings.lstProfili.Add(new CConfigurazioneProfiloCaronte { nome = "Studio Rossi", codice_licenza = "000123" });
-            frm.SalvaConfigurazione();
-            AppCaronte.Session.settings = null;
+                AppCaronte.Session.settings.lstProfili.Add(new CConfigurazioneProfiloCaronte { nome = "Studio Rossi", codice_licenza = "000123" });
+                frm.SalvaConfigurazione();
+                AppCaronte.Session.settings = null;
 
-            await frm.CaricaConfigurazione(false);
-            CConfigurazioneProfiloCaronte profilo = Assert.Single(AppCaronte.Session.settings.lstProfili);
-            Assert.Equal("Studio Rossi", profilo.nome);
-            Assert.Equal("000123", profilo.codice_licenza);
+                await frm.CaricaConfigurazione(false);
+                CConfigurazioneProfiloCaronte profilo = Assert.Single(AppCaronte.Session.settings.lstProfili);
+                Assert.Equal("Studio Rossi", profilo.nome);
+                Assert.Equal("000123", profilo.codice_licenza);
+            });
         }
     }
 }

@@ -9,41 +9,47 @@ namespace Caronte.Tests
     {
         // Su Linux WebView2 non ha runtime: lo scarico Poste BPIOL arriva fino al browser e finisce in un esito di errore
         [Fact]
-        public async Task ScaricoPosteBPIOL_SenzaRuntimeWebView2_FinisceInErrore()
+        public void ScaricoPosteBPIOL_SenzaRuntimeWebView2_FinisceInErrore()
         {
-            using (var finestra = new FrmEdge(CGestoreBrowser.ChiaveGeco.ToString()))
+            ThreadUI.Esegui(async () =>
             {
-                var richiesta = new CBPIOLRichiesta();
-                richiesta.AggiungiCondominio("AZ001", "80012345678", "Condominio Via Roma")
-                         .AggiungiContoCorrente("IT60X0542811101000000123456", PosteBPIOLTipoDocumento.FileRH,
-                                                new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), Path.Combine(Path.GetTempPath(), "rh.txt"));
+                using (var finestra = new FrmEdge(CGestoreBrowser.ChiaveGeco.ToString()))
+                {
+                    var richiesta = new CBPIOLRichiesta();
+                    richiesta.AggiungiCondominio("AZ001", "80012345678", "Condominio Via Roma")
+                             .AggiungiContoCorrente("IT60X0542811101000000123456", PosteBPIOLTipoDocumento.FileRH,
+                                                    new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), Path.Combine(Path.GetTempPath(), "rh.txt"));
 
-                CEsitoOperazione esito = await finestra.DownloadDatiBPIOLAsync(richiesta, new CancellationTokenSource(), "", "", false);
+                    CEsitoOperazione esito = await finestra.DownloadDatiBPIOLAsync(richiesta, new CancellationTokenSource(), "", "", false);
 
-                Assert.Equal(EsitoOperazioneEnum.errore, esito.esito);
-                Assert.Contains("inizializzazione del modulo webBrowser/webView2", esito.descrizione);
-                Assert.True(finestra.PresenzaErrori);
-            }
+                    Assert.Equal(EsitoOperazioneEnum.errore, esito.esito);
+                    Assert.Contains("inizializzazione del modulo webBrowser/webView2", esito.descrizione);
+                    Assert.True(finestra.PresenzaErrori);
+                }
+            });
         }
 
         // Scarico fatture AdE (come CLFatture.OperazioneSync) e verifica delle credenziali (come FrmIniziale.VerificaCredenziali):
         // il login e la navigazione partono dal browser, che qui non ha runtime, e finiscono nel suo errore
         [Fact]
-        public async Task FattureELogin_SenzaRuntimeWebView2_FinisconoInErrore()
+        public void FattureELogin_SenzaRuntimeWebView2_FinisconoInErrore()
         {
-            using (var finestra = new FrmEdge(CGestoreBrowser.ChiaveGeco.ToString()))
+            ThreadUI.Esegui(async () =>
             {
-                CEsitoOperazione esitoFatture = finestra.OttieniFattureXMLSync("utente", "password", "pin", new DateTime(2024, 1, 1), new DateTime(2024, 3, 31),
-                    new List<string> { "80012345678" }, new List<string>(), new List<string>(), new CancellationTokenSource(), "", "", false,
-                    pCartellaDownloadFileFatture: Path.GetTempPath());
-                CEsitoOperazione esitoLogin = await finestra.VerificaAutenticazioneAsync("utente", "password", "pin", new CancellationTokenSource());
-
-                foreach (CEsitoOperazione esito in new[] { esitoFatture, esitoLogin })
+                using (var finestra = new FrmEdge(CGestoreBrowser.ChiaveGeco.ToString()))
                 {
-                    Assert.Equal(EsitoOperazioneEnum.errore, esito.esito);
-                    Assert.Contains("inizializzazione del modulo webBrowser/webView2", esito.descrizione);
+                    CEsitoOperazione esitoFatture = finestra.OttieniFattureXMLSync("utente", "password", "pin", new DateTime(2024, 1, 1), new DateTime(2024, 3, 31),
+                        new List<string> { "80012345678" }, new List<string>(), new List<string>(), new CancellationTokenSource(), "", "", false,
+                        pCartellaDownloadFileFatture: Path.GetTempPath());
+                    CEsitoOperazione esitoLogin = await finestra.VerificaAutenticazioneAsync("utente", "password", "pin", new CancellationTokenSource());
+
+                    foreach (CEsitoOperazione esito in new[] { esitoFatture, esitoLogin })
+                    {
+                        Assert.Equal(EsitoOperazioneEnum.errore, esito.esito);
+                        Assert.Contains("inizializzazione del modulo webBrowser/webView2", esito.descrizione);
+                    }
                 }
-            }
+            });
         }
     }
 }

@@ -3,7 +3,6 @@ using NPOI.XSSF.UserModel;
 using SolteDex;
 using SolteDex.Classi;
 using TestScrapingLauncher.Classi.TracciatiFiles;
-using System.Windows.Forms;
 using Xunit;
 
 namespace Caronte.Tests
@@ -43,17 +42,13 @@ namespace Caronte.Tests
                 EffettuaVerificheCatastoAdE = false,
             };
 
-            // Come FrmIniziale crea la finestra del browser (qui senza ciclo dei messaggi di WinForms); WebView2 non c'è e l'import dai file non ne ha bisogno
-            WindowsFormsSynchronizationContext.AutoInstall = false;
-            CEsitoOperazione esito;
-            try
+            // Come FrmIniziale crea la finestra del browser, sul thread delle finestre; WebView2 non c'è e l'import dai file non ne ha bisogno
+            CEsitoOperazione esito = null;
+            ThreadUI.Esegui(async () =>
             {
-                esito = await new CGestoreImportDatiGeco(new FrmEdge(MelreRenDLL.CGestoreBrowser.ChiaveGeco.ToString())).ImportazioneDatiDaAltroGestionale(request);
-            }
-            finally
-            {
-                WindowsFormsSynchronizationContext.AutoInstall = true;
-            }
+                using (FrmEdge finestraBrowser = new FrmEdge(MelreRenDLL.CGestoreBrowser.ChiaveGeco.ToString()))
+                    esito = await new CGestoreImportDatiGeco(finestraBrowser).ImportazioneDatiDaAltroGestionale(request);
+            });
 
             string[] Righe(string nome) => File.ReadAllLines(Path.Combine(esito.fileProdotto, nome));
             Assert.Contains("C80012345678;", Righe("condomini.csv")[1]);

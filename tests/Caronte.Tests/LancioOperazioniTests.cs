@@ -47,22 +47,25 @@ namespace Caronte.Tests
         [Fact]
         public void IstanziaOperazione_OgniPulsanteHaLaSuaClasse_SoloPecESegnalaErroreNonImplementate()
         {
-            AppCaronte.Session.settings ??= new CConfigurazione();
-            using var frm = new FrmIniziale();
-            var pulsanti = (Dictionary<string, COpzioniOperazione>)typeof(FrmIniziale)
-                .GetField("_dictComandiLancioOperazioni", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
-            using var chiudiMessaggi = new System.Windows.Forms.Timer { Interval = 200 };
-            chiudiMessaggi.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal && !f.InvokeRequired).ToList().ForEach(f => f.Close());
-            chiudiMessaggi.Start();
-
-            var operazioni = pulsanti.Values.Where(o => o.WizardLancio == null).Select(o => o.operazione)
-                .Concat(_classeAttesa.Keys).Append(OperazioniDisponibiliEnum.segnalaErrore).Distinct();
-            foreach (OperazioniDisponibiliEnum operazione in operazioni)
+            ThreadUI.Esegui(() =>
             {
-                CLancioOperazioneBase creata = CLancioOperazioneBase.IstanziaOperazione("Prova", operazione, null, AppCaronte.Session.settings, frm);
-                Assert.True(_classeAttesa.TryGetValue(operazione, out Type attesa) ? creata?.GetType() == attesa : creata == null, operazione.ToString());
-            }
-            Assert.Equal(new[] { OperazioniDisponibiliEnum.pec }, pulsanti.Values.Where(o => o.WizardLancio == null && !_classeAttesa.ContainsKey(o.operazione)).Select(o => o.operazione).ToArray());
+                AppCaronte.Session.settings ??= new CConfigurazione();
+                using var frm = new FrmIniziale();
+                var pulsanti = (Dictionary<string, COpzioniOperazione>)typeof(FrmIniziale)
+                    .GetField("_dictComandiLancioOperazioni", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
+                using var chiudiMessaggi = new System.Windows.Forms.Timer { Interval = 200 };
+                chiudiMessaggi.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal && !f.InvokeRequired).ToList().ForEach(f => f.Close());
+                chiudiMessaggi.Start();
+
+                var operazioni = pulsanti.Values.Where(o => o.WizardLancio == null).Select(o => o.operazione)
+                    .Concat(_classeAttesa.Keys).Append(OperazioniDisponibiliEnum.segnalaErrore).Distinct();
+                foreach (OperazioniDisponibiliEnum operazione in operazioni)
+                {
+                    CLancioOperazioneBase creata = CLancioOperazioneBase.IstanziaOperazione("Prova", operazione, null, AppCaronte.Session.settings, frm);
+                    Assert.True(_classeAttesa.TryGetValue(operazione, out Type attesa) ? creata?.GetType() == attesa : creata == null, operazione.ToString());
+                }
+                Assert.Equal(new[] { OperazioniDisponibiliEnum.pec }, pulsanti.Values.Where(o => o.WizardLancio == null && !_classeAttesa.ContainsKey(o.operazione)).Select(o => o.operazione).ToArray());
+            });
         }
     }
 }

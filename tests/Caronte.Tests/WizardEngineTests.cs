@@ -18,9 +18,8 @@ namespace Caronte.Tests
             List<string> pagine = new List<string>();
             string portaTornandoIndietro = null, serverLetto = null;
             CEsitoOperazione esito = null;
-            Exception errore = null;
 
-            Thread ui = new Thread(() =>
+            ThreadUI.Esegui(async () =>
             {
                 FrmIniziale frm = new FrmIniziale();
                 UcWizardPageBase Pagina() => frm.RenderingZone.Controls.OfType<UcWizardPageBase>().LastOrDefault();
@@ -40,49 +39,28 @@ namespace Caronte.Tests
                 System.Windows.Forms.Timer dialoghi = new System.Windows.Forms.Timer { Interval = 50 };
                 dialoghi.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.Close());
                 dialoghi.Start();
-                System.Windows.Forms.Timer avvio = new System.Windows.Forms.Timer { Interval = 1 };
-                avvio.Tick += async (s, e) =>
-                {
-                    avvio.Stop();
-                    try
-                    {
-                        Type tipoWizard = typeof(CStatoWizardTest).Assembly.GetType("TestScrapingLauncher.Forms.Controlli.Wizards.TestWizard.CWizardTest");
-                        object wizard = Activator.CreateInstance(tipoWizard);
-                        Task<CEsitoOperazione> fine = (Task<CEsitoOperazione>)tipoWizard.GetMethod("AvviaWizard").Invoke(wizard, new object[] { frm, frm });
-                        ((CWizardEngine<CStatoWizardTest>)tipoWizard.GetProperty("MotoreWizard").GetValue(wizard)).Stato.IndirizzoDelServer = "db.locale";
-                        await Task.Delay(100);
-                        pagine.Add(Pagina().Id);
+                Type tipoWizard = typeof(CStatoWizardTest).Assembly.GetType("TestScrapingLauncher.Forms.Controlli.Wizards.TestWizard.CWizardTest");
+                object wizard = Activator.CreateInstance(tipoWizard);
+                Task<CEsitoOperazione> fine = (Task<CEsitoOperazione>)tipoWizard.GetMethod("AvviaWizard").Invoke(wizard, new object[] { frm, frm });
+                ((CWizardEngine<CStatoWizardTest>)tipoWizard.GetProperty("MotoreWizard").GetValue(wizard)).Stato.IndirizzoDelServer = "db.locale";
+                await Task.Delay(100);
+                pagine.Add(Pagina().Id);
 
-                        await Premi(true);
-                        serverLetto = Campo("txtIndirizzoServer");
-                        await Premi(true); // porta vuota
-                        Pagina().Controls.Find("txtPortaServer", true)[0].Text = "5432";
-                        await Premi(true);
-                        await Premi(false);
-                        portaTornandoIndietro = Campo("txtPortaServer");
-                        await Premi(true);
-                        await Premi(true);
-                        await Premi(true);
-                        await Premi(true); // Fine
-                        esito = await fine;
-                    }
-                    catch (Exception ex)
-                    {
-                        errore = ex;
-                    }
-                    finally
-                    {
-                        Application.ExitThread();
-                    }
-                };
-                avvio.Start();
-                Application.Run();
+                await Premi(true);
+                serverLetto = Campo("txtIndirizzoServer");
+                await Premi(true); // porta vuota
+                Pagina().Controls.Find("txtPortaServer", true)[0].Text = "5432";
+                await Premi(true);
+                await Premi(false);
+                portaTornandoIndietro = Campo("txtPortaServer");
+                await Premi(true);
+                await Premi(true);
+                await Premi(true);
+                await Premi(true); // Fine
+                esito = await fine;
+                dialoghi.Stop();
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            Assert.True(ui.Join(TimeSpan.FromSeconds(60)), "wizard fermo");
 
-            Assert.Null(errore);
             Assert.Equal(new[] { "PaginaIniziale", "ConnessioneDB", "ConnessioneDB", "DestinazioneBackup", "ConnessioneDB",
                                  "DestinazioneBackup", "EsecuzioneBackup", "PaginaFinale", "chiuso" }, pagine);
             Assert.Equal("db.locale", serverLetto);      // lo stato è condiviso con le pagine
