@@ -235,7 +235,7 @@ namespace MelreRenDLL
 		{
 			try
 			{
-				if (webBrowser.CoreWebView2 == null) await InizializzaWebBrowser();
+				if (webBrowser.CoreWebView2 == null) return (await InizializzaWebBrowser()).IsOk;
 				
 				return true;
 			}
