@@ -9,24 +9,9 @@ namespace Caronte.Tests
     // La cartella dati è quella dell'utente: caronte.db e configurazione.json già presenti sono messi da parte e rimessi al loro posto.
     public class AvvioTests : IDisposable
     {
-        private readonly string[] _fileDati = { CLiteDB.GetConnectionString(), AppSettings<CConfigurazione>.PercorsoFileConfigurazione };
+        private readonly DatiUtenteDaParte _datiUtente = new DatiUtenteDaParte();
 
-        public AvvioTests()
-        {
-            foreach (string file in _fileDati.Where(File.Exists))
-            {
-                File.Move(file, file + ".test");
-            }
-        }
-
-        public void Dispose()
-        {
-            foreach (string file in _fileDati)
-            {
-                File.Delete(file);
-                if (File.Exists(file + ".test")) File.Move(file + ".test", file);
-            }
-        }
+        public void Dispose() => _datiUtente.Dispose();
 
         [Fact]
         public void FrmIniziale_RegistraUnPulsanteDiLancioPerOgniOperazione()

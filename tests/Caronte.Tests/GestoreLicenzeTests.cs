@@ -1,25 +1,17 @@
 using System.Net;
-using System.Net.Sockets;
+using System.Reflection;
+using Launcher;
 using SolteDex.Classi;
 using TestScrapingLauncher.Classi;
 using Xunit;
 
 namespace Caronte.Tests
 {
-    // Il server licenze è una piccola risposta locale a /script/verifica_servizio.php; il programma è puntato lì
-    // con l'indirizzo dei web service delle opzioni (CComunicazioni.urlBaseCrmBelteDex)
-    public class GestoreLicenzeTests
+    // Il server licenze di una licenza concessa è una piccola risposta locale a /script/verifica_servizio.php (il sostituto del server
+    // licenze rifiuta sempre); il programma è puntato lì con l'indirizzo dei web service delle opzioni (CComunicazioni.urlBaseCrmBelteDex)
+    public class GestoreLicenzeTests : ConServerApi
     {
         const string CONDOMINIO = "80012345678";
-
-        static int PortaLibera()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int porta = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return porta;
-        }
 
         static async Task RispondiLicenze(HttpListener pServer)
         {
@@ -28,9 +20,7 @@ namespace Caronte.Tests
                 HttpListenerContext ctx;
                 try { ctx = await pServer.GetContextAsync(); } catch { return; }
                 string risposta = ctx.Request.Url.AbsolutePath != "/script/verifica_servizio.php" ? "" :
-                    ctx.Request.QueryString["cod_cliente"] == "000100"
-                        ? "{\"return\":1,\"contents\":\"\",\"ragione_sociale\":\"Studio Rossi\",\"servizi\":[{\"codice\":\"DURC\",\"attivo\":1,\"condomini\":[\"" + CONDOMINIO + "\"]}]}"
-                        : "{\"return\":-1,\"contents\":\"Licenza non valida\",\"servizi\":[{\"codice\":\"CAR\",\"attivo\":1}]}";
+                    "{\"return\":1,\"contents\":\"\",\"ragione_sociale\":\"Studio Rossi\",\"servizi\":[{\"codice\":\"DURC\",\"attivo\":1,\"condomini\":[\"" + CONDOMINIO + "\"]}]}";
                 byte[] corpo = System.Text.Encoding.UTF8.GetBytes(risposta);
                 ctx.Response.StatusCode = risposta == "" ? 404 : 200;
                 await ctx.Response.OutputStream.WriteAsync(corpo, 0, corpo.Length);
@@ -48,7 +38,7 @@ namespace Caronte.Tests
         [Fact]
         public async Task Licenza_ConcedeSoloIServiziCheIlServerRiporta()
         {
-            int porta = PortaLibera();
+            int porta = Sostituti.PortaLibera();
             using (var server = new HttpListener())
             {
                 server.Prefixes.Add($"http://127.0.0.1:{porta}/");
@@ -66,13 +56,7 @@ namespace Caronte.Tests
                 Assert.False(concessa.gestoreLicenza.OperazioneConsentita(OperazioniDisponibiliEnum.downloadFattureElettroniche, concessa));
                 Assert.Equal(new[] { "CAR" }, CGestoreLicenze.getServiziNecessariPerOperazione(OperazioniDisponibiliEnum.downloadFattureElettroniche, concessa));
 
-                // licenza rifiutata: i servizi che la risposta elenca non contano
-                var rifiutata = Profilo("000200");
-                CEsitoOperazione esito = await rifiutata.gestoreLicenza.VerificaLicenza(true, true);
-                Assert.False(esito.IsOk);
-                Assert.Equal("Licenza non valida", esito.descrizione);
-                Assert.False(rifiutata.gestoreLicenza.OperazioneConsentita(OperazioniDisponibiliEnum.downloadFattureElettroniche, rifiutata));
-                var consentite = CGestoreLicenze.GetOperazioniConsentite(new List<CConfigurazioneProfiloCaronte> { concessa, rifiutata });
+                var consentite = CGestoreLicenze.GetOperazioniConsentite(new List<CConfigurazioneProfiloCaronte> { concessa });
                 Assert.Contains(OperazioniDisponibiliEnum.verificaDurc, consentite);
                 Assert.DoesNotContain(OperazioniDisponibiliEnum.downloadFattureElettroniche, consentite);
                 server.Stop();
@@ -82,7 +66,7 @@ namespace Caronte.Tests
         [Fact]
         public async Task ServerLicenzeIrraggiungibile_NessunServizio()
         {
-            AppCaronte.Session.GestoreComunicazioni.urlBaseCrmBelteDex = $"http://127.0.0.1:{PortaLibera()}";
+            AppCaronte.Session.GestoreComunicazioni.urlBaseCrmBelteDex = $"http://127.0.0.1:{Sostituti.PortaLibera()}";
             var profilo = Profilo("000100");
 
             CEsitoOperazione esito = await profilo.gestoreLicenza.VerificaLicenza(true, true);
@@ -90,6 +74,44 @@ namespace Caronte.Tests
             Assert.False(esito.IsOk);
             Assert.Equal(CEsitoVerificaLicenzaEnum.erroreComunicazione, profilo.gestoreLicenza.datiLicenza.esitoVerificaLicenza);
             Assert.False(profilo.gestoreLicenza.OperazioneConsentita(OperazioniDisponibiliEnum.verificaDurc, profilo));
+        }
+
+        // Il server licenze sostituto (stubs/ServerApi, già puntato da ConServerApi) e il Launcher sostituto (stubs/Launcher, -N/-I)
+        // rifiutano la licenza e l'anagrafica: nessun servizio, nessuna operazione su licenza
+        [Fact]
+        public async Task Licenza_RifiutataDalServerEDalLauncherSostituti()
+        {
+            var suHttp = Profilo("000100");
+            var esitiHttp = (await suHttp.gestoreLicenza.VerificaLicenza(true, true), (await suHttp.gestoreLicenza.GetDatiAnagraficiDaLicenzaCrmTupla("000100", "pwd")).Item1);
+
+            string canale = "caronte-test-" + Guid.NewGuid().ToString("N");
+            CLauncher.Avvia(canale);
+            AppCaronte.Session.NPName = canale;
+            AppCaronte.Session.NPClientID = Guid.NewGuid().ToString();
+            try
+            {
+                Assert.True((await AppCaronte.Session.GestoreComunicazioni.StartClientNamedPipes()).IsOk);
+                var daLauncher = Profilo("000100");
+                var esitiLauncher = (await daLauncher.gestoreLicenza.VerificaLicenza(true, true), (await daLauncher.gestoreLicenza.GetDatiAnagraficiDaLicenzaCrmTupla("000100", "pwd")).Item1);
+
+                foreach (var (profilo, (licenza, anagrafica)) in new[] { (suHttp, esitiHttp), (daLauncher, esitiLauncher) })
+                {
+                    Assert.False(licenza.IsOk);
+                    Assert.Equal("Licenza non valida", licenza.descrizione);
+                    Assert.Equal(CEsitoVerificaLicenzaEnum.licenzaNonValida, profilo.gestoreLicenza.datiLicenza.esitoVerificaLicenza);
+                    Assert.Empty(profilo.gestoreLicenza.datiLicenza.lstServizi);
+                    Assert.False(profilo.gestoreLicenza.OperazioneConsentita(OperazioniDisponibiliEnum.verificaDurc, profilo));
+                    Assert.False(anagrafica.IsOk);
+                    Assert.Contains("Licenza non valida", anagrafica.descrizione);
+                }
+            }
+            finally
+            {
+                // il client del canale chiuso (un client connesso ferma l'uscita di mono), il programma torna ai web service
+                var client = (NorriNo.CNamedPipesClient)typeof(CComunicazioni).GetField("_npClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppCaronte.Session.GestoreComunicazioni);
+                await client.Disconnetti();
+                AppCaronte.Session.NPName = null;
+            }
         }
     }
 }

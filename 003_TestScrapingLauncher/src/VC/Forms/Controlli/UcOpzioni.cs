@@ -104,6 +104,7 @@ namespace TestScrapingLauncher
             cmbWebService.Items.Add("https://servizi.provider-it.example");
             cmbWebService.Items.Add("https://00000000-0000-0000-0000-000000000000.mock.pstmn.io");
             var r = new Classi.API.CRichiestaWebService("");
+            cmbWebService.Text = r.urlBase;
             int ind = 0;
             foreach (var item in cmbWebService.Items)
             {
@@ -124,6 +125,7 @@ namespace TestScrapingLauncher
                 cmbDurcApiUrl.Items.Add(item.url_api_durc);
             }
             var r = new Classi.API.CRichiestaWebService("");
+            cmbDurcApiUrl.Text = Classi.AppCaronte.Session.settings.url_api_durc;
             int ind = 0;
             foreach (var item in cmbDurcApiUrl.Items)
             {

@@ -1,0 +1,91 @@
+using System.Diagnostics;
+using SolteDex.Classi;
+using SolteDex.Classi.Dati;
+using TestScrapingLauncher.Classi;
+using TestScrapingLauncher.Classi.API;
+using Xunit;
+
+namespace Caronte.Tests
+{
+    // Il DURC dei fornitori contro l'API DURC sostituta (stubs/ServerApi) e la casella PEC sostituta (stubs/Posta, aiosmtpd);
+    // l'archivio DURC del programma è in caronte.db, messo da parte
+    public class DurcTests : ConServerApi
+    {
+        private const string FORNITORE = "01234567890";
+        private readonly DatiUtenteDaParte _datiUtente = new DatiUtenteDaParte();
+
+        public override void Dispose()
+        {
+            _datiUtente.Dispose();
+            base.Dispose();
+        }
+
+        // Lo stato chiesto registra la richiesta; il CAF la trova tra le pratiche e consegna il PDF; lo stato diventa valido, con il DURC
+        [Fact]
+        public async Task StatoDurc_RichiestaRegistrata_EvasaConIlPdf_PoiValido()
+        {
+            var profilo = new CConfigurazioneProfiloCaronte { codice_licenza = "000100", password_licenza = "pwd" };
+            var fornitori = new List<CInfoFornitore> { new CInfoFornitore(FORNITORE, "Impresa Edile") };
+            var gestione = new CGestioneDurc();
+            var api = new CRestApiHelperDurc();
+
+            Assert.True((await gestione.RichiediInfoDurcAPI(fornitori, profilo)).IsOk);
+            Assert.Equal(CStatoDurcFornitoreEnum.RichiestaNuova, ((CDurcFornitori)gestione.getInfoDurc(FORNITORE).datoAggiuntivo).Stato);
+            Assert.Equal(FORNITORE, Assert.Single(await api.GetElencoPratiche(CancellationToken.None)).cf);
+
+            string pdf = Path.Combine(cartellaDati, "certificato-4711.pdf");
+            File.WriteAllText(pdf, $"%PDF-1.4 DURC {FORNITORE}");
+            Assert.True((await api.UploadDurc(pdf, CancellationToken.None)).Item1);
+            Assert.Empty(await api.GetElencoPratiche(CancellationToken.None));
+
+            Assert.True((await gestione.RichiediInfoDurcAPI(fornitori, profilo)).IsOk);
+            Assert.Equal(CStatoDurcFornitoreEnum.Valido, ((CDurcFornitori)gestione.getInfoDurc(FORNITORE).datoAggiuntivo).Stato);
+            string scaricato = (string)gestione.GetFileDurc(FORNITORE).datoAggiuntivo;
+            Assert.Equal(File.ReadAllText(pdf), File.ReadAllText(scaricato));
+            File.Delete(scaricato);
+
+            string oggi = DateTime.Today.ToString("yyyy-MM-dd");
+            var (esito, richieste) = await gestione.getTuttiInfoDurcAPI(new CRichiestaListaDurcAPI
+            {
+                cod_cliente = "000100", password = "pwd", da_data = oggi, a_data = oggi, stati = new List<int> { (int)CStatoDurcFornitoreEnum.Valido }
+            });
+            Assert.True(esito.IsOk, esito.descrizione);
+            Assert.Equal(FORNITORE, Assert.Single(richieste).CodiceFiscalePiva);
+        }
+
+        [Fact]
+        public async Task RichiestaDurcViaPec_ArrivaAllaCasellaDelServizio()
+        {
+            string radice = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(radice, "Caronte.sln"))) radice = Path.GetDirectoryName(radice);
+            int porta = Sostituti.PortaLibera();
+            string casella = Path.Combine(cartellaDati, "posta");
+            using var posta = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"\"{Path.Combine(radice, "stubs", "Posta", "server_posta.py")}\" {porta} \"{casella}\"")
+            {
+                UseShellExecute = false, RedirectStandardOutput = true
+            });
+            try
+            {
+                Assert.StartsWith("SMTP su", posta.StandardOutput.ReadLine());
+                var profilo = new CConfigurazioneProfiloCaronte
+                {
+                    codice_licenza = "000100", nome_mittente_smtp = "Studio Rossi", email_mittente_smtp = "studio@rossi.example",
+                    server_smtp = "127.0.0.1", porta_smtp = porta, usa_tls_smtp = false, utente_smtp = "studio", password_smtp = "pwd"
+                };
+
+                CEsitoOperazione esito = await new CGestioneDurc().inviaRichiestaDurcViaPEC(profilo,
+                    new List<CDatiFattura> { new CDatiFattura { IdSoggettoFiscale = "80012345678", IdCedentePrestatore = FORNITORE } });
+
+                Assert.True(esito.IsOk, esito.descrizione);
+                string messaggio = File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(casella, "new"))));
+                Assert.Contains("To: " + AppCaronte.Session.settings.pec_richieste_durc, messaggio);
+                Assert.Contains("codice_fiscale_condominio: 80012345678", messaggio);
+                Assert.Contains($"codice_fiscale_durc: {FORNITORE}", messaggio);
+            }
+            finally
+            {
+                posta.Kill();
+            }
+        }
+    }
+}
