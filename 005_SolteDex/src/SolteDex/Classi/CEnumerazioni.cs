@@ -25,13 +25,12 @@ namespace SolteDex.Classi
         ok = 10,
         avviso = 20,
         errore = 30,
-        InCorso = 5, // stato iniziale di un'operazione avviata: sotto ok, così i sotto-esiti lo sostituiscono
         // altri nomi usati nei file per gli stessi esiti
         indefinito = nonDefinito, Undefinited = nonDefinito, nonEseguito = nonDefinito, nessunafunzione = nonDefinito,
         OK = ok, Ok = ok, eseguitoOK = ok, Successo = ok, Corretto = ok, nessunErrore = ok, Normale = ok,
         completato = ok, Completato = ok, Completata = ok, Fatta = ok, Stato_OK = ok, OKCONDATI = ok, INFORMATIVO = ok,
         OperazioneEseguitaCorrettamente = ok, ESEGUITO_CON_SUCCESSO = ok, VERIFICA_PRE_ESECUZIONE_OK = ok,
-        Avviata = InCorso, InProgress = InCorso, Busy = InCorso,
+        Avviata = ok, InProgress = ok, InCorso = ok, Busy = ok,
         Avviso = avviso, Avvisi = avviso, conAvvisi = avviso, avvertimento = avviso, Attenzione = avviso, attenzione = avviso,
         WARNING = avviso, WarningGenerico = avviso, WARN_GENERICO = avviso, OkWarning = avviso, AVVISO_NON_CONTINUABILE = avviso,
         ConAnomalieContinuabile = avviso, NessunRisultatoValido = avviso, Annullata = avviso, Annullato = avviso,
