@@ -675,7 +675,7 @@ namespace TestScrapingLauncher
 
                 MessageBox.Show("Esportazione completata con successo!", "Salvataggio file", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 if (CUtility.CaronteMessageBox("Vuoi aprire la cartella con il file?", "Apri file", MessageBoxButtons.YesNo, MessageBoxIcon.Information))
-                    Process.Start("explorer.exe", $"/select,\"{filePath}\"");
+                    CUtility.ApriEsploraRisorseSuFile(filePath, true);
 
             }
 

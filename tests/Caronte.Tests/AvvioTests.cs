@@ -6,28 +6,9 @@ using Xunit;
 namespace Caronte.Tests
 {
     // L'avvio senza la finestra della splash: la finestra principale e il caricamento della configurazione (caronte.db).
-    // La cartella dati è quella dell'utente: caronte.db e configurazione.json già presenti sono messi da parte e rimessi al loro posto.
-    public class AvvioTests : IDisposable
+    // La cartella dati è quella dell'utente, messa da parte durante il test.
+    public class AvvioTests : DatiUtenteDaParte
     {
-        private readonly string[] _fileDati = { CLiteDB.GetConnectionString(), AppSettings<CConfigurazione>.PercorsoFileConfigurazione };
-
-        public AvvioTests()
-        {
-            foreach (string file in _fileDati.Where(File.Exists))
-            {
-                File.Move(file, file + ".test");
-            }
-        }
-
-        public void Dispose()
-        {
-            foreach (string file in _fileDati)
-            {
-                File.Delete(file);
-                if (File.Exists(file + ".test")) File.Move(file + ".test", file);
-            }
-        }
-
         [Fact]
         public void FrmIniziale_RegistraUnPulsanteDiLancioPerOgniOperazione()
         {

@@ -9,6 +9,8 @@ namespace SolteDex.Classi
         public string nome { get; set; } = "";
         public string sigla { get; set; } = "";
         public List<string> cap { get; set; } = new List<string>();
+        // testo mostrato nelle combo dei comuni (CIstanzaScraping.ComuniItaliaImpostaSelectedItem)
+        public string descrizione { get { return ToString(); } }
 
         public override string ToString()
         {

@@ -46,10 +46,15 @@ namespace SolteDex.Classi
             return ComuniItalia.FirstOrDefault(c => CUtility.StringheUguali(c.nome, pNomeComune))?.codiceCatastale ?? "";
         }
 
-        // Carica i comuni nella combo (se vuota) e seleziona il comune indicato (nessuno se null)
+        // Carica i comuni nella combo (se vuota; il valore, SelectedValue, è il codice catastale) e seleziona il comune indicato (nessuno se null)
         public static void ComuniItaliaImpostaSelectedItem(ComboBox pCombo, CComune_Italia pComune)
         {
-            if (pCombo.Items.Count == 0) pCombo.Items.AddRange(ComuniItalia.ToArray<object>());
+            if (pCombo.DataSource == null)
+            {
+                pCombo.DisplayMember = nameof(CComune_Italia.descrizione);
+                pCombo.ValueMember = nameof(CComune_Italia.codiceCatastale);
+                pCombo.DataSource = ComuniItalia.ToList();
+            }
             pCombo.SelectedItem = pComune;
         }
     }

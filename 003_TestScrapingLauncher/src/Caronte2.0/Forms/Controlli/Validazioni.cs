@@ -235,8 +235,11 @@ namespace TestScrapingLauncher.Forms.Controlli
         }
         public void ClearErrorsOnAllControls(Control pPadre)
         {
-            errorProvider.SetError(pPadre, "");
-            foreach (Control ctrl in pPadre.Controls)
+            // con mono l'ErrorProvider aggiunge la sua icona tra i controlli del padre: non in un TabControl, che vuole solo pagine,
+            // e il ciclo va fatto su una copia, o non finirebbe
+            if (!(pPadre is TabPage))
+                errorProvider.SetError(pPadre, "");
+            foreach (Control ctrl in pPadre.Controls.Cast<Control>().ToList())
             {
                 ClearErrorsOnAllControls(ctrl);
             }

@@ -192,7 +192,7 @@ namespace TestScrapingLauncher
         protected override bool Validazione(bool pSpostaInMultitab = true)
         {
             validatore.Inizializza();
-            return validatore.StatoErrore == SolteDex.Classi.EsitoOperazioneEnum.KO;
+            return validatore.StatoErrore == SolteDex.Classi.EsitoOperazioneEnum.OK;
         }
 
 

@@ -63,6 +63,8 @@ namespace SolteDex.Classi.Dati
         public string RagSocCessionarioCommittente { get { return NomeCliente; } set { NomeCliente = value; } }
         public string IdCessionarioCommittente { get; set; }
         public string EmessaRicevuta { get; set; }
+        // colonna "Emessa / Ricevuta" dell'archivio fatture (UcConsultazioneFatture)
+        public string EmessaRicevutaDescrizione { get { return EmessaRicevuta == "E" ? "Emessa" : EmessaRicevuta == "R" ? "Ricevuta" : ""; } }
         public bool InConservazioneSuServer { get; set; }
         public DateTime DataDownload { get; set; }
         public override string ToString()

@@ -91,7 +91,7 @@ namespace TestScrapingLauncher
 				if (CUtility.CaronteMessageBox("Vuoi aprire la cartella con il file?", "Apri file", MessageBoxButtons.YesNo, MessageBoxIcon.Information, -1))
 				{
 					// Apre la cartella e seleziona il file
-					Process.Start("explorer.exe", $"/select,\"{filePath}\"");
+					CUtility.ApriEsploraRisorseSuFile(filePath, true);
 				}
 			}
 		}
