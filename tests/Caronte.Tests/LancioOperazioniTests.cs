@@ -1,5 +1,4 @@
 using System.Reflection;
-using System.Windows.Forms;
 using SolteDex.Classi;
 using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Classi.Operazioni;
@@ -53,9 +52,7 @@ namespace Caronte.Tests
                 using var frm = new FrmIniziale();
                 var pulsanti = (Dictionary<string, COpzioniOperazione>)typeof(FrmIniziale)
                     .GetField("_dictComandiLancioOperazioni", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
-                using var chiudiMessaggi = new System.Windows.Forms.Timer { Interval = 200 };
-                chiudiMessaggi.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal && !f.InvokeRequired).ToList().ForEach(f => f.Close());
-                chiudiMessaggi.Start();
+                using var chiudiMessaggi = ThreadUI.RispondiAlleFinestre();
 
                 var operazioni = pulsanti.Values.Where(o => o.WizardLancio == null).Select(o => o.operazione)
                     .Concat(_classeAttesa.Keys).Append(OperazioniDisponibiliEnum.segnalaErrore).Distinct();

@@ -27,6 +27,15 @@ namespace Caronte.Tests
             return contesto;
         }
 
+        // Durante il lavoro risponde alle finestre modali che si aprono (messaggi, dialoghi): pRisposta riceve ciascuna; se manca, le chiude
+        public static System.Windows.Forms.Timer RispondiAlleFinestre(Action<Form> pRisposta = null)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal && !f.InvokeRequired).ToList().ForEach(pRisposta ?? (f => f.Close()));
+            timer.Start();
+            return timer;
+        }
+
         public static void Esegui(Action pLavoro, int pSecondi = 60) => Esegui(() => { pLavoro(); return Task.CompletedTask; }, pSecondi);
 
         public static void Esegui(Func<Task> pLavoro, int pSecondi = 60)
