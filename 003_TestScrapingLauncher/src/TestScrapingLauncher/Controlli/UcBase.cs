@@ -136,6 +136,9 @@ namespace TestScrapingLauncher.Controlli
                 if (pCombo.SelectedItem is CComune_Italia comune)
                 {
                     pComuneScelto(comune.sigla, comune.cap.FirstOrDefault() ?? "", comune.codiceCatastale);
+                    // i campi accanto, legati ai dati che la scelta ha cambiato (provincia, CAP), li rimostrano
+                    foreach (Binding legame in pCombo.Parent.Controls.Cast<Control>().Where(c => c != pCombo).SelectMany(c => c.DataBindings.Cast<Binding>()))
+                        legame.ReadValue();
                 }
             };
         }

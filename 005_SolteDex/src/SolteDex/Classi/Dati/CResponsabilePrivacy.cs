@@ -1,5 +1,6 @@
 using SolteDex.Classi;
 using System;
+using System.Linq;
 
 namespace MelreRenDLL.Classi.Dati
 {
@@ -32,6 +33,11 @@ namespace MelreRenDLL.Classi.Dati
         public string Pec { get; set; }
 
         public string indirizzo_con_civico { get { if (!string.IsNullOrEmpty(Civico)) return Indirizzo + " " + Civico; else return Indirizzo; } }
+
+        // colonne della griglia dei responsabili del soggetto fiscale (UcSoggettoFiscale); i tipi con i nomi di UcResponsabilePrivacy
+        public string DescrizioneTipoResponsabile { get { return TipoResponsabile == TipoResponsabilePrivacy_Enum.Principale ? "Titolare trattamento" : TipoResponsabile == TipoResponsabilePrivacy_Enum.ResponsabileTrattamento ? "Responsabile trattamento" : TipoResponsabile == TipoResponsabilePrivacy_Enum.Altro ? "Altro incaricato" : ""; } }
+        public string TitoloERagioneSociale { get { return ((Titolo ?? "") + " " + (RagioneSociale ?? "")).Trim(); } }
+        public string IndirizzoCompleto { get { return string.Join(" ", new[] { Presso, indirizzo_con_civico, CAP, DescrizioneComune, Provincia }.Where(p => !string.IsNullOrWhiteSpace(p))); } }
 
         /// <summary>
         /// Identifica il responsabile nell'elenco del soggetto fiscale
