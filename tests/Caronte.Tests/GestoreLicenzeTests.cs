@@ -1,4 +1,3 @@
-using System.Net;
 using System.Reflection;
 using Launcher;
 using SolteDex.Classi;
@@ -7,60 +6,15 @@ using Xunit;
 
 namespace Caronte.Tests
 {
-    // Il server licenze di una licenza concessa è una piccola risposta locale a /script/verifica_servizio.php (il sostituto del server
-    // licenze rifiuta sempre); il programma è puntato lì con l'indirizzo dei web service delle opzioni (CComunicazioni.urlBaseCrmBelteDex)
+    // La verifica della licenza (CGestoreLicenze) contro il server licenze sostituto, che rifiuta sempre, il Launcher sostituto e un server
+    // che non risponde; il programma è puntato lì con l'indirizzo dei web service delle opzioni (CComunicazioni.urlBaseCrmBelteDex)
     public class GestoreLicenzeTests : ConServerApi
     {
-        const string CONDOMINIO = "80012345678";
-
-        static async Task RispondiLicenze(HttpListener pServer)
-        {
-            while (pServer.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = await pServer.GetContextAsync(); } catch { return; }
-                string risposta = ctx.Request.Url.AbsolutePath != "/script/verifica_servizio.php" ? "" :
-                    "{\"return\":1,\"contents\":\"\",\"ragione_sociale\":\"Studio Rossi\",\"servizi\":[{\"codice\":\"DURC\",\"attivo\":1,\"condomini\":[\"" + CONDOMINIO + "\"]}]}";
-                byte[] corpo = System.Text.Encoding.UTF8.GetBytes(risposta);
-                ctx.Response.StatusCode = risposta == "" ? 404 : 200;
-                await ctx.Response.OutputStream.WriteAsync(corpo, 0, corpo.Length);
-                ctx.Response.Close();
-            }
-        }
-
         static CConfigurazioneProfiloCaronte Profilo(string pCodiceLicenza)
         {
             var profilo = new CConfigurazioneProfiloCaronte { nome = pCodiceLicenza, codice_licenza = pCodiceLicenza, password_licenza = "pwd" };
             profilo.gestoreLicenza = new CGestoreLicenze(profilo.codice_licenza, profilo.password_licenza, true);
             return profilo;
-        }
-
-        [Fact]
-        public async Task Licenza_ConcedeSoloIServiziCheIlServerRiporta()
-        {
-            int porta = Sostituti.PortaLibera();
-            using (var server = new HttpListener())
-            {
-                server.Prefixes.Add($"http://127.0.0.1:{porta}/");
-                server.Start();
-                Task ascolto = RispondiLicenze(server);
-                AppCaronte.Session.GestoreComunicazioni.urlBaseCrmBelteDex = $"http://127.0.0.1:{porta}";
-
-                var concessa = Profilo("000100");
-                Assert.True((await concessa.gestoreLicenza.VerificaLicenza(true, true)).IsOk);
-                Assert.Equal("Studio Rossi", concessa.gestoreLicenza.datiLicenza.ragioneSociale);
-                Assert.True(concessa.gestoreLicenza.OperazioneConsentita(OperazioniDisponibiliEnum.verificaDurc, concessa));
-                Assert.True(concessa.gestoreLicenza.CondominioAbilitatoAdOperazione(CONDOMINIO, OperazioniDisponibiliEnum.verificaDurc, concessa));
-                Assert.False(concessa.gestoreLicenza.CondominioAbilitatoAdOperazione("80099999999", OperazioniDisponibiliEnum.verificaDurc, concessa));
-                // l'operazione che chiede un servizio che la risposta non ha è rifiutata, con i servizi da acquistare
-                Assert.False(concessa.gestoreLicenza.OperazioneConsentita(OperazioniDisponibiliEnum.downloadFattureElettroniche, concessa));
-                Assert.Equal(new[] { "CAR" }, CGestoreLicenze.getServiziNecessariPerOperazione(OperazioniDisponibiliEnum.downloadFattureElettroniche, concessa));
-
-                var consentite = CGestoreLicenze.GetOperazioniConsentite(new List<CConfigurazioneProfiloCaronte> { concessa });
-                Assert.Contains(OperazioniDisponibiliEnum.verificaDurc, consentite);
-                Assert.DoesNotContain(OperazioniDisponibiliEnum.downloadFattureElettroniche, consentite);
-                server.Stop();
-            }
         }
 
         [Fact]

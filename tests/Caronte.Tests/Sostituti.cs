@@ -45,27 +45,4 @@ namespace Caronte.Tests
             Directory.Delete(cartellaDati, true);
         }
     }
-
-    // La cartella dati dell'utente (caronte.db, configurazione.json) messa da parte per un test e rimessa al suo posto dopo
-    public sealed class DatiUtenteDaParte : IDisposable
-    {
-        private readonly string[] _fileDati = { CLiteDB.GetConnectionString(), AppSettings<CConfigurazione>.PercorsoFileConfigurazione };
-
-        public DatiUtenteDaParte()
-        {
-            foreach (string file in _fileDati.Where(File.Exists))
-            {
-                File.Move(file, file + ".test");
-            }
-        }
-
-        public void Dispose()
-        {
-            foreach (string file in _fileDati)
-            {
-                File.Delete(file);
-                if (File.Exists(file + ".test")) File.Move(file + ".test", file);
-            }
-        }
-    }
 }

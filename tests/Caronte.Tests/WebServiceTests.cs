@@ -94,7 +94,6 @@ namespace Caronte.Tests
 
                 var esito = await (Task<CEsitoOperazione<List<string>>>)typeof(CLFatture).GetMethod("GestioneDownloadFattureDaSDI", PRIVATO).Invoke(fatture, new object[] { profilo, credenziali });
 
-                File.WriteAllText("/tmp/diag.txt", Newtonsoft.Json.JsonConvert.SerializeObject(esito, Newtonsoft.Json.Formatting.Indented));
                 Assert.True(esito.IsOk, esito.descrizione);
                 var scaricate = (List<CDatiFattura>)typeof(CLancioOperazioneBase).GetProperty("DatiAggiuntivi", PRIVATO).GetValue(fatture);
                 CDatiFattura fattura = Assert.Single(scaricate);
