@@ -24,6 +24,7 @@ namespace ServerApi
         private readonly object _blocco = new object();
         private readonly string _cartella;
         private readonly CApiDurc _durc;
+        private bool _fermato;
 
         public CServerApi(int pPorta, string pCartellaDati, string pChiaveGestione)
         {
@@ -50,11 +51,15 @@ namespace ServerApi
             Task.Run(Ascolta);
         }
 
-        public void Ferma() => _listener.Close();
+        public void Ferma()
+        {
+            _fermato = true;
+            _listener.Close();
+        }
 
         private async Task Ascolta()
         {
-            while (_listener.IsListening)
+            while (!_fermato)
             {
                 try
                 {
@@ -70,9 +75,9 @@ namespace ServerApi
                     }
                     risposta.Scrivi(contesto.Response);
                 }
-                catch (Exception ex)
+                catch (Exception ex) when (!_fermato)
                 {
-                    // richiesta interrotta dal client, o server fermato (e il ciclo finisce)
+                    // richiesta interrotta dal client
                     Console.WriteLine(ex.Message);
                 }
             }

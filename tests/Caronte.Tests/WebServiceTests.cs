@@ -84,6 +84,7 @@ namespace Caronte.Tests
             {
                 using var frm = new FrmIniziale { FinestraBrowser = new FrmEdge(CGestoreBrowser.ChiaveGeco.ToString()) };
                 var fatture = (CLFatture)CLancioOperazioneBase.IstanziaOperazione("Prova", OperazioniDisponibiliEnum.downloadFattureElettroniche, null, AppCaronte.Session.settings, frm);
+                fatture.IstanziaEPrelevaParametriDefault(); // come Esegui, senza parametri dati dal lancio
                 const BindingFlags PRIVATO = BindingFlags.NonPublic | BindingFlags.Instance;
                 typeof(CLancioOperazioneBase).GetField("parametriLancioAggiuntivi", PRIVATO).SetValue(fatture, new CRispostaParametriLancio
                 {
