@@ -1,5 +1,4 @@
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using TestScrapingLauncher.Classi.API;
 using Xunit;
@@ -12,10 +11,7 @@ namespace Caronte.Tests
         [Fact]
         public async Task CRichiestaWebService_InviaFormEJson_LeggeLaRisposta()
         {
-            var porta = new TcpListener(IPAddress.Loopback, 0);
-            porta.Start();
-            string indirizzo = $"http://127.0.0.1:{((IPEndPoint)porta.LocalEndpoint).Port}";
-            porta.Stop();
+            string indirizzo = $"http://127.0.0.1:{Sostituti.PortaLibera()}";
             using var server = new HttpListener();
             server.Prefixes.Add(indirizzo + "/");
             server.Start();
