@@ -1,5 +1,7 @@
+using System.IO.Compression;
 using System.Reflection;
 using System.Xml.Serialization;
+using Fiscali;
 using MelreRenDLL;
 using SolteDex;
 using SolteDex.Classi;
@@ -41,6 +43,31 @@ namespace Caronte.Tests
             Assert.True(esito.datoAggiuntivo.Esito.IsOk);
             Assert.Equal("File CU2024.zip (CU, 6 byte) ricevuto con protocollo 1", esito.datoAggiuntivo.Esito.descrizione);
             Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path.Combine(cartellaDati, "fiscali", "1", "CU2024.zip")));
+        }
+
+        // Invio CU / 770 / CS (CLFiscali): il 770 scritto dal programma, con due sostituti, letto come fa PreElaborazione è un 770;
+        // OperazioneAsync lo comprime e lo invia, e la ricevuta con il protocollo è il risultato mostrato
+        [Fact]
+        public async Task InvioFileTelematico_Il770_RiconosciutoEInviatoCome770()
+        {
+            var tracciato = CFiscali.CreaTracciatoADE(2026, TipoFornituraADE.ModelloSTLP).Dato;
+            Assert.True(tracciato.Importa(Modello770Tests.Sorgente("90012345678", "80012345676")).IsOK);
+            string file = Path.Combine(cartellaDati, "770_2026.txt");
+            Assert.True(tracciato.SalvaFile(file).IsOK);
+            const BindingFlags PRIVATO = BindingFlags.NonPublic | BindingFlags.Instance;
+            var fiscali = new CLFiscali();
+            typeof(CLFiscali).GetField("_percorsoFileTelematico", PRIVATO).SetValue(fiscali, file);
+            var letto = ((CEsitoOperazione<CTracciatoADE>)typeof(CLFiscali).GetMethod("LetturaFileTelematico", PRIVATO).Invoke(fiscali, null)).datoAggiuntivo;
+            typeof(CLFiscali).GetField("_tipoFileFiscale", PRIVATO).SetValue(fiscali, typeof(CLFiscali).GetMethod("ConvertiTipoFileFiscale", PRIVATO).Invoke(fiscali, new object[] { letto.TipoFornitura }));
+
+            var esito = await (Task<CEsitoOperazione>)typeof(CLFiscali).GetMethod("OperazioneAsync", PRIVATO)
+                .Invoke(fiscali, new object[] { null, new CConfigurazioneProfiloCaronte { codice_licenza = "000100", password_licenza = "pwd" } });
+
+            Assert.True(esito.IsOk, esito.descrizione);
+            Assert.Matches(@"^File invio_file_telematico\d+\.zip \(770, \d+ byte\) ricevuto con protocollo 1$", Assert.Single(esito.listaSottoEsiti).descrizione);
+            using ZipArchive zip = ZipFile.OpenRead(Directory.GetFiles(Path.Combine(cartellaDati, "fiscali", "1"), "*.zip").Single());
+            using StreamReader inviato = new StreamReader(zip.GetEntry("770_2026.txt").Open());
+            Assert.Equal(File.ReadAllText(file), inviato.ReadToEnd());
         }
 
         [Fact]

@@ -73,6 +73,7 @@ namespace TestScrapingLauncher.Classi
         {
             return tipoFile switch
             {
+                Fiscali.TipoFornituraADE.ModelloSTLP => TipoFileFiscaleEnum.mod770,
                 Fiscali.TipoFornituraADE.ComunicazioneDatiFatture730 => TipoFileFiscaleEnum.Fiscale730,
                 Fiscali.TipoFornituraADE.ComunicazioneDatiFattureUnico => TipoFileFiscaleEnum.FiscaleUnico,
                 Fiscali.TipoFornituraADE.ComunicazioneLiquidazioniIVA => TipoFileFiscaleEnum.FiscaleIVA,
