@@ -100,9 +100,12 @@ namespace Caronte.Tests
         }
 
         // Il canale SDI dello scarico fatture (CLFatture.GestioneDownloadFattureDaSDI): elenco del soggetto nel periodo, zip, fatture nella cartella
+        // e, con l'archiviazione attiva, nell'archivio fatture (caronte.db messo da parte)
         [Fact]
-        public void FattureSdi_ElencateEScaricatePerSoggettoEPeriodo()
+        public void FattureSdi_ElencateEScaricatePerSoggettoEPeriodo_EArchiviate()
         {
+            using var datiUtente = new DatiUtenteDaParte();
+            AppCaronte.Session.settings.AttivaArchiviazioneFatture = true;
             ScriviFattura("80012345678", "IT01234567890_00001.xml", "2024-02-10", "7/A");
             ScriviFattura("80012345678", "IT01234567890_00002.xml", "2024-05-10", "9/A");
             ScriviFattura("80099999999", "IT01234567890_00003.xml", "2024-02-11", "8/A");
@@ -128,7 +131,10 @@ namespace Caronte.Tests
                 Assert.Equal("7/A", fattura.NumeroFattura);
                 Assert.Equal(new DateTime(2024, 2, 10), fattura.DataEmissione);
                 Assert.Equal(new[] { "1_IT01234567890_00001.xml" }, Directory.GetFiles(cartella).Select(Path.GetFileName));
+                CDatiFattura archiviata = Assert.Single((await new CLiteDB().GetFatture("000100")).datoAggiuntivo);
+                Assert.Equal(("7/A", "80012345678"), (archiviata.NumeroFattura, archiviata.IdCessionarioCommittente));
             });
+            AppCaronte.Session.settings.AttivaArchiviazioneFatture = false;
         }
     }
 }

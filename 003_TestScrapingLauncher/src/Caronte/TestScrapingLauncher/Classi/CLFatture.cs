@@ -294,6 +294,7 @@ namespace TestScrapingLauncher.Classi
                             NumeroFattura = fPreview.Numero,
                             DataEmissione = fPreview.Data,
                             IdCedentePrestatore = fPreview.CF_Committente,
+                            IdCessionarioCommittente = pCFCondominio,
                             PercorsoFileXmlScaricato = fPreview.NomeFile,
                             DataRicezione = fPreview.DataFlusso,
                             InConservazioneSuServer = true,
