@@ -1,6 +1,9 @@
+using System.Reflection;
 using Fiscali;
 using Fiscali.Anno2026.Modello770.SorgenteDati;
+using SolteDex.Classi;
 using TestScrapingLauncher.Classi;
+using TestScrapingLauncher.Classi.Operazioni;
 using Xunit;
 
 namespace Caronte.Tests
@@ -55,6 +58,30 @@ namespace Caronte.Tests
             // CLFiscali legge lo stesso file per elencarne i condomini
             var condominio = CFiscali.CreaTracciatoADE(testo).Dato.GetCondomini().Dato.Single();
             Assert.Equal(("90012345678", "VRDLGU70B02F205X"), (condominio.CodiceFiscale, condominio.CodiceFiscaleAmministratore));
+        }
+
+        // 770 da dati AdE (CL770DaScraping.Crea770DaDatiScraping): importi e date come li dà il sito dell'Agenzia ("41,88", "16/6/2025"),
+        // letti nella cultura italiana degli utenti (LANG=it_IT.UTF-8, come in .ci/run); il versamento dopo la scadenza è ravvedimento
+        [Fact]
+        public void Il770DaiDatiF24DellAdE_ConGliImportiELeDateDeiVersamenti()
+        {
+            const BindingFlags PRIVATO = BindingFlags.NonPublic | BindingFlags.Instance;
+            var operazione = new CL770DaScraping();
+            typeof(CL770DaScraping).GetField("_profilo", PRIVATO).SetValue(operazione, new CConfigurazioneProfiloCaronte { cf_piva_amm = "VRDLGU70B02F205X", ragsoc_amm = "VERDI LUIGI" });
+            var f24 = new List<CTributiF24>
+            {
+                new CTributiF24 { selezione = "1", data = "16/6/2025", tributo = "1020", rateazione = "05", anno = "2025", debito = "41,88", credito = "0" },
+                new CTributiF24 { selezione = "2", data = "18/8/2025", tributo = "1020", rateazione = "06", anno = "2025", debito = "58,49", credito = "0" }
+            };
+            var tracciato = CFiscali.CreaTracciatoADE(2026, TipoFornituraADE.ModelloSTLP).Dato;
+
+            var esito = (CEsitoOperazione)typeof(CL770DaScraping).GetMethod("Crea770DaDatiScraping", PRIVATO)
+                .Invoke(operazione, new object[] { 2026, tracciato, f24, new List<CSoggettoFiscale> { new CSoggettoFiscale("CONDOMINIO VIA ROMA 1", "90012345678") } });
+
+            Assert.True(esito.IsOk, esito.descrizione);
+            string[] righe = RigheCsv(tracciato, out _);
+            Assert.Equal("90012345678;CONDOMINIO VIA ROMA 1;05/2025;1020;41,88;41,88;0,00;NO;;16/06/2025", righe[1]);
+            Assert.Equal("90012345678;CONDOMINIO VIA ROMA 1;06/2025;1020;58,49;58,49;0,00;SI;;18/08/2025", righe[2]);
         }
     }
 }
