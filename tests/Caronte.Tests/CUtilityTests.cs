@@ -25,8 +25,8 @@ namespace Caronte.Tests
 
             Assert.Equal("Pàsswòrd!", CUtility.Base64Decode("UMOgc3N3w7JyZCE="));
             Assert.Equal("dXRlbnRlLmNhZkBzdHVkaW8uaXQ=", CUtility.Base64Encode("utente.caf@studio.it"));
-            // il codice segreto del Caf non è noto: il segnaposto non si decodifica in nessun codice
-            Assert.Throws<FormatException>(() => CUtility.Base64Decode(CDefaultUserData.COD_SEG));
+            // il codice segreto del Caf non è noto: il segnaposto si decodifica nel suo stesso testo, non in un codice
+            Assert.Equal("<COD_SEG>", CUtility.Base64Decode(CDefaultUserData.COD_SEG));
         }
     }
 }
