@@ -1,5 +1,7 @@
+using System.IO.Compression;
 using System.Reflection;
 using System.Xml.Serialization;
+using Fiscali;
 using MelreRenDLL;
 using SolteDex;
 using SolteDex.Classi;
@@ -43,6 +45,31 @@ namespace Caronte.Tests
             Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path.Combine(cartellaDati, "fiscali", "1", "CU2024.zip")));
         }
 
+        // Invio CU / 770 / CS (CLFiscali): il 770 scritto dal programma, con due sostituti, letto come fa PreElaborazione è un 770;
+        // OperazioneAsync lo comprime e lo invia, e la ricevuta con il protocollo è il risultato mostrato
+        [Fact]
+        public async Task InvioFileTelematico_Il770_RiconosciutoEInviatoCome770()
+        {
+            var tracciato = CFiscali.CreaTracciatoADE(2026, TipoFornituraADE.ModelloSTLP).Dato;
+            Assert.True(tracciato.Importa(Modello770Tests.Sorgente("90012345678", "80012345676")).IsOK);
+            string file = Path.Combine(cartellaDati, "770_2026.txt");
+            Assert.True(tracciato.SalvaFile(file).IsOK);
+            const BindingFlags PRIVATO = BindingFlags.NonPublic | BindingFlags.Instance;
+            var fiscali = new CLFiscali();
+            typeof(CLFiscali).GetField("_percorsoFileTelematico", PRIVATO).SetValue(fiscali, file);
+            var letto = ((CEsitoOperazione<CTracciatoADE>)typeof(CLFiscali).GetMethod("LetturaFileTelematico", PRIVATO).Invoke(fiscali, null)).datoAggiuntivo;
+            typeof(CLFiscali).GetField("_tipoFileFiscale", PRIVATO).SetValue(fiscali, typeof(CLFiscali).GetMethod("ConvertiTipoFileFiscale", PRIVATO).Invoke(fiscali, new object[] { letto.TipoFornitura }));
+
+            var esito = await (Task<CEsitoOperazione>)typeof(CLFiscali).GetMethod("OperazioneAsync", PRIVATO)
+                .Invoke(fiscali, new object[] { null, new CConfigurazioneProfiloCaronte { codice_licenza = "000100", password_licenza = "pwd" } });
+
+            Assert.True(esito.IsOk, esito.descrizione);
+            Assert.Matches(@"^File invio_file_telematico\d+\.zip \(770, \d+ byte\) ricevuto con protocollo 1$", Assert.Single(esito.listaSottoEsiti).descrizione);
+            using ZipArchive zip = ZipFile.OpenRead(Directory.GetFiles(Path.Combine(cartellaDati, "fiscali", "1"), "*.zip").Single());
+            using StreamReader inviato = new StreamReader(zip.GetEntry("770_2026.txt").Open());
+            Assert.Equal(File.ReadAllText(file), inviato.ReadToEnd());
+        }
+
         [Fact]
         public async Task InviaSoggettiFiscali_IlCrmLiContaELiConserva()
         {
@@ -73,9 +100,12 @@ namespace Caronte.Tests
         }
 
         // Il canale SDI dello scarico fatture (CLFatture.GestioneDownloadFattureDaSDI): elenco del soggetto nel periodo, zip, fatture nella cartella
+        // e, con l'archiviazione attiva, nell'archivio fatture (caronte.db messo da parte)
         [Fact]
-        public void FattureSdi_ElencateEScaricatePerSoggettoEPeriodo()
+        public void FattureSdi_ElencateEScaricatePerSoggettoEPeriodo_EArchiviate()
         {
+            using var datiUtente = new DatiUtenteDaParte();
+            AppCaronte.Session.settings.AttivaArchiviazioneFatture = true;
             ScriviFattura("80012345678", "IT01234567890_00001.xml", "2024-02-10", "7/A");
             ScriviFattura("80012345678", "IT01234567890_00002.xml", "2024-05-10", "9/A");
             ScriviFattura("80099999999", "IT01234567890_00003.xml", "2024-02-11", "8/A");
@@ -101,7 +131,10 @@ namespace Caronte.Tests
                 Assert.Equal("7/A", fattura.NumeroFattura);
                 Assert.Equal(new DateTime(2024, 2, 10), fattura.DataEmissione);
                 Assert.Equal(new[] { "1_IT01234567890_00001.xml" }, Directory.GetFiles(cartella).Select(Path.GetFileName));
+                CDatiFattura archiviata = Assert.Single((await new CLiteDB().GetFatture("000100")).datoAggiuntivo);
+                Assert.Equal(("7/A", "80012345678"), (archiviata.NumeroFattura, archiviata.IdCessionarioCommittente));
             });
+            AppCaronte.Session.settings.AttivaArchiviazioneFatture = false;
         }
     }
 }
