@@ -270,11 +270,12 @@ namespace Telerik.WinControls.UI
         private readonly Panel _testata = new Panel { Dock = DockStyle.Top, Height = 56, BackColor = Color.White };
         private readonly Label _titolo = new Label { Dock = DockStyle.Top, Height = 26, Padding = new Padding(8, 6, 0, 0) };
         private readonly Label _intestazione = new Label { Dock = DockStyle.Fill, Padding = new Padding(16, 2, 0, 0) };
-        private readonly FlowLayoutPanel _pulsanti = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 40, FlowDirection = FlowDirection.RightToLeft, Padding = new Padding(4) };
-        private readonly Button _annulla = new Button { Text = "Cancel" };
-        private readonly Button _fine = new Button { Text = "Finish" };
-        private readonly Button _avanti = new Button { Text = "Next >" };
-        private readonly Button _indietro = new Button { Text = "< Back" };
+        // pulsanti e pannello a misura del testo: il form che scala col suo font li rimpicciolirebbe fino a non scriverne il testo con mono
+        private readonly FlowLayoutPanel _pulsanti = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 40, FlowDirection = FlowDirection.RightToLeft, Padding = new Padding(4), AutoSize = true };
+        private readonly Button _annulla = new Button { Text = "Cancel", AutoSize = true };
+        private readonly Button _fine = new Button { Text = "Finish", AutoSize = true };
+        private readonly Button _avanti = new Button { Text = "Next >", AutoSize = true };
+        private readonly Button _indietro = new Button { Text = "< Back", AutoSize = true };
         private WizardPage _selectedPage;
 
         public RadWizard()

@@ -1,7 +1,7 @@
 // Stand-in per Telerik UI for WinForms (non servito qui): RadListView in vista dettagli sopra un ListView. Legata a
 // una lista, crea una colonna per campo (passando per ColumnCreating) e un elemento per oggetto; ogni cella è un
-// DetailListViewDataCellElement (sostituibile in CellCreating) che si sincronizza col valore, passa per
-// CellFormatting e dà testo e colori alla sottovoce. Spunte con ItemCheckedChanging annullabile, filtro, gruppi,
+// DetailListViewDataCellElement (sostituibile in CellCreating) che, ogni volta che la riga si disegna, si sincronizza col
+// valore, passa per CellFormatting e dà testo e colori alla sottovoce. Spunte con ItemCheckedChanging annullabile, filtro, gruppi,
 // ordinamento per colonna; un clic su una cella con un pulsante (RadButtonElement) ne solleva Click.
 using System.Collections;
 using System.Collections.ObjectModel;
@@ -256,6 +256,11 @@ namespace Telerik.WinControls.UI
             _vista.MouseClick += Vista_MouseClick;
             _vista.SelectedIndexChanged += Vista_SelectedIndexChanged;
             _vista.ColumnClick += Vista_ColumnClick;
+            // come Telerik le celle si leggono dagli oggetti legati quando si disegnano: si vedono i valori cambiati dopo il legame
+            _vista.OwnerDraw = true;
+            _vista.DrawColumnHeader += (s, e) => e.DrawDefault = true;
+            _vista.DrawSubItem += (s, e) => e.DrawDefault = true;
+            _vista.DrawItem += Vista_DrawItem;
         }
 
         public event EventHandler<ListViewColumnCreatingEventArgs> ColumnCreating;
@@ -477,18 +482,60 @@ namespace Telerik.WinControls.UI
             var visuale = new DetailListViewVisualItem(pItem);
             for (int i = 0; i < pColonne.Count; i++)
             {
-                DetailListViewCellElement cella = CreaCella(visuale, pColonne[i]);
                 ListViewItem.ListViewSubItem sotto = i == 0 ? riga.SubItems[0] : riga.SubItems.Add("");
-                RadButtonElement pulsante = cella.Children.OfType<RadButtonElement>().FirstOrDefault(x => x.Visibility == ElementVisibility.Visible);
-                sotto.Text = pulsante != null ? $"[{pulsante.Text}]" : cella.Text;
-                sotto.Tag = cella;
-                Color sfondo = cella.Valore(VisualElement.BackColorProperty) != null ? cella.BackColor : pItem.BackColor;
-                if (!sfondo.IsEmpty) sotto.BackColor = sfondo;
-                if (cella.Valore(VisualElement.ForeColorProperty) != null) sotto.ForeColor = cella.ForeColor;
-                if (cella.Font != null) sotto.Font = cella.Font;
+                sotto.Tag = CreaCella(visuale, pColonne[i]);
+                MostraCella(sotto, pItem);
             }
             pItem.Vista = riga;
             return riga;
+        }
+
+        /// <summary>Dà alla sottovoce il testo (o il pulsante) e i colori della sua cella.</summary>
+        private static void MostraCella(ListViewItem.ListViewSubItem pSotto, ListViewDataItem pItem)
+        {
+            var cella = (DetailListViewCellElement)pSotto.Tag;
+            RadButtonElement pulsante = cella.Children.OfType<RadButtonElement>().FirstOrDefault(x => x.Visibility == ElementVisibility.Visible);
+            pSotto.Text = pulsante != null ? $"[{pulsante.Text}]" : cella.Text;
+            Color sfondo = cella.Valore(VisualElement.BackColorProperty) != null ? cella.BackColor : pItem.BackColor;
+            if (!sfondo.IsEmpty) pSotto.BackColor = sfondo;
+            if (cella.Valore(VisualElement.ForeColorProperty) != null) pSotto.ForeColor = cella.ForeColor;
+            if (cella.Font != null) pSotto.Font = cella.Font;
+        }
+
+        /// <summary>Riporta nella cella il valore dell'oggetto e la passa per CellFormatting.</summary>
+        private void Sincronizza(DetailListViewCellElement pCella)
+        {
+            (pCella as DetailListViewDataCellElement)?.Synchronize();
+            CellFormatting?.Invoke(this, new ListViewCellFormattingEventArgs(pCella));
+        }
+
+        // Il form torna abilitato (per esempio chiusa una finestra di avanzamento) e Telerik ridisegna le celle dopo il lavoro in corso,
+        // che spesso ne cambia i valori; mono le ridisegna subito: si ridisegnano di nuovo quando il programma è libero
+        protected override void OnEnabledChanged(EventArgs e)
+        {
+            base.OnEnabledChanged(e);
+            Application.Idle -= RidisegnaQuandoLibero;
+            Application.Idle += RidisegnaQuandoLibero;
+        }
+
+        private void RidisegnaQuandoLibero(object sender, EventArgs e)
+        {
+            if (InvokeRequired)
+            {
+                return;
+            }
+            Application.Idle -= RidisegnaQuandoLibero;
+            _vista.Invalidate(true);
+        }
+
+        private void Vista_DrawItem(object sender, DrawListViewItemEventArgs e)
+        {
+            foreach (ListViewItem.ListViewSubItem sotto in e.Item.SubItems)
+            {
+                Sincronizza((DetailListViewCellElement)sotto.Tag);
+                MostraCella(sotto, (ListViewDataItem)e.Item.Tag);
+            }
+            e.DrawDefault = true;
         }
 
         /// <summary>La cella di una colonna per una riga: quella predefinita o quella data da CellCreating, se compatibile.</summary>
@@ -498,12 +545,11 @@ namespace Telerik.WinControls.UI
             var creazione = new ListViewCellElementCreatingEventArgs(predefinita);
             CellCreating?.Invoke(this, creazione);
             DetailListViewCellElement cella = creazione.CellElement ?? predefinita;
-            if (cella is DetailListViewDataCellElement dati)
+            if (cella is DetailListViewDataCellElement dati && !dati.IsCompatible(pColonna, pRiga.Data))
             {
-                cella = dati = dati.IsCompatible(pColonna, pRiga.Data) ? dati : predefinita;
-                dati.Synchronize();
+                cella = predefinita;
             }
-            CellFormatting?.Invoke(this, new ListViewCellFormattingEventArgs(cella));
+            Sincronizza(cella);
             return cella;
         }
 

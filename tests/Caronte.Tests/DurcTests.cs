@@ -1,8 +1,11 @@
 using System.Diagnostics;
 using SolteDex.Classi;
 using SolteDex.Classi.Dati;
+using Telerik.WinControls.UI;
+using TestScrapingLauncher;
 using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Classi.API;
+using TestScrapingLauncher.Forms;
 using Xunit;
 
 namespace Caronte.Tests
@@ -51,6 +54,31 @@ namespace Caronte.Tests
             });
             Assert.True(esito.IsOk, esito.descrizione);
             Assert.Equal(FORNITORE, Assert.Single(richieste).CodiceFiscalePiva);
+        }
+
+        // Fatture elettroniche con "Verifica il Durc": la lista delle fatture chiede all'API DURC lo stato dei fornitori dopo averle mostrate
+        // e lo porta alla fattura, nella prima colonna ("Stato Durc")
+        [Fact]
+        public void ListaFatture_StatoDurcDelFornitoreNellaFattura()
+        {
+            var profilo = new CConfigurazioneProfiloCaronte { nome = "Studio Rossi", codice_licenza = "000100", password_licenza = "pwd" };
+            AppCaronte.Session.settings.lstProfili.Add(profilo);
+            ThreadUI.Esegui(async () =>
+            {
+                using var frm = new FrmIniziale();
+                using var uc = new UcListaFatture(frm, OperazioniDisponibiliEnum.downloadFattureElettroniche, frm);
+                var fatture = new List<CDatiFattura> { new CDatiFattura { NumeroFattura = "7/A", IdCedentePrestatore = FORNITORE, RagSocCedentePrestatore = "Impresa Edile" } };
+                Task<List<CDatiFattura>> mostrata = uc.MostraForm(fatture, true, profilo.nome);
+                var lista = (RadListView)uc.Controls.Find("listViewDocumenti", true)[0];
+                CDatiFattura Fattura() => (CDatiFattura)lista.Items.Single().DataBoundItem;
+                for (int i = 0; i < 100 && Fattura().InfoDurc == null; i++) await Task.Delay(100);
+
+                Assert.Equal(CStatoDurcFornitoreEnum.RichiestaNuova, Fattura().InfoDurc?.Stato);
+                Assert.Equal("Stato Durc", lista.Columns.First(c => c.Visible).HeaderText);
+                await uc.ChiudiAnnulla();
+                await mostrata;
+            });
+            AppCaronte.Session.settings.lstProfili.Remove(profilo);
         }
 
         [Fact]
