@@ -192,7 +192,7 @@ namespace TestScrapingLauncher
             // 
             // cmdEsporta
             // 
-            cmdEsporta.Location = new System.Drawing.Point(780, 136);
+            cmdEsporta.Location = new System.Drawing.Point(672, 86); // sopra Cerca: intero anche con la finestra alla dimensione iniziale
             cmdEsporta.Name = "cmdEsporta";
             cmdEsporta.Size = new System.Drawing.Size(130, 28);
             cmdEsporta.Text = "Esporta in Excel...";
@@ -200,6 +200,7 @@ namespace TestScrapingLauncher
             // grdDati
             // 
             grdDati.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
+            grdDati.AutoGenerateColumns = false; // le colonne le aggiunge il codice (ConfiguraGrid)
             grdDati.ContextMenuStrip = contextMenuStrip;
             grdDati.Location = new System.Drawing.Point(12, 172);
             grdDati.Name = "grdDati";

@@ -1,4 +1,7 @@
+using System.Reflection;
+using System.Windows.Forms;
 using SolteDex.Classi;
+using TestScrapingLauncher;
 using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Forms;
 using Xunit;
@@ -56,6 +59,39 @@ namespace Caronte.Tests
 
                 AppCaronte.Session.settings.lstProfili.RemoveAll(p => p.nome == "Studio Bianchi");
                 Assert.Empty(await SalvaERicarica());
+            });
+        }
+
+        // Profili (UcProfilo): il CAP salvato (Milano, 20129: non il primo CAP del comune) resta quando il profilo si mostra e si salva di nuovo
+        [Fact]
+        public void Profilo_CapSalvatoRestaMostrandoEsalvandoIlProfilo()
+        {
+            ThreadUI.Esegui(async () =>
+            {
+                using var chiudiMessaggi = ThreadUI.RispondiAlleFinestre();
+                using var frm = new FrmIniziale();
+                await frm.CaricaConfigurazione(false);
+                AppCaronte.Session.settings.lstProfili.Add(new CConfigurazioneProfiloCaronte
+                {
+                    nome = "Studio Rossi", utente_registrato = true, ragsoc_fatturazione = "Studio Rossi", cf_piva_fatturazione = "12345678903",
+                    indirizzo_fatturazione = "Via Tortona", codice_istat_comune_fatturazione = "F205", cap_fatturazione = "20129", provincia_fatturazione = "MI",
+                    email_fatturazione = "studio@rossi.example", telefono_fatturazione = "021234", ragsoc_amm = "Studio Rossi", cf_piva_amm = "12345678903",
+                    indirizzo_amm = "Via Tortona", codice_istat_comune_amm = "F205", cap_amm = "20129", provincia_amm = "MI",
+                    email_amm = "studio@rossi.example", telefono_amm = "021234"
+                });
+                frm.SalvaConfigurazione();
+
+                using var uc = new UcProfilo(frm, OperazioniDisponibiliEnum.nonDefinito, frm);
+                Task<DialogResult> mostrata = uc.MostraForm();
+                typeof(UcProfilo).GetMethod("cmdSalvaProfilo_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(uc, new object[] { uc, EventArgs.Empty });
+                await Task.Delay(500);
+                await uc.ChiudiAnnulla();
+                await mostrata;
+
+                AppCaronte.Session.settings = null;
+                await frm.CaricaConfigurazione(false);
+                CConfigurazioneProfiloCaronte profilo = Assert.Single(AppCaronte.Session.settings.lstProfili);
+                Assert.Equal(("20129", "20129"), (profilo.cap_fatturazione, profilo.cap_amm));
             });
         }
     }

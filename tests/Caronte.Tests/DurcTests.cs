@@ -1,6 +1,8 @@
 using System.Diagnostics;
+using System.Windows.Forms;
 using SolteDex.Classi;
 using SolteDex.Classi.Dati;
+using TestScrapingLauncher;
 using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Classi.API;
 using Xunit;
@@ -11,7 +13,7 @@ namespace Caronte.Tests
     // l'archivio DURC del programma è in caronte.db, messo da parte
     public class DurcTests : ConServerApi
     {
-        private const string FORNITORE = "01234567890";
+        private const string FORNITORE = "01234567897";
         private readonly DatiUtenteDaParte _datiUtente = new DatiUtenteDaParte();
 
         public override void Dispose()
@@ -53,8 +55,10 @@ namespace Caronte.Tests
             Assert.Equal(FORNITORE, Assert.Single(richieste).CodiceFiscalePiva);
         }
 
+        // "Richiedi Durc..." (FrmChiediDurc): il fornitore senza DURC valido, confermata la richiesta, va via PEC alla casella del servizio
+        // con il condominio scelto
         [Fact]
-        public async Task RichiestaDurcViaPec_ArrivaAllaCasellaDelServizio()
+        public void RichiestaDurcDaFrmChiediDurc_ViaPecConICodiciFiscaliScelti()
         {
             string radice = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(radice, "Caronte.sln"))) radice = Path.GetDirectoryName(radice);
@@ -69,17 +73,40 @@ namespace Caronte.Tests
                 Assert.StartsWith("SMTP su", posta.StandardOutput.ReadLine());
                 var profilo = new CConfigurazioneProfiloCaronte
                 {
-                    codice_licenza = "000100", nome_mittente_smtp = "Studio Rossi", email_mittente_smtp = "studio@rossi.example",
+                    codice_licenza = "000100", password_licenza = "pwd", nome_mittente_smtp = "Studio Rossi", email_mittente_smtp = "studio@rossi.example",
                     server_smtp = "127.0.0.1", porta_smtp = porta, usa_tls_smtp = false, utente_smtp = "studio", password_smtp = "pwd"
                 };
+                profilo.listaCondominiAmministrati.Add(new CSoggettoFiscale("Condominio Aurora", "80012345676"));
+                profilo.listaCondominiAmministrati.Add(new CSoggettoFiscale("Condominio Borea", "93012345670"));
 
-                CEsitoOperazione esito = await new CGestioneDurc().inviaRichiestaDurcViaPEC(profilo,
-                    new List<CDatiFattura> { new CDatiFattura { IdSoggettoFiscale = "80012345678", IdCedentePrestatore = FORNITORE } });
+                // il dialogo: fornitore, secondo condominio, Verifica; i messaggi (vuoi fare la richiesta?, richiesta inviata) con Sì
+                int risposte = 0;
+                ThreadUI.Esegui(() =>
+                {
+                    using var dialoghi = ThreadUI.RispondiAlleFinestre(f =>
+                    {
+                        if (!(f is FrmChiediDurc))
+                        {
+                            f.DialogResult = DialogResult.Yes;
+                            risposte++;
+                        }
+                        else if (f.Controls.Find("txtCFPiva", true)[0].Text == "")
+                        {
+                            f.Controls.Find("txtCFPiva", true)[0].Text = FORNITORE;
+                            ((ComboBox)f.Controls.Find("cmbCondominio", true)[0]).SelectedIndex = 1;
+                            ((Button)f.Controls.Find("cmdVerificaDurc", true)[0]).PerformClick();
+                        }
+                        else if (risposte == 2)
+                        {
+                            f.Close();
+                        }
+                    });
+                    new FrmChiediDurc(null).MostraForm(OperazioniDisponibiliEnum.verificaDurc, profilo);
+                });
 
-                Assert.True(esito.IsOk, esito.descrizione);
                 string messaggio = File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(casella, "new"))));
                 Assert.Contains("To: " + AppCaronte.Session.settings.pec_richieste_durc, messaggio);
-                Assert.Contains("codice_fiscale_condominio: 80012345678", messaggio);
+                Assert.Contains("codice_fiscale_condominio: 93012345670", messaggio);
                 Assert.Contains($"codice_fiscale_durc: {FORNITORE}", messaggio);
             }
             finally

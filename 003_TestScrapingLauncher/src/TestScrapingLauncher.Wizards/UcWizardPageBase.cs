@@ -283,6 +283,11 @@ namespace TestScrapingLauncher
             try
             {
                 this.bindingSourceWizard.EndEdit();
+                // i valori legati OnValidation: il controllo può non essere ancora lasciato (UcFaiDomanda preme Avanti da sé)
+                foreach (Binding legame in this.bindingSourceWizard.CurrencyManager.Bindings)
+                {
+                    legame.WriteValue();
+                }
             }
             catch (Exception ex)
             {

@@ -60,6 +60,9 @@ namespace SolteDex
 		public FrmEdge(String pChiaveAutorizzazione = "")
 		{
 			InitializeComponent();
+			// visibile solo quando il motore del browser è partito (come in UcBrowser): senza runtime WebView2 il controllo non si disegna
+			webBrowser.Visible = false;
+			webBrowser.CoreWebView2InitializationCompleted += (s, e) => webBrowser.Visible = e.IsSuccess;
 			GestoreBrowser = new CGestoreBrowser(webBrowser);
 			GestoreBrowser.UrlCambiato += url => txtUrl.Text = url;
 			GestoreBrowser.InizializzazioneCompletata += ImpostaTitoloForm;

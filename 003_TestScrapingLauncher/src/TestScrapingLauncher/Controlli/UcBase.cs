@@ -125,7 +125,8 @@ namespace TestScrapingLauncher.Controlli
         }
 
         /// <summary>
-        /// Alla scelta di un comune nella combo (elementi CComune_Italia) passa provincia, cap e codice catastale a pComuneScelto
+        /// Alla scelta di un comune nella combo (elementi CComune_Italia) passa provincia, cap e codice catastale a pComuneScelto;
+        /// non quando la combo mostra il comune di un profilo o soggetto salvato (CIstanzaScraping.ComuniItaliaImpostaSelectedItem)
         /// </summary>
         protected void ConfiguraComboComuni(ComboBox pCombo, Action<string, string, string> pComuneScelto)
         {
@@ -133,7 +134,7 @@ namespace TestScrapingLauncher.Controlli
             pCombo.AutoCompleteSource = AutoCompleteSource.ListItems;
             pCombo.SelectedIndexChanged += (s, e) =>
             {
-                if (pCombo.SelectedItem is CComune_Italia comune)
+                if (pCombo.SelectedItem is CComune_Italia comune && !CIstanzaScraping.ImpostazioneComuneInCorso)
                 {
                     pComuneScelto(comune.sigla, comune.cap.FirstOrDefault() ?? "", comune.codiceCatastale);
                     // i campi accanto, legati ai dati che la scelta ha cambiato (provincia, CAP), li rimostrano
@@ -154,13 +155,13 @@ namespace TestScrapingLauncher.Controlli
             pCampo.Enabled = !pSolaLettura;
         }
 
-        /// <summary>Pulsanti grandi di scelta (es. sotto-operazioni): testo a sinistra, sfondo chiaro con il colore principale</summary>
+        /// <summary>Pulsanti grandi di scelta (es. sotto-operazioni): testo a sinistra, sfondo bianco, testo nel colore scuro del tema</summary>
         protected void PersonalizzaStileBottone(TMaxRadButton pBottone)
         {
             pBottone.TextAlign = ContentAlignment.MiddleLeft;
             pBottone.Font = new Font(pBottone.Font.FontFamily, 11f);
             pBottone.BackColor = Color.White;
-            pBottone.ForeColor = CIstanzaScraping.colorePrincipaleInterfacciaUI;
+            pBottone.ForeColor = AppCaronte.Session.tema.ColoreScuro;
             pBottone.Cursor = Cursors.Hand;
         }
     }

@@ -263,6 +263,7 @@ namespace TestScrapingLauncher
             // 
             Name = "UcParametriLancioTicket";
             Size = new System.Drawing.Size(700, 580);
+            AutoScroll = true; // con il pannello dei log aperto la zona centrale è più bassa: righe e pulsanti si raggiungono scorrendo
             Controls.Add(lblSummary);
             Controls.Add(label2);
             Controls.Add(label1);

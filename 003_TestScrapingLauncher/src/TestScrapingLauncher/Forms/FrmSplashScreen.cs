@@ -67,8 +67,7 @@ public class FrmSplashScreen : Form
 
             MostraStato("Verifica della scadenza delle password...");
             await _frmIniziale.VerificaScadenzaPassword();
-
-            await _frmIniziale.Inizializzazioni();
+            // i controlli di FrmIniziale.Inizializzazioni (profili, pulsanti del marchio) li fa FrmLaunchCliente_Shown, a finestra mostrata
         }
         finally
         {

@@ -46,16 +46,27 @@ namespace SolteDex.Classi
             return ComuniItalia.FirstOrDefault(c => CUtility.StringheUguali(c.nome, pNomeComune))?.codiceCatastale ?? "";
         }
 
+        // Vero mentre ComuniItaliaImpostaSelectedItem mostra un comune già salvato: quella selezione non è una scelta dell'utente
+        public static bool ImpostazioneComuneInCorso { get; private set; }
+
         // Carica i comuni nella combo (se vuota; il valore, SelectedValue, è il codice catastale) e seleziona il comune indicato (nessuno se null)
         public static void ComuniItaliaImpostaSelectedItem(ComboBox pCombo, CComune_Italia pComune)
         {
-            if (pCombo.DataSource == null)
+            ImpostazioneComuneInCorso = true;
+            try
             {
-                pCombo.DisplayMember = nameof(CComune_Italia.descrizione);
-                pCombo.ValueMember = nameof(CComune_Italia.codiceCatastale);
-                pCombo.DataSource = ComuniItalia.ToList();
+                if (pCombo.DataSource == null)
+                {
+                    pCombo.DisplayMember = nameof(CComune_Italia.descrizione);
+                    pCombo.ValueMember = nameof(CComune_Italia.codiceCatastale);
+                    pCombo.DataSource = ComuniItalia.ToList();
+                }
+                pCombo.SelectedItem = pComune;
             }
-            pCombo.SelectedItem = pComune;
+            finally
+            {
+                ImpostazioneComuneInCorso = false;
+            }
         }
     }
 

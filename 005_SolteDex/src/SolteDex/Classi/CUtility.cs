@@ -167,7 +167,11 @@ namespace SolteDex.Classi
 
         public static void ApriFileConProgrammaAssociato(string pPercorso)
         {
-            Process.Start(new ProcessStartInfo(pPercorso) { UseShellExecute = true });
+            // mono su Linux, con UseShellExecute, prova a eseguire il documento ("Access denied"): lo apre xdg-open
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start("xdg-open", "\"" + pPercorso + "\"");
+            else
+                Process.Start(new ProcessStartInfo(pPercorso) { UseShellExecute = true });
         }
 
         public static void ApriCartellaExploraRisorse(string pCartella)
