@@ -85,7 +85,7 @@ namespace Caronte.Tests
                 Task<DialogResult> mostrata = uc.MostraForm();
                 typeof(UcProfilo).GetMethod("cmdSalvaProfilo_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(uc, new object[] { uc, EventArgs.Empty });
                 await Task.Delay(500);
-                await uc.ChiudiAnnulla();
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(uc.Controls.Find("cmdChiudi", true)[0], new object[] { EventArgs.Empty });
                 await mostrata;
 
                 AppCaronte.Session.settings = null;

@@ -14,6 +14,7 @@ namespace TestScrapingLauncher
             cmdEliminaProfilo = new RadButton();
             cmdSalvaProfilo = new RadButton();
             cmdAnnulla = new RadButton();
+            cmdChiudi = new RadButton();
             multiTab = new RadPageView();
             tabUtente = new RadPageViewPage();
             tabAutenticazione = new RadPageViewPage();
@@ -195,9 +196,10 @@ namespace TestScrapingLauncher
             tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
             tableLayoutPanel1.Dock = DockStyle.Fill;
             tableLayoutPanel1.Name = "tableLayoutPanel1";
-            tableLayoutPanel1.RowCount = 6;
+            tableLayoutPanel1.RowCount = 7;
             tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.AutoSize));
             tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.Percent, 100F));
+            tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.AutoSize));
             tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.AutoSize));
             tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.AutoSize));
             tableLayoutPanel1.RowStyles.Add(new RowStyle(SizeType.AutoSize));
@@ -208,8 +210,9 @@ namespace TestScrapingLauncher
             tableLayoutPanel1.Controls.Add(cmdEliminaProfilo, 0, 3);
             tableLayoutPanel1.Controls.Add(cmdSalvaProfilo, 0, 4);
             tableLayoutPanel1.Controls.Add(cmdAnnulla, 0, 5);
+            tableLayoutPanel1.Controls.Add(cmdChiudi, 0, 6);
             tableLayoutPanel1.Controls.Add(multiTab, 1, 0);
-            tableLayoutPanel1.SetRowSpan(multiTab, 6);
+            tableLayoutPanel1.SetRowSpan(multiTab, 7);
             // lblElencoProfili
             lblElencoProfili.Name = "lblElencoProfili";
             lblElencoProfili.Text = "Elenco profili";
@@ -240,6 +243,12 @@ namespace TestScrapingLauncher
             cmdAnnulla.Size = new Size(240, 32);
             cmdAnnulla.Text = "Annulla";
             cmdAnnulla.Click += cmdAnnulla_Click;
+            // cmdChiudi
+            cmdChiudi.Dock = DockStyle.Fill;
+            cmdChiudi.Name = "cmdChiudi";
+            cmdChiudi.Size = new Size(240, 32);
+            cmdChiudi.Text = "Chiudi";
+            cmdChiudi.Click += async (s, e) => await ChiudiOK();
             // multiTab
             multiTab.Dock = DockStyle.Fill;
             multiTab.Name = "multiTab";
@@ -1261,5 +1270,6 @@ namespace TestScrapingLauncher
         }
 
         private Button cmdShowCodiceSegreto;
+        private RadButton cmdChiudi;
     }
 }
