@@ -71,8 +71,6 @@ namespace TestScrapingLauncher.Classi.Mapping.Dto
                 {
                     esito.AggiungiSottoEsito(new CEsitoOperazione(EsitoOperazioneEnum.Errore, "IdCessionarioCommittente non può essere vuoto"), true);
                 }
-                // nessun errore: la validazione è riuscita (senza questo l'esito resterebbe "in corso" e SalvaFattura non salverebbe)
-                if (esito.esito == EsitoOperazioneEnum.Busy) esito.esito = EsitoOperazioneEnum.OK;
             }
             catch (Exception ex)
             {
