@@ -53,7 +53,7 @@ namespace Fiscali
         {
             try
             {
-                File.WriteAllText(pPercorsoFile, string.Concat(GeneraRecord().Select(r => r + "\r\n")));
+                File.WriteAllText(pPercorsoFile, string.Concat(GeneraRecord().Select(r => r + "\r\n")), Encoding.GetEncoding("ISO-8859-1"));
                 return Esito(EsitoOperazione.eseguitoOK, $"Salvato il file telematico {pPercorsoFile}");
             }
             catch (Exception ex)
