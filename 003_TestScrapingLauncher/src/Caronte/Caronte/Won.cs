@@ -218,24 +218,31 @@ namespace TestScrapingLauncher
 
         public async void EffettuaDataBinding()
         {
-            grdDurc.DataSource = null;
-            CGestioneDurc gestioneDurc = new CGestioneDurc();
-            CRichiestaListaDurcAPI richiesta = new CRichiestaListaDurcAPI();
-            richiesta.da_data = dtpDallaData.Value.ToString("yyyy-MM-dd");
-            richiesta.a_data = dtpAllaData.Value.ToString("yyyy-MM-dd");
-            richiesta.cod_cliente = _profilo.codice_licenza;
-            richiesta.password = _profilo.password_licenza;
-            richiesta.stati = OttieniFiltroStati();
+            try
+            {
+                grdDurc.DataSource = null;
+                CGestioneDurc gestioneDurc = new CGestioneDurc();
+                CRichiestaListaDurcAPI richiesta = new CRichiestaListaDurcAPI();
+                richiesta.da_data = dtpDallaData.Value.ToString("yyyy-MM-dd");
+                richiesta.a_data = dtpAllaData.Value.ToString("yyyy-MM-dd");
+                richiesta.cod_cliente = _profilo.codice_licenza;
+                richiesta.password = _profilo.password_licenza;
+                richiesta.stati = OttieniFiltroStati();
 
-            List<CDurcFornitori> listaDurc = (await gestioneDurc.getTuttiInfoDurcAPI(richiesta)).Item2;
-            _listaDurc = listaDurc;
-            FiltraListaDurcPerRicerca();
+                List<CDurcFornitori> listaDurc = (await gestioneDurc.getTuttiInfoDurcAPI(richiesta)).Item2;
+                _listaDurc = listaDurc;
+                FiltraListaDurcPerRicerca();
 
-            List<CInfoFornitore> distinctFornitori = getDistinctFornitori();
-            CompletaDatiFornitori(distinctFornitori);
+                List<CInfoFornitore> distinctFornitori = getDistinctFornitori();
+                CompletaDatiFornitori(distinctFornitori);
 
-            _listaDurc = _listaDurc.OrderBy(x => x.DataUltimaRichiesta).ToList();
-            grdDurc.DataSource = _listaDurc;
+                _listaDurc = _listaDurc.OrderBy(x => x.DataUltimaRichiesta).ToList();
+                grdDurc.DataSource = _listaDurc;
+            }
+            catch (Exception ex)
+            {
+                CUtility.CaronteMessageBox(ex.Message, "Elenco Durc", MessageBoxButtons.OK, MessageBoxIcon.Error, -1);
+            }
         }
 
         protected override bool Validazione(bool pSpostaInMultitab = true)
