@@ -602,7 +602,7 @@ namespace TestScrapingLauncher.Classi
                     var risposta = await _npClient.InviaMessaggioEAttendiRisposta<CMessaggioRispostaGetCondomini>(messaggio, _timeoutInSecondiInvioNamedPipes);
                     if (!risposta.IsOk)
                     {                        
-                        return CEsitoOperazione<CRispostaJsonApiCrmCondomini>.CreaEsitoOK(risultato);
+                        return CEsitoOperazione<CRispostaJsonApiCrmCondomini>.CreaEsitoErrore(risposta.descrizione);
                     }
 
                     var datiCrm = risposta.GetdatoAggiuntivoTipizzato();
