@@ -419,6 +419,26 @@ namespace TestScrapingLauncher.Forms
                 wizProfilo.SelectedPage = pagDomandaPossiediCodici;
                 return;
             }
+            if (wizProfilo.SelectedPage == pagSceltaClienteDaLauncher)
+            {
+                wizProfilo.SelectedPage = pagIniziale;
+                return;
+            }
+            if (wizProfilo.SelectedPage == pagSceltaTipoProfilo)
+            {
+                wizProfilo.SelectedPage = TestScrapingLauncher.Classi.AppCaronte.Session.EseguitoDaLauncher ? pagSceltaClienteDaLauncher : pagInserisciCodiciLicenza;
+                return;
+            }
+            if (wizProfilo.SelectedPage == pagDomandaCredenzialiAdE)
+            {
+                wizProfilo.SelectedPage = pagSceltaTipoProfilo;
+                return;
+            }
+            if (wizProfilo.SelectedPage == pagInserisciCredenzialiAdE)
+            {
+                wizProfilo.SelectedPage = pagDomandaCredenzialiAdE;
+                return;
+            }
             if (wizProfilo.SelectedPage == pagFinale)
             {
                 // Se brand==Gartevia torna direttamente alla pagina di scelta cliente 
