@@ -293,7 +293,7 @@ namespace TestScrapingLauncher.Classi
                             IdSoggettoFiscale = pCFCondominio,
                             NumeroFattura = fPreview.Numero,
                             DataEmissione = fPreview.Data,
-                            IdCedentePrestatore = fPreview.CF_Committente,
+                            IdCedentePrestatore = string.IsNullOrEmpty(fPreview.PIVA_Prestatore) ? fPreview.CF_Prestatore : fPreview.PIVA_Prestatore,
                             IdCessionarioCommittente = pCFCondominio,
                             PercorsoFileXmlScaricato = fPreview.NomeFile,
                             DataRicezione = fPreview.DataFlusso,
@@ -461,6 +461,7 @@ namespace TestScrapingLauncher.Classi
                     !parametriLancioAggiuntivi.NonScaricareSeGiaInStorage,
                     !parametriLancioAggiuntivi.NonScaricareSeGiaInCartella
                     ).ConfigureAwait(false);
+                risultato.AggiungiSottoEsito(esitoDaSdi);
                 this.ElencoFattureAVideo.AddRange(gestore.listaFatture);
             }
             return risultato;
