@@ -158,7 +158,9 @@ namespace TestScrapingLauncher.Forms.Controlli
             string Errori = GetErrori();
             if (!string.IsNullOrEmpty(Errori))
             {
-                ToolTip toolTipNew = new Telerik.WinControls.RadToolTip();
+                if (toolTip != null) { toolTip.Dispose(); }
+                toolTip = new Telerik.WinControls.RadToolTip();
+                ToolTip toolTipNew = toolTip;
                 toolTipNew.Active = true;
                 toolTipNew.AutoPopDelay = 4000;
                 toolTipNew.InitialDelay = 300;
