@@ -121,6 +121,8 @@ public class CFileMrDoc : CFileExcel
                                 item.Classe = datoRigaPadre.Classe;
                                 item.Consistenza = datoRigaPadre.Consistenza;
                                 item.Rendita = datoRigaPadre.Rendita;
+                                item.Civico = datoRigaPadre.Civico;
+                                item.Piano = datoRigaPadre.Piano;
                             }
                         }
                         else
@@ -255,6 +257,8 @@ public class CFileMrDoc : CFileExcel
         for (int rowIndex = 3; rowIndex <= sheet.LastRowNum; rowIndex++)
         {
             var row = sheet.GetRow(rowIndex);
+            if (row == null)
+                continue;
             DataRow dataRow = dt.NewRow();
             for (int col = 0; col < row.LastCellNum; col++)
             {
@@ -293,8 +297,8 @@ public class CFileMrDoc : CFileExcel
     {
         try
         {
-            var match = System.Text.RegularExpressions.Regex.Match(input, @"\d+,\d+");
-            return match.Success ? match.Value : input;
+            var match = System.Text.RegularExpressions.Regex.Match(input, @"\d+(\.\d{3})*,\d+");
+            return match.Success ? match.Value.Replace(".", "") : input;
         }
         catch (Exception ex)
         {
