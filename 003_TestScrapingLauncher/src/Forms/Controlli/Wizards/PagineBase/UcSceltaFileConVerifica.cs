@@ -99,7 +99,11 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
                     CEsitoOperazione esito2 = await OperazioneDopoValidazioneAsync(filePath, OggettoBinding);
 
                     if (!esito2.IsOk)
+                    {
+                        OggettoBinding.TracciatoIdentificato = null;
+                        OggettoBinding.PathFile = string.Empty;
                         SegnalaErrore(esito2.descrizione);
+                    }
 
                 }
             }
@@ -169,6 +173,8 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
         protected void AvvisoInner(string pTesto)
         {
             lblAvvisi.Font = new System.Drawing.Font(lblAvvisi.Font, System.Drawing.FontStyle.Regular);
+            OggettoBinding.ErroriAvvisi = pTesto;
+            lblAvvisi.Text = pTesto;
             lblAvvisi.Visible = !string.IsNullOrEmpty(pTesto);
         }
 
