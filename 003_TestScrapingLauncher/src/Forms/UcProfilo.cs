@@ -491,7 +491,12 @@ namespace TestScrapingLauncher
                 }
                 else if (risp == DialogResult.Yes)
                 {
-                    SalvataggioProfilo(txtNomeProfilo.Text, false, profiloPrecedente.nome, false);
+                    var salvataggio = SalvataggioProfilo(txtNomeProfilo.Text, false, profiloPrecedente.nome, false);
+                    if (salvataggio.IsCompleted && salvataggio.Result.esito != EsitoOperazioneEnum.OK)
+                    {
+                        e.Cancel = true;
+                        return;
+                    }
                 }
                 else if (risp == DialogResult.No)
                 {
@@ -2032,6 +2037,11 @@ namespace TestScrapingLauncher
             if (!chkUtenteRegistrato.Checked)
             {
                 validatore.SetError(txtNomeProfilo, "E' necessario registrarsi.", EsitoOperazioneEnum.KO);
+            }
+            if (validatore.StatoErrore == EsitoOperazioneEnum.KO)
+            {
+                validatore.MostraErrori(cmdSalvaProfilo);
+                return false;
             }
             if (ValidazioneDatiLicenzaEUtente(false).IsOk == false)
             {
