@@ -168,7 +168,7 @@ namespace TestScrapingLauncher
                 if (selezionato != null)
                 {
                     item.CheckState = pSeleziona ? ToggleState.On : ToggleState.Off;
-                    if (pSeleziona)
+                    if (pSeleziona && !SelectedItems.Contains(selezionato))
                     {
                         SelectedItems.Add(selezionato);
                     }
