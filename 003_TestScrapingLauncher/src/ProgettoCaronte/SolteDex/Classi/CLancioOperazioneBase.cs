@@ -88,7 +88,8 @@ namespace SolteDex.Classi
 
         protected static void DecrementaNrOperazioneInEsecuzione()
         {
-            OperazioniInEsecuzione--;
+            if (OperazioniInEsecuzione > 0)
+                OperazioniInEsecuzione--;
         }
 
         // Nome dell'operazione per comporre vari messaggi all'utente
@@ -412,7 +413,7 @@ namespace SolteDex.Classi
                 Boolean vuoti = profilo.utente == "" || profilo.password == "" || profilo.pin == "";
                 if (this.ParametriLancio.RichiediCodiceFiscale)
                 {
-                    vuoti = vuoti && profilo.codice_fiscale == "";
+                    vuoti = vuoti || profilo.codice_fiscale == "";
                     MessaggioNoCredenziali += ", codice fiscale";
                 }
 
@@ -488,7 +489,6 @@ namespace SolteDex.Classi
             MostraNascondiSpinner(false);
             formRef.AbilitaDisabilitaComandoInterrompi(false);
             formRef.ResettaProgressoElaborazione();
-            DecrementaNrOperazioneInEsecuzione();
             if (Chiusura != null)
             {
                 var context = SynchronizationContext.Current;
@@ -530,7 +530,6 @@ namespace SolteDex.Classi
                 // Lancio elaborazione per ciascun profilo selezionato
                 if (!await SceltaProfili())
                 {
-                    OnChiusura();
                     return esitoGenerale;
                 }
 
@@ -541,7 +540,6 @@ namespace SolteDex.Classi
 
                 if (!await SceltaSoggettiFiscali())
                 {
-                    OnChiusura();
                     return esitoGenerale;
                 }
 
@@ -549,7 +547,6 @@ namespace SolteDex.Classi
 
                 if (parametriLancioAggiuntivi == null)
                 {
-                    OnChiusura();
                     return esitoGenerale;
                 }
 
@@ -672,6 +669,7 @@ namespace SolteDex.Classi
                                     formRef.AbilitaDisabilitaComandoInterrompi(false);
                                     formRef.ResettaProgressoElaborazione();
                                     DecrementaNrOperazioneInEsecuzione();
+                                    formRef.AbilitaDisabilitaControlliInBaseAProfili(true, true); //Ripristina la possibilita di scelta del profilo
                                 }
 
 
@@ -684,6 +682,8 @@ namespace SolteDex.Classi
             }
             catch (Exception ex)
             {
+                esitoGenerale ??= new CEsitoOperazione(EsitoOperazioneEnum.OK, TipoErroreEnum.Nessuno, NomeOperazione);
+                esitoGenerale.esito = EsitoOperazioneEnum.Errore;
                 esitoGenerale.codiceErrore = TipoErroreEnum.Nessuno;
                 esitoGenerale.descrizione = $"Errore imprevisto in operazione {NomeOperazione}. Dettagli {ex.Message} {ex.StackTrace}";
                 String messaggioErroreImprevisto = $"Errore imprevisto nel lancio dell'operazione\n\n" +
