@@ -73,7 +73,9 @@ namespace TestScrapingLauncher.Classi
 
                 esito.titolo = titoloEsito;
 
-                SecureSocketOptions opzioniSSL = useSSL ? SecureSocketOptions.Auto : SecureSocketOptions.None;
+                SecureSocketOptions opzioniSSL = useSSL
+                    ? (portNumber == 465 ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.StartTls)
+                    : SecureSocketOptions.None;
 
                 using (var client = new SmtpClient())
                 {
