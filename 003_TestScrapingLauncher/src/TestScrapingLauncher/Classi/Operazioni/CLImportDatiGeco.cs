@@ -250,7 +250,7 @@ namespace TestScrapingLauncher.Classi.Operazioni
                 // Aggiunge le colonne alla DataTable
                 for (int i = 0; i < headerRow.LastCellNum; i++)
                 {
-                    datiLetti.Columns.Add(headerRow.GetCell(i).ToString());
+                    datiLetti.Columns.Add(headerRow.GetCell(i)?.ToString());
                 }
                 // Aggiunge le righe alla DataTable
                 for (int i = 1; i <= sheet.LastRowNum; i++)
@@ -261,7 +261,7 @@ namespace TestScrapingLauncher.Classi.Operazioni
                         continue;
                     }
                     DataRow table_row = datiLetti.NewRow();
-                    for (int j = 0; j < dataRow.LastCellNum; j++)
+                    for (int j = 0; j < dataRow.LastCellNum && j < datiLetti.Columns.Count; j++)
                     {
                         table_row[j] = dataRow.GetCell(j)?.ToString();
                     }
