@@ -152,6 +152,10 @@ namespace TestScrapingLauncher.Classi.TracciatiFiles
                         }
                         dataTable.Columns.Add(columnName);
                     }
+                    else
+                    {
+                        dataTable.Columns.Add();
+                    }
                 }
 
                 // Leggiamo le righe
@@ -161,7 +165,7 @@ namespace TestScrapingLauncher.Classi.TracciatiFiles
                     if (row != null)
                     {
                         var newRow = dataTable.NewRow();
-                        for (int colIndex = 0; colIndex < row.LastCellNum; colIndex++)
+                        for (int colIndex = 0; colIndex < row.LastCellNum && colIndex < dataTable.Columns.Count; colIndex++)
                         {
                             newRow[colIndex] = row.GetCell(colIndex)?.ToString();
                         }
