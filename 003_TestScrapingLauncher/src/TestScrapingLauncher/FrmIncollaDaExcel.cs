@@ -49,7 +49,7 @@ namespace TestScrapingLauncher
         /// </summary>
         private void FrmIntervalloDate_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (this.DialogResult == DialogResult.Cancel)
+            if (this.DialogResult == DialogResult.Abort)
             {
                 e.Cancel = true;
             }
@@ -70,7 +70,7 @@ namespace TestScrapingLauncher
         {
             if (!Validazione())
             {
-                this.DialogResult = DialogResult.Cancel;
+                this.DialogResult = DialogResult.Abort;
                 return;
             }
 
