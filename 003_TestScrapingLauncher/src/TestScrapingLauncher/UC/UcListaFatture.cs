@@ -270,6 +270,7 @@ namespace TestScrapingLauncher
             //Salva gli elementi che erano checked per poi riportali selezionati
             if (pMantieniSelezione)
             {
+                this._listaSelezionati.Clear();
                 foreach (ListViewDataItem itemSelezionato in this.listViewDocumenti.Items)
                 {
                     if (itemSelezionato.CheckState == Telerik.WinControls.Enumerations.ToggleState.On && itemSelezionato.DataBoundItem is CDatiFattura)
@@ -1007,6 +1008,11 @@ namespace TestScrapingLauncher
 
                     AssegnaRimuoviEventHandler(false, fattura);
                     AssegnaRimuoviEventHandler(true, fattura);
+                }
+                else
+                {
+                    button.Text = "";
+                    AssegnaRimuoviEventHandler(false, fattura);
                 }
 
 
