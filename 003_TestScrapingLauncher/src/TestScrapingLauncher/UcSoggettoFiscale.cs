@@ -213,10 +213,12 @@ namespace TestScrapingLauncher
 
         protected override void OnAfterShown()
         {
+          disabilitaEventiChange = true;
           CaricaComboComuni();
           ImpostaEventiCambioCampi();
           this._profilo.CreaResponsabilePrivacySeNonEsiste(this.soggettoFiscale);
           this.EffettuaBinding();
+          disabilitaEventiChange = false;
           this.txtNome.Focus();
         }
 
@@ -239,7 +241,7 @@ namespace TestScrapingLauncher
 
         private async void CmdSalva_Click(object sender, EventArgs e)
         {
-            if (Validazione())
+            if (!this.modificabile || Validazione())
             {
                 await ChiudiOK();
             }
@@ -614,14 +616,14 @@ namespace TestScrapingLauncher
 
 
 
-            if (validatore.StatoErrore == EsitoOperazioneEnum.Errore)
-            {
-                validatore.MostraErrori(this.cmdSalva);
-            }
-
             if (inserimento && _profilo.listaCondominiAmministrati.Any(x => x.cf_piva == this.txtCF.Text))
             {
                 validatore.SetError(txtCF, "Esiste già un soggetto fiscale con lo stesso codice fiscale.", EsitoOperazioneEnum.Errore);
+            }
+
+            if (validatore.StatoErrore == EsitoOperazioneEnum.Errore)
+            {
+                validatore.MostraErrori(this.cmdSalva);
             }
 
             return validatore.StatoErrore == EsitoOperazioneEnum.Ok;
