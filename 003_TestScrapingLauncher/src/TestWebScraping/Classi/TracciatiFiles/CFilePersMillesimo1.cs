@@ -2,6 +2,7 @@ using SolteDex.Classi;
 using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco;
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace TestScrapingLauncher.Classi.TracciatiFiles
@@ -77,7 +78,8 @@ namespace TestScrapingLauncher.Classi.TracciatiFiles
 
 
                     // Ricopio da precedente riga
-                    if ((lastRow != null) && string.IsNullOrEmpty(row[0].ToString())) 
+                    if ((lastRow != null) && string.IsNullOrEmpty(row[0].ToString()) &&
+                        !row.ItemArray.All(c => string.IsNullOrWhiteSpace(c?.ToString()))) 
                     {
                         for (int cx = 0; cx < table.Columns.Count; cx++)
                         {
