@@ -332,7 +332,7 @@ namespace TestScrapingLauncher
         private void LstProfili_ItemCheckedChanged(object sender, ListViewItemEventArgs e)
         {
             // se scelta mono deseleziona gli altri
-            if(SceltaUnicoElemento)
+            if(SceltaUnicoElemento && e.Item.CheckState == Telerik.WinControls.Enumerations.ToggleState.On)
             {
                 foreach (ListViewDataItem itemAltro in lstProfili.Items)
                 {
