@@ -149,6 +149,8 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
       protected void AvvisoInner(string pTesto)
       {
          lblAvvisi.Font = new System.Drawing.Font(lblAvvisi.Font, System.Drawing.FontStyle.Regular);
+         OggettoBinding.ErroriAvvisi = pTesto;
+         lblAvvisi.Text = pTesto;
          lblAvvisi.Visible = !string.IsNullOrEmpty(pTesto);
       }
       #endregion
