@@ -133,7 +133,7 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
       private void LstProfili_ItemCheckedChanged(object? sender, ListViewItemEventArgs e)
       {
          //In caso di profilo singolo li deseleziono
-         if (!OggettoBinding.ConsentiMultipli)
+         if (!OggettoBinding.ConsentiMultipli && e.Item.CheckState == ToggleState.On)
          {
             foreach (ListViewDataItem itemAttuale in lstProfili.Items)
             {
