@@ -47,6 +47,8 @@ namespace NorriNo
         Dictionary<Guid, PipeConnection<CMessaggioNamedPipesBase>> _clientConnessi = new Dictionary<Guid, PipeConnection<CMessaggioNamedPipesBase>>();
         //Lista dei client connessi non ancora validati, la Key è l'id del client
         Dictionary<Guid, PipeConnection<CMessaggioNamedPipesBase>> _clientConnessiNonAutenticati = new Dictionary<Guid, PipeConnection<CMessaggioNamedPipesBase>>();
+        //Oggetto di sincronizzazione per l'accesso alle liste dei client
+        private readonly object _lockClient = new object();
 
         public CNamedPipesServer(string pNomePipe)
         {
@@ -192,14 +194,20 @@ namespace NorriNo
         {
             Logga($"Il client '{args.Connection.PipeName}' è connesso !");
             var conn = args.Connection;
-            var client = new CDatiClient() { Id = GetGuidClientSconosciuto() };
-            _clientConnessiNonAutenticati.TryAdd(client.Id, conn);
+            var client = new CDatiClient() { Id = GetClientId() };
+            lock (_lockClient) _clientConnessiNonAutenticati.TryAdd(client.Id, conn);
         }
 
         private void Server_ClientDisconnected(object sender, H.Pipes.Args.ConnectionEventArgs<CMessaggioNamedPipesBase> args)
         {
-            var client = _clientConnessi.FirstOrDefault(cc => cc.Value == args.Connection);
-            if (client.Value != null) _clientConnessi.Remove(client.Key);
+            KeyValuePair<Guid, PipeConnection<CMessaggioNamedPipesBase>> client;
+            lock (_lockClient)
+            {
+                client = _clientConnessi.FirstOrDefault(cc => cc.Value == args.Connection);
+                if (client.Value != null) _clientConnessi.Remove(client.Key);
+                var clientNonAutenticato = _clientConnessiNonAutenticati.FirstOrDefault(cc => cc.Value == args.Connection);
+                if (clientNonAutenticato.Value != null) _clientConnessiNonAutenticati.Remove(clientNonAutenticato.Key);
+            }
 
             Logga($"Client {args.Connection.PipeName} disconnesso");
             OnClientDisconnesso?.Invoke(new CDatiClient() { Id = client.Key});
@@ -233,6 +241,7 @@ namespace NorriNo
 
         private void GestioneMessaggioHello(H.Pipes.Args.ConnectionMessageEventArgs<CMessaggioNamedPipesBase> args)
         {
+            lock (_lockClient)
             try
             {
                 var client = _clientConnessiNonAutenticati.FirstOrDefault(cc => cc.Value == args.Connection);
@@ -325,7 +334,8 @@ namespace NorriNo
             #endregion
 
             //ritrovo chi ha mandato il messaggio cercando dalla mappa dei client.
-            var client = _clientConnessi.FirstOrDefault(cc => cc.Value == args.Connection);
+            KeyValuePair<Guid, PipeConnection<CMessaggioNamedPipesBase>> client;
+            lock (_lockClient) client = _clientConnessi.FirstOrDefault(cc => cc.Value == args.Connection);
             if (client.Value != null)
             {
                 //Qui ci arrivo solo se non è un messaggio di HELLO, quindi il client lo conosco già.
@@ -337,7 +347,7 @@ namespace NorriNo
                     //Questo caso non dovrebbe mai presentarsi perchè messaggio di Hello lo intercetto prima e lo gestisco esternamente
                     var clientGuid = new Guid(args.Message.Dati);
                     clientId.Id = clientGuid;
-                    _clientConnessi.Add(clientId.Id, args.Connection);
+                    lock (_lockClient) _clientConnessi.Add(clientId.Id, args.Connection);
                     OnClientConnesso?.Invoke(clientId);
                 }
                 #endregion
@@ -352,6 +362,7 @@ namespace NorriNo
 
         private void SendMessageToAllClients(CMessaggioNamedPipesBase message)
         {
+            lock (_lockClient)
             foreach (var client in _clientConnessi)
             {
                 SendMessageToClient(client.Value, message);
@@ -368,23 +379,18 @@ namespace NorriNo
             return Guid.NewGuid();
         }
 
-        private Guid GetGuidClientSconosciuto()
-        {
-            return Guid.Empty;
-        }
-
         #endregion
 
         #region INVIO MESSAGGI AI CLIENT
 
         public List<Guid> GetIdClientConnessi()
         {
-            return _clientConnessi.Keys.ToList();
+            lock (_lockClient) return _clientConnessi.Keys.ToList();
         }
 
         public bool CheckIfClientIsConnected(Guid pIdClient)
         {
-            return _clientConnessi.ContainsKey(pIdClient);
+            lock (_lockClient) return _clientConnessi.ContainsKey(pIdClient);
         }
 
         public (bool, string) InviaMessaggioAClient(Guid pIdClient, CMessaggioNamedPipesBase pMessaggio)
@@ -393,6 +399,7 @@ namespace NorriNo
             {
                 System.Console.WriteLine("RichiestaAggiornamentoConfigurazione");
             }
+            lock (_lockClient)
             if (_clientConnessi.ContainsKey(pIdClient))
             {
                 SendMessageToClient(_clientConnessi[pIdClient], pMessaggio);
