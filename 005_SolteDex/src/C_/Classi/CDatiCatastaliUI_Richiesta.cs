@@ -25,7 +25,7 @@ namespace SolteDex.Classi
             subEsito.identificativoSoggetto = "";
             subEsito.esito = EsitoOperazioneEnum.ok;
 
-            if (this.cf_condominio.Length != 11)
+            if ((this.cf_condominio ?? "").Length != 11)
             {
                 subEsito.esito = EsitoOperazioneEnum.errore;
                 subEsito.codiceErrore = TipoErroreEnum.DatiRichiestaNonValidi;
@@ -56,16 +56,16 @@ namespace SolteDex.Classi
         //campi di input
         public string id_richiesta { get; set; }
         public string cf_proprietario { get; set; }
-        public string foglio { get { return _foglio.Trim(); } set { _foglio = value?.Trim() ?? ""; } }
-        public string particella { get { return _particella.Trim(); } set { _particella = value?.Trim() ?? ""; } }
-        public string sub { get { return _sub.Trim(); } set { _sub = value?.Trim() ?? ""; } }
+        public string foglio { get { return _foglio?.Trim() ?? ""; } set { _foglio = value?.Trim() ?? ""; } }
+        public string particella { get { return _particella?.Trim() ?? ""; } set { _particella = value?.Trim() ?? ""; } }
+        public string sub { get { return _sub?.Trim() ?? ""; } set { _sub = value?.Trim() ?? ""; } }
         public decimal percentuale_proprieta { get; set; }
 
         //campi di input relativi al tipo di catasto
-        public string tipoUnita { get { return _tipoUnita.Trim(); } set { _tipoUnita = value?.Trim() ?? ""; } }
+        public string tipoUnita { get { return _tipoUnita?.Trim() ?? ""; } set { _tipoUnita = value?.Trim() ?? ""; } }
         public string sigla_provincia { get { return _sigla_provincia?.Trim(); } set { _sigla_provincia = value?.Trim() ?? ""; } }
-        public string codice_catastale_comune { get { return _codice_catastale_comune.Trim(); } set { _codice_catastale_comune = value?.Trim() ?? ""; } }
-        public string sezione { get { return _sezione.Trim(); } set { _sezione = value?.Trim() ?? ""; } }
+        public string codice_catastale_comune { get { return _codice_catastale_comune?.Trim() ?? ""; } set { _codice_catastale_comune = value?.Trim() ?? ""; } }
+        public string sezione { get { return _sezione?.Trim() ?? ""; } set { _sezione = value?.Trim() ?? ""; } }
 
         public CDatiCatastaliUI_Richiesta() { }
 
@@ -96,7 +96,7 @@ namespace SolteDex.Classi
                 subEsito.descrizione = "Tipo unità fornito ('" + this.tipoUnita + "') non valido. Valori ammessi: F=Fabbricato, T=Terreno.";
             }
 
-            if (this.cf_proprietario.Length != 11 && this.cf_proprietario.Length != 16)
+            if ((this.cf_proprietario ?? "").Length != 11 && (this.cf_proprietario ?? "").Length != 16)
             {
                 subEsito.esito = EsitoOperazioneEnum.errore;
                 subEsito.codiceErrore = TipoErroreEnum.DatiRichiestaNonValidi;
