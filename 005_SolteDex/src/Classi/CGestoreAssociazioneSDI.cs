@@ -360,12 +360,14 @@ namespace SolteDex.Classi
                 {
                     return true;
                 }
+                AggiungiSottoEsitoErrore(pCondominio.cf_piva, TipoErroreEnum.erroreNavigazioneSitoAdE, "Errore nella fase di associazione canale SDI: " + result);
                 return false;
             }
             else if (okEsitoErrore)
             {
                 string msgErrore = await formRef.getTextContent("p.alert-content");
                 CEsitoSoggetto subEsito = AggiungiSottoEsitoErrore(pCondominio.cf_piva, TipoErroreEnum.erroreNavigazioneSitoAdE, "Errore nella fase di associazione canale SDI: " + msgErrore);
+                return false;
             }
             return true;
         }
@@ -401,7 +403,7 @@ namespace SolteDex.Classi
                 {
                     //associa 
                     bool okAssocia = await AssociaSDI(pCondominio);
-                    CEsitoSoggetto subEsito2 = AggiungiSottoEsitoOK(pCondominio.cf_piva, "Soggetto fiscale " + pCondominio.cf_piva + " associato a canale SDI '" + _parametriLancio.CodiceSDIDaAssociare + "'.", true);
+                    if (okAssocia) AggiungiSottoEsitoOK(pCondominio.cf_piva, "Soggetto fiscale " + pCondominio.cf_piva + " associato a canale SDI '" + _parametriLancio.CodiceSDIDaAssociare + "'.", true);
                     return okAssocia;
                 }
                 else
@@ -420,7 +422,7 @@ namespace SolteDex.Classi
                         {
                             //associa 
                             bool okAssocia = await AssociaSDI(pCondominio);
-                            CEsitoSoggetto subEsito = AggiungiSottoEsitoOK(pCondominio.cf_piva, "Soggetto fiscale " + pCondominio.cf_piva + " associato a canale SDI '" + _parametriLancio.CodiceSDIDaAssociare + "'.", true);
+                            if (okAssocia) AggiungiSottoEsitoOK(pCondominio.cf_piva, "Soggetto fiscale " + pCondominio.cf_piva + " associato a canale SDI '" + _parametriLancio.CodiceSDIDaAssociare + "'.", true);
                             return okAssocia;
                         }
                         return false;
