@@ -1477,7 +1477,7 @@ namespace SolteDex.Classi
                     nominativo.RegimeFiscale = "RF01";
                     if (fornitoreRow["RegimeMinimo"].ToString() == "1")
                     {
-                        nominativo.RegimeFiscale = "RF01";
+                        nominativo.RegimeFiscale = "RF02";
                     }
                     nominativo.Tipo = ConversioneTipoFornitore(fornitoreRow["DescrizioneSettore"].ToString());
                     nominativo.CodiceTributoF24 = fornitoreRow["Tributo"].ToString();
