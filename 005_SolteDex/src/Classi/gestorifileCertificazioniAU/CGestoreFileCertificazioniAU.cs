@@ -217,6 +217,7 @@ namespace SolteDex.Classi
 			}
 
 			Logga($"inizio procedura CertificazioniAU", LogGravitaEnum.dettagliato);
+			List<CCertificazioneAU_RigaExcel> elencoRigheTuttiSoggetti = new List<CCertificazioneAU_RigaExcel>();
 
 			// iterazione di tutti i soggetti fiscali
 			foreach (CSoggettoFiscale soggettoFiscale in this.listaSoggettiFiscali)
@@ -558,7 +559,8 @@ namespace SolteDex.Classi
 
 						#endregion trascrivo dati nell'excel
 					}
-					this.esitoOperazione.datoAggiuntivo = elencoRigheExcel;
+					elencoRigheTuttiSoggetti.AddRange(elencoRigheExcel);
+					this.esitoOperazione.datoAggiuntivo = elencoRigheTuttiSoggetti;
 					EliminaTemporaneo(piva_cf, Anno); //solo se arrivo in fondo vuol dire che ho completato tutto correttamente
 				}
 				#endregion accesso cassetto fiscale
