@@ -214,12 +214,12 @@ namespace MelreRenDLL
 			var json = JObject.Parse(System.IO.File.ReadAllText(GetPercorsoFilePreferenzeWebView2()));
 
 			// Accedi al valore
-			var automaticDownloads = json["profile"]["content_settings"]["exceptions"]["automatic_downloads"] as JObject;
+			var automaticDownloads = json["profile"]?["content_settings"]?["exceptions"]?["automatic_downloads"] as JObject;
 			var myKey = "";
 			if (UrlCorrente.Contains("ivaservizi")) myKey = $"https://ivaservizi.agenziaentrate.gov.it:443,*";
 			else myKey = $"https://dichiarazioneprecompilata.agenziaentrate.gov.it:443,*";
 
-			if (!automaticDownloads.TryGetValue(myKey, out _))
+			if (automaticDownloads == null || !automaticDownloads.TryGetValue(myKey, out _))
 			{
 				if (pMessaggiErrore) MessageBox.Show("Non trovate eccezioni/permessi per abilitare automaticamente il download dei file relativi ai siti dell'agenzia delle entrate nel file di preferenze in " + GetPercorsoFilePreferenzeWebView2());
 
@@ -481,7 +481,8 @@ namespace MelreRenDLL
 			string result = "0";
 			result = await webBrowser.ExecuteScriptAsync("document.querySelectorAll('" + pID.Replace("'", @"\'") + "')[0].textContent");
 			if (result == null || result == "null") result = "";
-			result = result.Replace("\\n", "").Replace("\\t", "").Trim();
+			else result = JsonSerializer.Deserialize<string>(result) ?? "";
+			result = result.Replace("\n", "").Replace("\t", "").Trim();
 			return result;
 		}
 
