@@ -877,7 +877,8 @@ namespace SolteDex.Classi
                 // il file zippato con password, non viene 'scaricato' dal browser, ma dal programma
                 // mentre l'evento 'onDownloadCompleted' ha senso solo se il file è 'scaricato' dal browser.
                 // --> Dobbiamo gestita l'attesa del completamento dei downloads in altra maniera...
-                await Task.Delay(2000);
+                // (lo script javascript non viene atteso: si attendono i 3 secondi per ogni link cliccato)
+                await Task.Delay(2000 + 3000 * (elencoNomiFiles?.Count ?? 0));
 
                 // elabora i files scaricati
                 CEsitoOperazione esitoElaboraFiles = ElaboraFilesScaricati(elencoNomiFiles, pContoCorrente);
