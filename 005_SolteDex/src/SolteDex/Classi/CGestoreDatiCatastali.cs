@@ -767,6 +767,7 @@ namespace SolteDex.Classi
                         }
                     }
 
+                    _listaDaRiprovare.Clear();
                 }
 
             }
