@@ -385,8 +385,13 @@ namespace SolteDex.Classi
 
             string cartella = formRef.SeparaInCartellePerCondominio ? Path.Combine(formRef.CartellaDownloadFiles, cf) : formRef.CartellaDownloadFiles;
             string prefisso = CUtility.CleanFileName($"{pRiga.IdentificativoFornitore}_{pRiga.NumeroFattura}");
-            string percorsoFile = _parametriLancio.scaricaSeGiaInCartella || !Directory.Exists(cartella) ? null
-                                  : Directory.GetFiles(cartella, prefisso + "____*").FirstOrDefault();
+            string cartellaSdi = _parametriLancio.suddividiPerSDI && !string.IsNullOrEmpty(pRiga.Sdi)
+                                 ? Path.Combine(cartella, CUtility.CleanFileName(pRiga.Sdi)) : cartella;
+            string CercaFile(string pCartella) => _parametriLancio.scaricaSeGiaInCartella || !Directory.Exists(pCartella) ? null
+                                                  : Directory.GetFiles(pCartella, prefisso + "____*").FirstOrDefault();
+            string percorsoFile = CercaFile(cartellaSdi);
+            bool giaInCartella = percorsoFile != null;
+            percorsoFile ??= CercaFile(cartella);
             if (percorsoFile == null)
             {
                 await formRef.NavigaEAttendiPagina(pRiga.Link, CGlobaliFatture.C_TIMEOUT);
@@ -407,7 +412,7 @@ namespace SolteDex.Classi
                 await AttesaPseudoUmana(200, 1500);
             }
 
-            if (_parametriLancio.suddividiPerSDI && !string.IsNullOrEmpty(pRiga.Sdi))
+            if (_parametriLancio.suddividiPerSDI && !string.IsNullOrEmpty(pRiga.Sdi) && !giaInCartella)
                 percorsoFile = SpostaInSottoCartella(percorsoFile, CUtility.CleanFileName(pRiga.Sdi));
 
             CEsitoOperazione esitoElenco = await AggiungiFatturaAdElencoScaricate(percorsoFile, cf, _parametriLancio.salvaPdf, _parametriLancio.convertiP7mInXml,
