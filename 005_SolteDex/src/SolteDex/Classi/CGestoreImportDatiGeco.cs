@@ -126,6 +126,7 @@ namespace SolteDex.Classi
                 if (esitoOperazione.esito == EsitoOperazioneEnum.errore)
                     return esitoOperazione;
                 CEsitoOperazione esitoCompletaIban = CompletaCoordinateBancarieCondominio();
+                esitoOperazione.AggiungiSottoEsito(esitoCompletaIban);
                 if (_request.EffettuaVerificheCatastoAdE)
                 {
                     CEsitoOperazione esitoCompletaUI = await CompletaUnitaImmobiliariTramiteCatastoAdE();
@@ -133,6 +134,11 @@ namespace SolteDex.Classi
                 }
                 CEsitoOperazione esitoOrdinamenti = OrdinaFiles();
                 CEsitoOperazione esitoExportCsv = await EsportaFilesCSV();
+                esitoOperazione.AggiungiSottoEsito(esitoOrdinamenti);
+                if (esitoExportCsv != esitoOperazione) // in errore EsportaFilesCSV rende esitoOperazione stesso (AssegnaEsitoErrore)
+                    esitoOperazione.AggiungiSottoEsito(esitoExportCsv);
+                if (esitoOperazione.esito == EsitoOperazioneEnum.errore)
+                    return esitoOperazione;
                 CCondominioCSV condominio = _listaCondomini[0];
                 esitoOperazione.fileProdotto = GetCartellaExportCSV();
                 CEsitoSoggetto subEsito = esitoOperazione.AggiungiEsitoSoggetto("Migrazione dati", esitoOperazione.esito, TipoErroreEnum.nonDefinito, "File csv per migrazione dati generati con successo", false, esitoOperazione.fileProdotto);
@@ -1846,7 +1852,11 @@ namespace SolteDex.Classi
 
         int GetNumeroProprietariUI(CUnitaImmobiliareCSV ui)
         {
-            return _listaUnitaImmobiliari.Where(x =>!string.IsNullOrEmpty(ui.sub) && x.sub != null && x.sub.Trim().Equals(ui.sub.Trim(), StringComparison.OrdinalIgnoreCase)).Count();
+            return _listaUnitaImmobiliari.Where(x =>!string.IsNullOrEmpty(ui.sub) && x.sub != null && x.sub.Trim().Equals(ui.sub.Trim(), StringComparison.OrdinalIgnoreCase)
+                && string.Equals(x.sezione, ui.sezione, StringComparison.OrdinalIgnoreCase)
+                && string.Equals(x.foglio, ui.foglio, StringComparison.OrdinalIgnoreCase)
+                && string.Equals(x.particella, ui.particella, StringComparison.OrdinalIgnoreCase)
+                && string.Equals(x.est_particella, ui.est_particella, StringComparison.OrdinalIgnoreCase)).Count();
         }
 
         CNominativoCSV? CercaNominativoLegatoAllaUI(CUnitaImmobiliareCSV ui)
