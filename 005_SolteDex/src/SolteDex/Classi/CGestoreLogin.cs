@@ -174,7 +174,9 @@ namespace SolteDex.Classi
                                             $"Il soggetto fiscale '{pCfSoggetto}' non risulta tra quelli di cui l'utente è incaricato");
 
             await formRef.querySelectorAllWithText("button", "textContent", "Prosegui", true);
-            return new CEsitoOperazione(EsitoOperazioneEnum.ok, TipoErroreEnum.nonDefinito, $"Utenza di lavoro: incaricato per {pCfSoggetto}");
+            return await formRef.WaitForVisibilityText(C_ID_UTENTE_CONNESSO, "textContent", pCfSoggetto, CGlobaliFatture.C_TIMEOUT)
+                ? new CEsitoOperazione(EsitoOperazioneEnum.ok, TipoErroreEnum.nonDefinito, $"Utenza di lavoro: incaricato per {pCfSoggetto}")
+                : new CEsitoOperazione(EsitoOperazioneEnum.errore, TipoErroreEnum.erroreNavigazioneSitoAdE, "Cambio utenza non riuscito");
         }
 
         /// <summary>
