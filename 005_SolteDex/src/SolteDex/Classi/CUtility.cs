@@ -556,8 +556,8 @@ namespace SolteDex.Classi
         public static DateTime? String2DateTime(string pData)
         {
             if (string.IsNullOrWhiteSpace(pData)) return null;
-            if (DateTime.TryParse(pData, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime data)) return data;
-            if (DateTime.TryParse(pData, new CultureInfo("it-IT"), DateTimeStyles.None, out data)) return data;
+            if (DateTime.TryParse(pData, new CultureInfo("it-IT"), DateTimeStyles.None, out DateTime data)) return data;
+            if (DateTime.TryParse(pData, CultureInfo.InvariantCulture, DateTimeStyles.None, out data)) return data;
             return null;
         }
 
