@@ -118,7 +118,14 @@ namespace SolteDex.Classi
 
 
                 if (pFatturaStorage != null)
-                    await pFatturaStorage.SalvaFattura(pDatiFattura);
+                {
+                    var esitoSalva = await pFatturaStorage.SalvaFattura(pDatiFattura);
+                    if (!esitoSalva.IsOk)
+                    {
+                        CEsitoOperazione sotto = new CEsitoOperazione(EsitoOperazioneEnum.errore, TipoErroreEnum.nonDefinito, "errore durante il salvataggio della fattura " + percorsoXml + " " + esitoSalva.descrizione);
+                        esito.AggiungiSottoEsito(sotto, true);
+                    }
+                }
 
 
             }
