@@ -589,10 +589,11 @@ namespace SolteDex
 		{
 			CEsitoOperazione risultato = new CEsitoOperazione();
 
+			CEsitoOperazione esitoStart = StartOperazioneSync("Verifica credenziali");
+			if (!esitoStart.IsOk) return esitoStart;
+
 			try
 			{
-				CEsitoOperazione esitoStart = StartOperazioneSync("Verifica credenziali");
-				if (!esitoStart.IsOk) return esitoStart;
 
 				SetCancellationToken(pCancellationToken);
 				logWriter.AttivaLogSuFile = pAttivaLogSuFile;
@@ -856,10 +857,11 @@ namespace SolteDex
 		{
 			CEsitoOperazione risultato = new CEsitoOperazione();
 
+			CEsitoOperazione esitoStart = StartOperazioneSync("Cambio password");
+			if (!esitoStart.IsOk) return esitoStart;
+
 			try
 			{
-				CEsitoOperazione esitoStart = StartOperazioneSync("Cambio password");
-				if (!esitoStart.IsOk) return esitoStart;
 
 				SetCancellationToken(pCancellationToken);
 				logWriter.AttivaLogSuFile = pAttivaLogSuFile;
@@ -1157,6 +1159,8 @@ namespace SolteDex
 							break;
 						case CoreWebView2DownloadState.Interrupted:
 							logWriter.LogWrite($"Download StateChanged: Interrupted, reason: {downloadOp.InterruptReason.ToString()}", LogGravitaEnum.errore);
+							esitoTmp.esito = EsitoOperazioneEnum.errore;
+							esitoTmp.descrizione = $"Download interrotto: {downloadOp.InterruptReason}";
 							downloadCompletato = true;
 
 							logWriter.LogWrite("download interrotto!", LogGravitaEnum.dettagliato);
