@@ -43,10 +43,11 @@ namespace SolteDex.Classi
 
         public async Task<CEsitoOperazione> OttieniStatoAssociazioneSDI(string pUserName, string pPassword, string pCodPin, List<CSoggettoFiscale> pCondomini, CancellationToken pCancellationToken, string pUtenteLicenza, string pPasswordLicenza, bool pAttivaGestioneLicenze, bool pMostraBrowser = false, IProgress<CProgressoElaborazione> pProgress = null, string pTipologiaUtente = "")
         {
+            CEsitoOperazione esitoStart = formRef.StartOperazioneSync("Visualizza indirizzo telematico");
+            if (!esitoStart.IsOk) return esitoStart;
+
             try
             {
-                CEsitoOperazione esitoStart = formRef.StartOperazioneSync("Visualizza indirizzo telematico");
-                if (!esitoStart.IsOk) return esitoStart;
                 if (pMostraBrowser) formRef.MostraFinestraBrowser(false, false);
                 InizializzaDatiGenerali(pUtenteLicenza, pPasswordLicenza, pAttivaGestioneLicenze, pMostraBrowser, pCancellationToken, pProgress);
                 InizializzaDatiLogin(pUserName, pPassword, pCodPin, "");
@@ -81,10 +82,11 @@ namespace SolteDex.Classi
         }
         public async Task<CEsitoOperazione> AssociaSDI(string pUserName, string pPassword, string pCodPin, List<CSoggettoFiscale> pCondomini, string pCodiceSDIDaAssociare, CancellationToken pCancellationToken, string pUtenteLicenza, string pPasswordLicenza, bool pAttivaGestioneLicenze, bool pMostraBrowser = false, IProgress<CProgressoElaborazione> pProgress = null, string pTipologiaUtente = "")
         {
+            CEsitoOperazione esitoStart = formRef.StartOperazioneSync("Assegna indirizzo telematico");
+            if (!esitoStart.IsOk) return esitoStart;
+
             try
             {
-                CEsitoOperazione esitoStart = formRef.StartOperazioneSync("Assegna indirizzo telematico");
-                if (!esitoStart.IsOk) return esitoStart;
                 if (pMostraBrowser) formRef.MostraFinestraBrowser(false, false);
                 InizializzaDatiGenerali(pUtenteLicenza, pPasswordLicenza, pAttivaGestioneLicenze, pMostraBrowser, pCancellationToken, pProgress);
                 InizializzaDatiLogin(pUserName, pPassword, pCodPin, "");
