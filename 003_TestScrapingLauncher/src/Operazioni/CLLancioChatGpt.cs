@@ -30,10 +30,12 @@ namespace TestScrapingLauncher.Classi {
             }
             formRef.AbilitaDisabilitaPanelLog(false);
             if (BrowserHost is UcBase browserUserControlAkt) {
+                TaskCompletionSource<CEsitoOperazione> tcsEsito = new TaskCompletionSource<CEsitoOperazione>();
                 browserUserControlAkt.OnAfterShow += async (s, e) => {
-                    risultato = await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo);
+                    tcsEsito.TrySetResult(await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo));
                 };
                 await ((browserUserControlAkt as UcBrowser).MostraForm(pUsername: "", pProfilo, TipoOperazione));
+                risultato = await tcsEsito.Task;
             }
             else {
                 CEsitoOperazione risultatoOperazione = await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo);

@@ -48,13 +48,15 @@ namespace TestScrapingLauncher.Classi
             //Prima di effettuare l'elaborazione viene visualizzato il form del browser
             if (BrowserHost is UcBase ucBase)
             {
+                TaskCompletionSource<CEsitoOperazione> tcsEsito = new TaskCompletionSource<CEsitoOperazione>();
                 ucBase.OnAfterShow += async (s, e) =>
                 {
-                    risultato = await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo);
+                    tcsEsito.TrySetResult(await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo));
                 };
 
                 //Bloccante, quindi aspetta in attesa della fine
                 await (ucBase as UcBrowser).MostraForm("", pProfilo, TipoOperazione);
+                risultato = await tcsEsito.Task;
             }
             else
                 risultato = await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo);

@@ -42,13 +42,15 @@ namespace TestScrapingLauncher.Classi
 
             if (this.BrowserHost is UcBase ucBase)
             {                
+                TaskCompletionSource<CEsitoOperazione> tcsEsito = new TaskCompletionSource<CEsitoOperazione>();
                 ucBase.OnAfterShow += async (s, e) =>
                 {
-                    risultato = await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo);
+                    tcsEsito.TrySetResult(await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo));
                 };
 
                 // Visualizza il form sull'owner (se presente)
                 await (this.BrowserHost as UcBrowser).MostraForm("", pProfilo, this.TipoOperazione);
+                risultato = await tcsEsito.Task;
             }
             else
             {

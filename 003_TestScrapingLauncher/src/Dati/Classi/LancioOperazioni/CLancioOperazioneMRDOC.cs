@@ -55,12 +55,14 @@ namespace TestScrapingLauncher.Classi
 
             if (ucBrowser != null)
             {
+                TaskCompletionSource<CEsitoOperazione> tcsEsito = new TaskCompletionSource<CEsitoOperazione>();
                 ucBrowser.OnAfterShow += async (s, e) =>
                 {
-                    risultato = await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo);
+                    tcsEsito.TrySetResult(await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo));
 
                 };
                 await (ucBrowser as UcBrowser).MostraForm(string.Empty, pProfilo, TipoOperazione);
+                risultato = await tcsEsito.Task;
             }
             else
             {

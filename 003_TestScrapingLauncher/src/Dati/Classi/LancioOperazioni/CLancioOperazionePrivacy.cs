@@ -84,9 +84,10 @@ namespace TestScrapingLauncher.Classi
             if (bh != null)
             {
 
+                TaskCompletionSource<CEsitoOperazione> tcsEsito = new TaskCompletionSource<CEsitoOperazione>();
                 bh.OnAfterShow += async (s, e) =>
                 {
-                    risultato = await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo);
+                    tcsEsito.TrySetResult(await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo));
 
                     if (_sottoOperazione != Forms.Controlli.TipoSottoOperazionePrivacyEnum.areariservata)
                     {
@@ -95,6 +96,7 @@ namespace TestScrapingLauncher.Classi
                 };
 
                 await (bh as UcBrowser).MostraForm(string.Empty, pProfilo, TipoOperazione);
+                risultato = await tcsEsito.Task;
             }
             else
             {
