@@ -251,7 +251,7 @@ public class CFileMrDoc : CFileExcel
         var headerRow = sheet.GetRow(2);
         for (int col = 0; col < headerRow.LastCellNum; col++)
         {
-            dt.Columns.Add(headerRow.GetCell(col).ToString());
+            dt.Columns.Add(headerRow.GetCell(col)?.ToString());
         }
 
         for (int rowIndex = 3; rowIndex <= sheet.LastRowNum; rowIndex++)
@@ -260,7 +260,7 @@ public class CFileMrDoc : CFileExcel
             if (row == null)
                 continue;
             DataRow dataRow = dt.NewRow();
-            for (int col = 0; col < row.LastCellNum; col++)
+            for (int col = 0; col < row.LastCellNum && col < dt.Columns.Count; col++)
             {
                 dataRow[col] = row.GetCell(col)?.ToString();
             }
@@ -274,11 +274,11 @@ public class CFileMrDoc : CFileExcel
         var headerRow = sheet.GetRow(0);
         for (int col = 0; col < headerRow.LastCellNum; col++)
         {
-            dt.Columns.Add(headerRow.GetCell(col).ToString());
+            dt.Columns.Add(headerRow.GetCell(col)?.ToString());
         }
         var row = sheet.GetRow(1);
         DataRow dataRow = dt.NewRow();
-        for (int col = 0; col < row.LastCellNum; col++)
+        for (int col = 0; col < row.LastCellNum && col < dt.Columns.Count; col++)
         {
             dataRow[col] = row.GetCell(col)?.ToString();
         }
