@@ -463,7 +463,7 @@ namespace TestScrapingLauncher.Controlli
 
         private void ListViewSoggetti_ItemCheckedChanged(object sender, ListViewItemEventArgs e)
         {
-            if (SceltaUnicoElemento)
+            if (SceltaUnicoElemento && e.Item.CheckState == Telerik.WinControls.Enumerations.ToggleState.On)
             {
                 foreach (var item in listViewSoggetti.Items)
                 {
