@@ -118,6 +118,8 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
         private void AvvisoInner(string pTesto)
         {
             lblAvvisi.Font = new System.Drawing.Font(lblAvvisi.Font, System.Drawing.FontStyle.Regular);
+            OggettoBinding.ErroriAvvisi = pTesto;
+            lblAvvisi.Text = pTesto;
             lblAvvisi.Visible = !string.IsNullOrEmpty(pTesto);
         }
 
