@@ -1148,7 +1148,7 @@ namespace SolteDex.Classi
                 }
 
 
-                await Task.Delay(1000);
+                await Task.Delay(1000 + 3000 * (elencoNomiFiles?.Count ?? 0));
 
                 // elabora i files scaricati
                 CEsitoOperazione esitoElaboraFiles = ElaboraFilesScaricati(elencoNomiFiles, pContoCorrente);
