@@ -34,5 +34,24 @@ namespace Caronte.Tests
             Assert.Equal("solo servizi", esito.GetdatoAggiuntivoTipizzato().DatiServizi);
             await client.Disconnetti();
         }
+
+        // un client che si collega e se ne va senza presentarsi (HELLO) non impedisce al successivo di collegarsi
+        [Fact]
+        public async Task ClientCheCadePrimaDellHello_IlSuccessivoSiCollega()
+        {
+            string nomePipe = "caronte-test-" + Guid.NewGuid().ToString("N");
+            var server = new CNamedPipesServer(nomePipe);
+            Assert.True(server.AvviaServer().Item1);
+            using (var muto = new System.IO.Pipes.NamedPipeClientStream(".", nomePipe, System.IO.Pipes.PipeDirection.InOut))
+                muto.Connect(5000);
+            await Task.Delay(500);
+
+            Guid idClient = Guid.NewGuid();
+            var client = new CNamedPipesClient(nomePipe, idClient);
+            CEsitoOperazione esito = await client.Connetti();
+            Assert.True(esito.IsOk, esito.descrizione);
+            Assert.Equal(new[] { idClient }, server.GetIdClientConnessi());
+            await client.Disconnetti();
+        }
     }
 }

@@ -51,5 +51,22 @@ namespace Caronte.Tests
                 }
             });
         }
+
+        // con un'operazione in corso nel browser la verifica delle credenziali è rifiutata, e l'operazione in corso resta tale
+        [Fact]
+        public void VerificaCredenziali_ConUnAltraOperazioneInCorso_RifiutataSenzaLiberareIlBrowser()
+        {
+            ThreadUI.Esegui(async () =>
+            {
+                using (var finestra = new FrmEdge(CGestoreBrowser.ChiaveGeco.ToString()))
+                {
+                    Assert.True(finestra.StartOperazioneSync("Scarico fatture AdE").IsOk);
+                    CEsitoOperazione esito = await finestra.VerificaAutenticazioneAsync("utente", "password", "pin", new CancellationTokenSource());
+
+                    Assert.Equal(TipoErroreEnum.OperazioneInCorso, esito.codiceErrore);
+                    Assert.Equal("Scarico fatture AdE", finestra.OperazioneInCorso);
+                }
+            });
+        }
     }
 }

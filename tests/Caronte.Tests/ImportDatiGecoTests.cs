@@ -2,6 +2,7 @@ using MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco;
 using NPOI.XSSF.UserModel;
 using SolteDex;
 using SolteDex.Classi;
+using TestScrapingLauncher.Classi;
 using TestScrapingLauncher.Classi.TracciatiFiles;
 using Xunit;
 
@@ -58,6 +59,38 @@ namespace Caronte.Tests
             Assert.Equal(2, Righe("esercizi.csv").Length);
             Assert.Single(Righe("piano_dei_conti.csv"));
             Directory.Delete(cartella, true);
+        }
+
+        // File MR DOC: rendita con il separatore delle migliaia, secondo proprietario nella riga sotto l'unità (ne prende civico e piano),
+        // una riga mai scritta tra le unità
+        [Fact]
+        public async Task MrDoc_RenditaConLeMigliaia_ProprietarioSottoLUnita_RigaMancante()
+        {
+            string xlsx = Path.Combine(Path.GetTempPath(), "mrdoc-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            var workbook = new XSSFWorkbook();
+            var foglio = workbook.CreateSheet();
+            void Riga(int pRiga, params string[] pCelle)
+            {
+                var riga = foglio.CreateRow(pRiga);
+                for (int c = 0; c < pCelle.Length; c++)
+                    riga.CreateCell(c).SetCellValue(pCelle[c]);
+            }
+            Riga(0, "Cod_cond", "CF_cond", "Nome_cond");
+            Riga(1, "C001", "80012345678", "Condominio Aurora");
+            Riga(2, Enumerable.Range(1, 18).Select(c => "Colonna " + c).ToArray());
+            Riga(3, "1", "10", "200", "3", "VIA ROMA n. 5 Piano 2", "", "A/2", "3", "5 vani", "Euro 1.234,56", "", "", "", "ROSSI MARIO", "RSSMRA70A01H501U", "Proprieta'", "1/2", "");
+            Riga(4, "", "", "", "", "", "", "", "", "", "", "", "", "", "BIANCHI ANNA", "BNCNNA75B41H501X", "Proprieta'", "1/2", "");
+            Riga(6, "2", "10", "200", "4", "VIA ROMA n. 5 Piano 1", "", "C/6", "1", "15 mq", "Euro 80,00", "", "", "", "ROSSI MARIO", "RSSMRA70A01H501U", "Proprieta'", "1/1", "");
+            using (var fs = File.Create(xlsx))
+                workbook.Write(fs);
+
+            var lettura = await new CFileMrDoc().LetturaDati<CRisultatoLetturaMrDoc>(xlsx, new CTracciatoLeggiDatiContextMrDoc { ProfiliDaElaborare = { new CConfigurazioneProfiloCaronte() } });
+            File.Delete(xlsx);
+
+            var dettagli = lettura.datoAggiuntivo.Dettagli;
+            Assert.Equal(new[] { "RSSMRA70A01H501U", "BNCNNA75B41H501X", "RSSMRA70A01H501U" }, dettagli.Select(d => d.CodiceFiscale));
+            Assert.Equal(new[] { "1234,56", "1234,56", "80,00" }, dettagli.Select(d => d.Rendita));
+            Assert.Equal(("5", "2"), (dettagli[1].Civico, dettagli[1].Piano));
         }
     }
 }

@@ -60,6 +60,25 @@ namespace Caronte.Tests
             Assert.Equal(("90012345678", "VRDLGU70B02F205X"), (condominio.CodiceFiscale, condominio.CodiceFiscaleAmministratore));
         }
 
+        // una lettera accentata nel nome: ogni record resta di 1900 byte, come vuole l'AdE (un byte per carattere), e il parser la rilegge
+        [Fact]
+        public void Il770ConUnaLetteraAccentata_RecordDi1900ByteENomeRiletto()
+        {
+            var sorgente = Sorgente("90012345678");
+            sorgente.SostitutiImposta[0].RagioneSociale = "CONDOMINIO PIAZZA DELL'UNITÀ";
+            var tracciato = CFiscali.CreaTracciatoADE(2026, TipoFornituraADE.ModelloSTLP).Dato;
+            Assert.True(tracciato.Importa(sorgente).IsOK);
+            string percorso = Path.Combine(Path.GetTempPath(), $"770_{Guid.NewGuid():N}.{tracciato.EstensioneFile}");
+            Assert.True(tracciato.SalvaFile(percorso).IsOK);
+            byte[] contenuto = File.ReadAllBytes(percorso);
+            var parser = new C770Parser();
+            parser.Parse(percorso);
+            File.Delete(percorso);
+
+            Assert.Equal(0, contenuto.Length % 1900);
+            Assert.Equal("CONDOMINIO PIAZZA DELL'UNITÀ", parser.DatiCsv[0][1]);
+        }
+
         // 770 da dati AdE (CL770DaScraping.Crea770DaDatiScraping): importi e date come li dà il sito dell'Agenzia ("41,88", "16/6/2025"),
         // letti nella cultura italiana degli utenti (LANG=it_IT.UTF-8, come in .ci/run); il versamento dopo la scadenza è ravvedimento
         [Fact]
