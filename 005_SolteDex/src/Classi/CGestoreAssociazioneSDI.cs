@@ -43,10 +43,11 @@ namespace SolteDex.Classi
 
         public async Task<CEsitoOperazione> OttieniStatoAssociazioneSDI(string pUserName, string pPassword, string pCodPin, List<CSoggettoFiscale> pCondomini, CancellationToken pCancellationToken, string pUtenteLicenza, string pPasswordLicenza, bool pAttivaGestioneLicenze, bool pMostraBrowser = false, IProgress<CProgressoElaborazione> pProgress = null, string pTipologiaUtente = "")
         {
+            CEsitoOperazione esitoStart = formRef.StartOperazioneSync("Visualizza indirizzo telematico");
+            if (!esitoStart.IsOk) return esitoStart;
+
             try
             {
-                CEsitoOperazione esitoStart = formRef.StartOperazioneSync("Visualizza indirizzo telematico");
-                if (!esitoStart.IsOk) return esitoStart;
                 if (pMostraBrowser) formRef.MostraFinestraBrowser(false, false);
                 InizializzaDatiGenerali(pUtenteLicenza, pPasswordLicenza, pAttivaGestioneLicenze, pMostraBrowser, pCancellationToken, pProgress);
                 InizializzaDatiLogin(pUserName, pPassword, pCodPin, "");
@@ -81,10 +82,11 @@ namespace SolteDex.Classi
         }
         public async Task<CEsitoOperazione> AssociaSDI(string pUserName, string pPassword, string pCodPin, List<CSoggettoFiscale> pCondomini, string pCodiceSDIDaAssociare, CancellationToken pCancellationToken, string pUtenteLicenza, string pPasswordLicenza, bool pAttivaGestioneLicenze, bool pMostraBrowser = false, IProgress<CProgressoElaborazione> pProgress = null, string pTipologiaUtente = "")
         {
+            CEsitoOperazione esitoStart = formRef.StartOperazioneSync("Assegna indirizzo telematico");
+            if (!esitoStart.IsOk) return esitoStart;
+
             try
             {
-                CEsitoOperazione esitoStart = formRef.StartOperazioneSync("Assegna indirizzo telematico");
-                if (!esitoStart.IsOk) return esitoStart;
                 if (pMostraBrowser) formRef.MostraFinestraBrowser(false, false);
                 InizializzaDatiGenerali(pUtenteLicenza, pPasswordLicenza, pAttivaGestioneLicenze, pMostraBrowser, pCancellationToken, pProgress);
                 InizializzaDatiLogin(pUserName, pPassword, pCodPin, "");
@@ -360,12 +362,14 @@ namespace SolteDex.Classi
                 {
                     return true;
                 }
+                AggiungiSottoEsitoErrore(pCondominio.cf_piva, TipoErroreEnum.erroreNavigazioneSitoAdE, "Errore nella fase di associazione canale SDI: " + result);
                 return false;
             }
             else if (okEsitoErrore)
             {
                 string msgErrore = await formRef.getTextContent("p.alert-content");
                 CEsitoSoggetto subEsito = AggiungiSottoEsitoErrore(pCondominio.cf_piva, TipoErroreEnum.erroreNavigazioneSitoAdE, "Errore nella fase di associazione canale SDI: " + msgErrore);
+                return false;
             }
             return true;
         }
@@ -401,7 +405,7 @@ namespace SolteDex.Classi
                 {
                     //associa 
                     bool okAssocia = await AssociaSDI(pCondominio);
-                    CEsitoSoggetto subEsito2 = AggiungiSottoEsitoOK(pCondominio.cf_piva, "Soggetto fiscale " + pCondominio.cf_piva + " associato a canale SDI '" + _parametriLancio.CodiceSDIDaAssociare + "'.", true);
+                    if (okAssocia) AggiungiSottoEsitoOK(pCondominio.cf_piva, "Soggetto fiscale " + pCondominio.cf_piva + " associato a canale SDI '" + _parametriLancio.CodiceSDIDaAssociare + "'.", true);
                     return okAssocia;
                 }
                 else
@@ -420,7 +424,7 @@ namespace SolteDex.Classi
                         {
                             //associa 
                             bool okAssocia = await AssociaSDI(pCondominio);
-                            CEsitoSoggetto subEsito = AggiungiSottoEsitoOK(pCondominio.cf_piva, "Soggetto fiscale " + pCondominio.cf_piva + " associato a canale SDI '" + _parametriLancio.CodiceSDIDaAssociare + "'.", true);
+                            if (okAssocia) AggiungiSottoEsitoOK(pCondominio.cf_piva, "Soggetto fiscale " + pCondominio.cf_piva + " associato a canale SDI '" + _parametriLancio.CodiceSDIDaAssociare + "'.", true);
                             return okAssocia;
                         }
                         return false;

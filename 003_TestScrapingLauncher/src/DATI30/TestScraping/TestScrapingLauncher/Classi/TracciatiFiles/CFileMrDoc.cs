@@ -121,6 +121,8 @@ public class CFileMrDoc : CFileExcel
                                 item.Classe = datoRigaPadre.Classe;
                                 item.Consistenza = datoRigaPadre.Consistenza;
                                 item.Rendita = datoRigaPadre.Rendita;
+                                item.Civico = datoRigaPadre.Civico;
+                                item.Piano = datoRigaPadre.Piano;
                             }
                         }
                         else
@@ -249,14 +251,16 @@ public class CFileMrDoc : CFileExcel
         var headerRow = sheet.GetRow(2);
         for (int col = 0; col < headerRow.LastCellNum; col++)
         {
-            dt.Columns.Add(headerRow.GetCell(col).ToString());
+            dt.Columns.Add(headerRow.GetCell(col)?.ToString());
         }
 
         for (int rowIndex = 3; rowIndex <= sheet.LastRowNum; rowIndex++)
         {
             var row = sheet.GetRow(rowIndex);
+            if (row == null)
+                continue;
             DataRow dataRow = dt.NewRow();
-            for (int col = 0; col < row.LastCellNum; col++)
+            for (int col = 0; col < row.LastCellNum && col < dt.Columns.Count; col++)
             {
                 dataRow[col] = row.GetCell(col)?.ToString();
             }
@@ -270,11 +274,11 @@ public class CFileMrDoc : CFileExcel
         var headerRow = sheet.GetRow(0);
         for (int col = 0; col < headerRow.LastCellNum; col++)
         {
-            dt.Columns.Add(headerRow.GetCell(col).ToString());
+            dt.Columns.Add(headerRow.GetCell(col)?.ToString());
         }
         var row = sheet.GetRow(1);
         DataRow dataRow = dt.NewRow();
-        for (int col = 0; col < row.LastCellNum; col++)
+        for (int col = 0; col < row.LastCellNum && col < dt.Columns.Count; col++)
         {
             dataRow[col] = row.GetCell(col)?.ToString();
         }
@@ -293,8 +297,8 @@ public class CFileMrDoc : CFileExcel
     {
         try
         {
-            var match = System.Text.RegularExpressions.Regex.Match(input, @"\d+,\d+");
-            return match.Success ? match.Value : input;
+            var match = System.Text.RegularExpressions.Regex.Match(input, @"\d+(\.\d{3})*,\d+");
+            return match.Success ? match.Value.Replace(".", "") : input;
         }
         catch (Exception ex)
         {
