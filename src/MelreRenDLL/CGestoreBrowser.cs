@@ -265,8 +265,8 @@ namespace MelreRenDLL
 				{
 					navigazioneCompletata = true;
 
-					var  args = sender as WebView2 ; 
-					var currentUrl = args.Source;
+					var  webView = sender as WebView2 ; 
+					var currentUrl = webView.Source;
 
 					logWriter.LogWrite("URL completato: " + currentUrl.ToString(), LogGravitaEnum.dettagliato);
 					webBrowser.NavigationCompleted -= naviga;
@@ -282,8 +282,8 @@ namespace MelreRenDLL
 			{
 				navigazioneCompletata = true;
 
-				var buff = sender as CoreWebView2;
-				var currentUrl = buff.Source;
+				var coreWebView = sender as CoreWebView2;
+				var currentUrl = coreWebView.Source;
 
 				logWriter.LogWrite("URL completato: " + currentUrl.ToString(), LogGravitaEnum.dettagliato);
 				webBrowser.CoreWebView2.DOMContentLoaded -= naviga2;

@@ -272,8 +272,8 @@ namespace SolteDex
 				AutenticazioneConSPID = pTipoLogin != TipoLoginEnum.conCredenziali;
 
 				if (pMostraBrowser) this.Show();
-				var gestoreFatture = new CGestoreFileF24(this);
-				var task = gestoreFatture.OttieniFileF24(pUserName, pPassword, pCodPin, pPIVA, pCOD_SEG, pDataDa, pDataA, pTipoFileRichiesto, pFormatoRisultato, cancellationToken.Token,
+				var gestoreF24 = new CGestoreFileF24(this);
+				var task = gestoreF24.OttieniFileF24(pUserName, pPassword, pCodPin, pPIVA, pCOD_SEG, pDataDa, pDataA, pTipoFileRichiesto, pFormatoRisultato, cancellationToken.Token,
 														 pUtenteLicenza, pPasswordLicenza, pAttivaGestioneLicenze, pMostraBrowser);
 
 

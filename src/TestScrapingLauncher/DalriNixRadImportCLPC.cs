@@ -103,10 +103,10 @@ namespace TestScrapingLauncher
             if(value is SoftwareImportAnagraficheEnum)
             {
                 var valueTipo = (SoftwareImportAnagraficheEnum)value;
-                var isSoftwareSelected = valueTipo == SoftwareImportAnagraficheEnum.NonDefinito;
-                txtFileAnagrafica.Text = isSoftwareSelected ? "" : txtFileAnagrafica.Text;
-                txtFileAnagrafica.Enabled = !isSoftwareSelected;
-                cmdFileSelect.Enabled = !isSoftwareSelected;
+                var nessunSoftwareScelto = valueTipo == SoftwareImportAnagraficheEnum.NonDefinito;
+                txtFileAnagrafica.Text = nessunSoftwareScelto ? "" : txtFileAnagrafica.Text;
+                txtFileAnagrafica.Enabled = !nessunSoftwareScelto;
+                cmdFileSelect.Enabled = !nessunSoftwareScelto;
             }
         }
 

@@ -24,7 +24,7 @@ namespace TestScrapingLauncher
             cmdOK.DialogResult = DialogResult.OK;
             cmdOK.Click += cmdOK_Click;
             cmdAnnulla.Click += cmdAnnulla_Click;
-            FormClosing += FrmIntervalloDate_FormClosing;
+            FormClosing += FrmChiediDurc_FormClosing;
             this.BackColor = CIstanzaScraping.colorePrincipaleInterfacciaUI;
             Shown += FrmChiediDurc_Shown;
             validatore = new Forms.Controlli.CValidatoreControlli(this);
@@ -54,7 +54,7 @@ namespace TestScrapingLauncher
             AggiornaBindingComboCondomini();
         }
 
-        private void FrmIntervalloDate_FormClosing(object sender, FormClosingEventArgs e)
+        private void FrmChiediDurc_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (DialogResult == DialogResult.Abort)
                 e.Cancel = true;

@@ -35,7 +35,7 @@ namespace TestScrapingLauncher
             errorProvider = new System.Windows.Forms.ErrorProvider();
 
             // Evento di chiusura del form. Utilizzato per ignorare la chiusura del form se questa è stata aperta con il pulsante OK e la validazione dei parametri è errata
-            this.FormClosing += FrmIntervalloDate_FormClosing;
+            this.FormClosing += FrmIncollaDaExcel_FormClosing;
 
 
             // Determino i colori della form
@@ -47,7 +47,7 @@ namespace TestScrapingLauncher
         /// Viene eseguito prima della chiusura della form, cancella la chiusura del form se questa è stata aperta con il pulsante OK 
         /// e la validazione dei parametri è errata
         /// </summary>
-        private void FrmIntervalloDate_FormClosing(object sender, FormClosingEventArgs e)
+        private void FrmIncollaDaExcel_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (this.DialogResult == DialogResult.Abort)
             {

@@ -33,7 +33,7 @@ namespace TestScrapingLauncher
             errorProvider = new System.Windows.Forms.ErrorProvider();
 
             // Evento di chiusura del form. Utilizzato per ignorare la chiusura del form se questa è stata aperta con il pulsante OK e la validazione dei parametri è errata
-            this.FormClosing += FrmIntervalloDate_FormClosing;
+            this.FormClosing += FrmParametriRichiestaDelega_FormClosing;
 
 
             // Determino i colori della form
@@ -45,7 +45,7 @@ namespace TestScrapingLauncher
         /// Viene eseguito prima della chiusura della form, cancella la chiusura del form se questa è stata aperta con il pulsante OK 
         /// e la validazione dei parametri è errata
         /// </summary>
-        private void FrmIntervalloDate_FormClosing(object sender, FormClosingEventArgs e)
+        private void FrmParametriRichiestaDelega_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (this.DialogResult == DialogResult.Cancel)
             {

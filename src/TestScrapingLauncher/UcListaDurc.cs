@@ -14,7 +14,7 @@ namespace TestScrapingLauncher
     public partial class UcListaDurc : UcBase
     {
         /// <summary>
-        /// Indica se sono ammessi selezioni multiple
+        /// Indica se è ammessa la scelta di un solo elemento
         /// </summary>
         public bool SceltaUnicoElemento { get; set; } = false;
 

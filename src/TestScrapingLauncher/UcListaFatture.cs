@@ -597,16 +597,16 @@ namespace TestScrapingLauncher
             }
 
             listViewDocumenti.ListViewElement.DataView.Filter = new Predicate<ListViewDataItem>(this.funzioneFiltroListView);
-            listViewDocumenti.ColumnCreating += ListViewSoggetti_ColumnCreating;
-            listViewDocumenti.CellFormatting += ListViewSoggetti_CellFormatting;
-            listViewDocumenti.ItemCheckedChanging += ListViewSoggetti_ItemCheckedChanging;
+            listViewDocumenti.ColumnCreating += ListViewDocumenti_ColumnCreating;
+            listViewDocumenti.CellFormatting += ListViewDocumenti_CellFormatting;
+            listViewDocumenti.ItemCheckedChanging += ListViewDocumenti_ItemCheckedChanging;
             listViewDocumenti.CellCreating += ListViewDocumenti_CellCreating;
 
             listViewDocumenti.EnableColumnSort = true;
             listViewDocumenti.EnableSorting = true;
             listViewDocumenti.EnableFiltering = true;
 
-            listViewDocumenti.ItemMouseDoubleClick += this.ListViewSoggetti_ItemMouseDoubleClick;
+            listViewDocumenti.ItemMouseDoubleClick += this.ListViewDocumenti_ItemMouseDoubleClick;
             
 
         }
@@ -629,7 +629,7 @@ namespace TestScrapingLauncher
 
         }
 
-        private void ListViewSoggetti_ItemMouseDoubleClick(object sender, ListViewItemEventArgs e)
+        private void ListViewDocumenti_ItemMouseDoubleClick(object sender, ListViewItemEventArgs e)
         {
             e.Item.CheckState = e.Item.CheckState == Telerik.WinControls.Enumerations.ToggleState.On ? Telerik.WinControls.Enumerations.ToggleState.Off : Telerik.WinControls.Enumerations.ToggleState.On;
 
@@ -643,11 +643,11 @@ namespace TestScrapingLauncher
 
         #region "Gestori eventi listview"
 
-        private void ListViewSoggetti_ItemCheckedChanging(object sender, ListViewItemCancelEventArgs e)
+        private void ListViewDocumenti_ItemCheckedChanging(object sender, ListViewItemCancelEventArgs e)
         {
         }
 
-        private void ListViewSoggetti_ColumnCreating(object sender, ListViewColumnCreatingEventArgs e)
+        private void ListViewDocumenti_ColumnCreating(object sender, ListViewColumnCreatingEventArgs e)
         {
 
             if (e.Column.FieldName == "InfoDurc")
@@ -734,7 +734,7 @@ namespace TestScrapingLauncher
             }
         }
 
-        private void ListViewSoggetti_CellFormatting(object sender, ListViewCellFormattingEventArgs e)
+        private void ListViewDocumenti_CellFormatting(object sender, ListViewCellFormattingEventArgs e)
         {
             DetailListViewDataCellElement cell = e.CellElement as DetailListViewDataCellElement;
             if (cell != null)

@@ -206,8 +206,8 @@ namespace TestScrapingLauncher
         #region [------------------ VALIDAZIONE ------------------]
         protected override bool Validazione(bool pSpostaInMultitab = true)
         {
-            var listaSoggettiSelezionati = ucGridSoggettiFiscali.getListView().CheckedItems.Count;
-            if (AttivaSelezione && !AutoInserimentoSeVuoti && listaSoggettiSelezionati == 0)
+            var numSoggettiSelezionati = ucGridSoggettiFiscali.getListView().CheckedItems.Count;
+            if (AttivaSelezione && !AutoInserimentoSeVuoti && numSoggettiSelezionati == 0)
             {
                 CUtility.CaronteMessageBox("Seleziona almeno un soggetto fiscale per il quale eseguire l'operazione.", "", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;

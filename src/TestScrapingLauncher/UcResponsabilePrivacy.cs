@@ -316,7 +316,7 @@ namespace TestScrapingLauncher
 
         #region Validazione
         /// <summary>
-        /// CCI11 Controlli integrità
+        /// Controlli integrità
         /// </summary>
         /// <returns></returns>
         private bool Validazione()

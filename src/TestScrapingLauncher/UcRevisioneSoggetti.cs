@@ -73,8 +73,8 @@ public partial class UcRevisioneSoggetti : UcBase
             $"Si potrà procedere con l'invio solo dopo aver completato tutti i condomini.";
 
 
-        cmdProsegui.Click -= cmdSalva_Click;
-        cmdProsegui.Click += cmdSalva_Click;
+        cmdProsegui.Click -= cmdProsegui_Click;
+        cmdProsegui.Click += cmdProsegui_Click;
     }
 
 
@@ -455,9 +455,9 @@ public partial class UcRevisioneSoggetti : UcBase
                     SetValoreColonna(e, "CAP_C", comune.cap.Count > 0 ? comune.cap[0] : "");
                     SetValoreColonna(e, "Provincia_C", comune.sigla);
                 }
-                catch (Exception excxx)
+                catch (Exception ex)
                 {
-                    Console.WriteLine(excxx);
+                    Console.WriteLine(ex);
                     System.Diagnostics.Debugger.Break();
                 }
             }
@@ -534,7 +534,7 @@ public partial class UcRevisioneSoggetti : UcBase
             {
                 if (condominio.Nuovo == true)
                 {
-                    var ss = new CSoggettoFiscale
+                    var soggetto = new CSoggettoFiscale
                     {
                         nome = condominio.Nome_C,
                         cf_piva = condominio.CodiceFiscale,
@@ -548,23 +548,23 @@ public partial class UcRevisioneSoggetti : UcBase
                         dataora_ultima_modifica = DateTime.Now,
                         dataora_ultimo_invio_crm = null
                     };
-                    _profilo.listaCondominiAmministrati.Add(ss);
+                    _profilo.listaCondominiAmministrati.Add(soggetto);
                 }
                 else
                 {
-                    var ss = _profilo.listaCondominiAmministrati.FirstOrDefault(x =>
+                    var soggetto = _profilo.listaCondominiAmministrati.FirstOrDefault(x =>
                         x.cf_piva.Equals(condominio.CodiceFiscale, StringComparison.CurrentCultureIgnoreCase));
-                    if (ss != null)
+                    if (soggetto != null)
                     {
-                        ss.nome = condominio.Nome_C;
-                        ss.indirizzo = condominio.Indirizzo_C;
-                        ss.civico = condominio.Civico_C;
-                        ss.comune = condominio.Comune_C;
-                        ss.codice_catastale_comune = condominio.CodiceCatastale_C;
-                        ss.cap = condominio.CAP_C;
-                        ss.provincia = condominio.Provincia_C;
-                        ss.codice_fiscale_rappresentante = condominio.CodiceFiscaleRappresentante_C;
-                        ss.dataora_ultima_modifica = DateTime.Now;
+                        soggetto.nome = condominio.Nome_C;
+                        soggetto.indirizzo = condominio.Indirizzo_C;
+                        soggetto.civico = condominio.Civico_C;
+                        soggetto.comune = condominio.Comune_C;
+                        soggetto.codice_catastale_comune = condominio.CodiceCatastale_C;
+                        soggetto.cap = condominio.CAP_C;
+                        soggetto.provincia = condominio.Provincia_C;
+                        soggetto.codice_fiscale_rappresentante = condominio.CodiceFiscaleRappresentante_C;
+                        soggetto.dataora_ultima_modifica = DateTime.Now;
                     }
                 }
             }
@@ -583,9 +583,9 @@ public partial class UcRevisioneSoggetti : UcBase
 
             esito.AggiungiSottoEsito(esito2, true);
         }
-        catch (Exception excx)
+        catch (Exception ex)
         {
-            esito.AssegnaEsitoDaEccezione(excx, "");
+            esito.AssegnaEsitoDaEccezione(ex, "");
         }
 
         return esito;
@@ -608,7 +608,7 @@ public partial class UcRevisioneSoggetti : UcBase
     }
 
 
-    private async void cmdSalva_Click(object sender, EventArgs e)
+    private async void cmdProsegui_Click(object sender, EventArgs e)
     {
         if (Validazione())
         {

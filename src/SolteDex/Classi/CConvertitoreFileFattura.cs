@@ -35,7 +35,7 @@ namespace SolteDex.Classi
                 }
                 pNomeFileXML = esitoConvertiP7mToXml.datoAggiuntivo;
 
-                //converto da xml a html con stelve
+                //converto da xml a html con il foglio di stile (fatturaordinaria.xsl)
                 CEsitoOperazione<string> esitoConvertiHtml = ConvertXMLtoHTML(pNomeFileXML);
                 if (esitoConvertiHtml.esito != EsitoOperazioneEnum.ok)
                 {

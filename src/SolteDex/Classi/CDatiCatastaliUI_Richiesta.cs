@@ -69,7 +69,7 @@ namespace SolteDex.Classi
 
         public CDatiCatastaliUI_Richiesta() { }
 
-        public CDatiCatastaliUI_Richiesta(string pIdUnita, string pCfProprietario, string pSezione, string pFoglio, string pParticella, string pSub, decimal pPercentualeProprieta, string pTipoProprieta, string pSiglaProvincia, string pCodiceCatastaleComune)
+        public CDatiCatastaliUI_Richiesta(string pIdUnita, string pCfProprietario, string pSezione, string pFoglio, string pParticella, string pSub, decimal pPercentualeProprieta, string pTipoUnita, string pSiglaProvincia, string pCodiceCatastaleComune)
         {
             this.id_richiesta = pIdUnita ?? "";
             this.cf_proprietario = pCfProprietario ?? "";
@@ -78,7 +78,7 @@ namespace SolteDex.Classi
             this.particella = pParticella ?? "";
             this.sub = pSub ?? "";
             this.percentuale_proprieta = pPercentualeProprieta;
-            this.tipoUnita = pTipoProprieta ?? "";
+            this.tipoUnita = pTipoUnita ?? "";
             this.sigla_provincia = pSiglaProvincia ?? "";
             this.codice_catastale_comune = pCodiceCatastaleComune ?? "";
         }

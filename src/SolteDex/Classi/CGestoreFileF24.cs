@@ -79,7 +79,7 @@ namespace SolteDex.Classi
             bool pMostraBrowser = false)
         {
 
-            //prima di passare  per gli internal vedo in chiamata se mostrare a video il claffurabrowser
+            //prima di passare  per gli internal vedo in chiamata se mostrare a video la finestra del browser
             if(pMostraBrowser) formRef.MostraFinestraBrowser(false, false);  
 
             InizializzaDatiGenerali(pUtenteLicenza, pPasswordLicenza, pAttivaGestioneLicenze, pMostraBrowser, pCancellationToken);
@@ -156,7 +156,7 @@ namespace SolteDex.Classi
         {
             try
             {
-                //prima di passare  per gli internal vedo in chiamata se mostrare a video il claffurabrowser
+                //prima di passare  per gli internal vedo in chiamata se mostrare a video la finestra del browser
                 if (pMostraBrowser) formRef.MostraFinestraBrowser(false, false);
 
                 InizializzaDatiGenerali(pUtenteLicenza, pPasswordLicenza, pAttivaGestioneLicenze, pMostraBrowser, pCancellationToken, pProgress);

@@ -2122,17 +2122,17 @@ namespace SolteDex.Classi
             CNominativoCSV? n = _listaNominativi.FirstOrDefault(n => n.CodiceFiscale == ui.codice_fiscale);
             if (n.CompletatoDaSorgentiEsterne)
                 return;
-            CCondominioCSV y = _listaCondomini.FirstOrDefault(c => c.codice == ui.id_condominio);
-            if(y == null || n == null)
+            CCondominioCSV condominio = _listaCondomini.FirstOrDefault(c => c.codice == ui.id_condominio);
+            if(condominio == null || n == null)
             {
                 SegnalaAnomalia("In 'AssegnaIndirizzoCondominioANominativo' non trovato condominio e/o nominativo");
                 return;
             }
-            n.Indirizzo = y.indirizzo;
-            n.NumeroCivico = y.civico;
-            n.Cap = y.cap;
-            n.Citta = y.comune;
-            n.Provincia = y.provincia;
+            n.Indirizzo = condominio.indirizzo;
+            n.NumeroCivico = condominio.civico;
+            n.Cap = condominio.cap;
+            n.Citta = condominio.comune;
+            n.Provincia = condominio.provincia;
             n.CodiceNazione = "IT";
         }
 
@@ -2260,15 +2260,15 @@ namespace SolteDex.Classi
             else
                 return "APP";
         }
-        internal static string TraduciTipoUiMillesimo(string pTipoDanea)
+        internal static string TraduciTipoUiMillesimo(string pTipoMillesimo)
         {
-            if (pTipoDanea.ToLower().Contains("appartamento") || pTipoDanea.ToLower().Contains("abitazione"))
+            if (pTipoMillesimo.ToLower().Contains("appartamento") || pTipoMillesimo.ToLower().Contains("abitazione"))
                 return "APP";
-            else if (pTipoDanea.ToLower().Contains("box"))
+            else if (pTipoMillesimo.ToLower().Contains("box"))
                 return "BO";
-            else if (pTipoDanea.ToLower().Contains("garage"))
+            else if (pTipoMillesimo.ToLower().Contains("garage"))
                 return "GAR";
-            else if (pTipoDanea.ToLower().Contains("negozio"))
+            else if (pTipoMillesimo.ToLower().Contains("negozio"))
                 return "NEG";
             else
                 return "APP";

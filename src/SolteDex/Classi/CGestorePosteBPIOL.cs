@@ -1318,7 +1318,7 @@ namespace SolteDex.Classi
 
 
                 // attende apertura pagina files da scaricare
-                bool okFrame = await lp();
+                bool okFrame = await AttendiPresenzaFrameFilesDaScaricareListaMovimenti();
                 if (!okFrame)
                 {
                     string msgErr = $"Non trovato frame corretto per scaricare file";
@@ -1730,7 +1730,7 @@ namespace SolteDex.Classi
         /// invocata in seguito a click sulla lista prenotazioni.
         /// attende apertura frame con l'elenco dei files da scaricare
         /// </summary>
-        private async Task<bool> lp()
+        private async Task<bool> AttendiPresenzaFrameFilesDaScaricareListaMovimenti()
         {
             JSHelper.SetTemplate($@"
                     var cercaFrame = function() {{

@@ -378,19 +378,19 @@ namespace SolteDex.Classi
             CCredenzialiCorrenti credenziali = new CCredenzialiCorrenti(profilo);
 
             credenziali.listaCFPivaSoggettiFiscali = new List<string>();
-            foreach (CSoggettoFiscale lstc in listaSoggettiFiscaliDaElaborare)
+            foreach (CSoggettoFiscale soggetto in listaSoggettiFiscaliDaElaborare)
             {
-                if (lstc.nomeProfilo == profilo.nome)
+                if (soggetto.nomeProfilo == profilo.nome)
                 {
-                    String CFPiva = lstc.getPivaCFInBaseATipo();
+                    String CFPiva = soggetto.getPivaCFInBaseATipo();
                     if (String.IsNullOrEmpty(CFPiva))
                     {
-                        credenziali.Esito.AggiungiEsitoSoggetto(lstc.nome, EsitoOperazioneEnum.Errore, TipoErroreEnum.Nessuno, "Non sono stati specificati nè Codice Fiscale nè Partita Iva per il soggetto fiscale: " + lstc.nome);
+                        credenziali.Esito.AggiungiEsitoSoggetto(soggetto.nome, EsitoOperazioneEnum.Errore, TipoErroreEnum.Nessuno, "Non sono stati specificati nè Codice Fiscale nè Partita Iva per il soggetto fiscale: " + soggetto.nome);
                     }
                     else
                     {
                         credenziali.listaCFPivaSoggettiFiscali.Add(CFPiva);
-                        credenziali.listaSoggettiFiscali.Add(lstc);
+                        credenziali.listaSoggettiFiscali.Add(soggetto);
                     }
 
                 }
@@ -602,19 +602,19 @@ namespace SolteDex.Classi
                                 if (ParametriLancio.ProduceFiles)
                                 {
                                     // creazione se non già creato e controllo cartelle di download: cartella di lavoro e per il condominio
-                                    String nomefileDownload = OttieniPercorsoCartella(profilo, ParametriLancio.UsaSottoCartellaProfilo);
-                                    formRef.FinestraBrowser.GestoreBrowser.Opzioni.CartellaDownloadFiles = nomefileDownload;
+                                    String cartellaDownload = OttieniPercorsoCartella(profilo, ParametriLancio.UsaSottoCartellaProfilo);
+                                    formRef.FinestraBrowser.GestoreBrowser.Opzioni.CartellaDownloadFiles = cartellaDownload;
                                     formRef.FinestraBrowser.GestoreBrowser.Opzioni.SeparaInCartellePerCondominio = parametriLancioAggiuntivi.CreaCartellaPerSoggetto;
                                     formRef.FinestraBrowser.GestoreBrowser.Opzioni.SeparaInCartellePerCondominio = parametriLancioAggiuntivi.CreaCartellaPerSoggetto;
 
-                                    CreaCartellaSeNonEsiste(nomefileDownload);
+                                    CreaCartellaSeNonEsiste(cartellaDownload);
 
-                                    String erroriPercorso = GetErroriVerificaCartelle(nomefileDownload);
+                                    String erroriPercorso = GetErroriVerificaCartelle(cartellaDownload);
                                     if (erroriPercorso != "")
                                     {
                                         esitoProfilo.esito = EsitoOperazioneEnum.Errore;
                                         esitoProfilo.codiceErrore = TipoErroreEnum.Nessuno;
-                                        esitoProfilo.descrizione = $"Errore nell'accesso al percorso {nomefileDownload}. Verificare che esista e, nel caso si tratti di un percorso di rete, che la connessione al server sia funzionante. (Sono state avviate le eventuali connessioni VPN necessarie per raggiungere il server?) " + System.Environment.NewLine + System.Environment.NewLine + $"Dettaglio: {erroriPercorso}";
+                                        esitoProfilo.descrizione = $"Errore nell'accesso al percorso {cartellaDownload}. Verificare che esista e, nel caso si tratti di un percorso di rete, che la connessione al server sia funzionante. (Sono state avviate le eventuali connessioni VPN necessarie per raggiungere il server?) " + System.Environment.NewLine + System.Environment.NewLine + $"Dettaglio: {erroriPercorso}";
 
                                         Logga(esitoProfilo.descrizione, Color.Red);
                                         MostraNascondiSpinner(false);
@@ -699,7 +699,7 @@ namespace SolteDex.Classi
             return esitoGenerale;
 
         }
-        //Liberi addendum non Sync oriented
+        //Cartella in cui l'operazione scrive i suoi file
         protected virtual string OttieniPercorsoCartella(CConfigurazioneProfiloCaronte pProfilo,
                         Boolean pUsaSottoCartellaProfilo = true)
         {

@@ -47,7 +47,7 @@ namespace SolteDex.Classi
         /// </summary>
         public SoftwareImportAnagraficheEnum TipoFileAna { get; set; } = SoftwareImportAnagraficheEnum.NonDefinito;
         /// <summary>
-        /// Se valorizzato, il percorso del file delle anagrafiche per lettura tracciato MrCondo Net (CaricoCsv)
+        /// Se valorizzato, il percorso del file dei comuni (CComuneGeco.PercorsoFileComuni)
         /// </summary>
         public string PercorsoFileComuni { get; set; } = "";
 

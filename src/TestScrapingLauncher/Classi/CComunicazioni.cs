@@ -219,7 +219,7 @@ namespace TestScrapingLauncher.Classi
 			return esito;
 		}
 
-		internal static string yt(string pValore)
+		internal static string NullSeVuoto(string pValore)
 		{
 			if(string.IsNullOrEmpty(pValore))
 			{
@@ -246,14 +246,14 @@ namespace TestScrapingLauncher.Classi
 						msgCondominio.responsabiliTrattamento = new List<CSoggettoConDataIncarico>();
 						msgCondominio.altriIncaricati = new List<CSoggettoConDataIncarico>();
 
-						msgCondominio.nominativo = yt(condomino.nome);
-						msgCondominio.codiceFiscale = yt(condomino.cf_piva);
-						msgCondominio.indirizzo.cap = yt(condomino.cap);
-						msgCondominio.indirizzo.civico = yt(condomino.civico);
-						msgCondominio.indirizzo.comune = yt(condomino.comune);
-						msgCondominio.indirizzo.localita = yt(condomino.localita);
-						msgCondominio.indirizzo.provincia = yt(condomino.provincia);
-						msgCondominio.indirizzo.via = yt(condomino.indirizzo);
+						msgCondominio.nominativo = NullSeVuoto(condomino.nome);
+						msgCondominio.codiceFiscale = NullSeVuoto(condomino.cf_piva);
+						msgCondominio.indirizzo.cap = NullSeVuoto(condomino.cap);
+						msgCondominio.indirizzo.civico = NullSeVuoto(condomino.civico);
+						msgCondominio.indirizzo.comune = NullSeVuoto(condomino.comune);
+						msgCondominio.indirizzo.localita = NullSeVuoto(condomino.localita);
+						msgCondominio.indirizzo.provincia = NullSeVuoto(condomino.provincia);
+						msgCondominio.indirizzo.via = NullSeVuoto(condomino.indirizzo);
 
 						msgCondominio.dataAggiornamento = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
 						msgCondominio.lang.Add("it");
@@ -265,18 +265,18 @@ namespace TestScrapingLauncher.Classi
 						var titolare = condomino.responsabili_privacy.FirstOrDefault(x => x.TipoResponsabile == TipoResponsabilePrivacy_Enum.Titolare);
 						if(titolare != null)
 						{
-							msgCondominio.titolareTrattamento.nominativo = yt(titolare.RagioneSociale);
-							msgCondominio.titolareTrattamento.email = yt(titolare.Email);
-							msgCondominio.titolareTrattamento.pec = yt(titolare.Pec);
-							msgCondominio.titolareTrattamento.telefono = yt(titolare.Telefono);
+							msgCondominio.titolareTrattamento.nominativo = NullSeVuoto(titolare.RagioneSociale);
+							msgCondominio.titolareTrattamento.email = NullSeVuoto(titolare.Email);
+							msgCondominio.titolareTrattamento.pec = NullSeVuoto(titolare.Pec);
+							msgCondominio.titolareTrattamento.telefono = NullSeVuoto(titolare.Telefono);
 							msgCondominio.titolareTrattamento.indirizzo = new CIndirizzo();
-							msgCondominio.titolareTrattamento.indirizzo.cap = yt(titolare.CAP);
-							msgCondominio.titolareTrattamento.indirizzo.civico = yt(titolare.Civico);
-							msgCondominio.titolareTrattamento.indirizzo.comune = yt(titolare.DescrizioneComune);
-							msgCondominio.titolareTrattamento.indirizzo.localita = yt(titolare.Localita);
-							msgCondominio.titolareTrattamento.indirizzo.provincia = yt(titolare.Provincia);
-							msgCondominio.titolareTrattamento.indirizzo.nazione = yt(titolare.Nazione);
-							msgCondominio.titolareTrattamento.indirizzo.via = yt(titolare.Indirizzo);
+							msgCondominio.titolareTrattamento.indirizzo.cap = NullSeVuoto(titolare.CAP);
+							msgCondominio.titolareTrattamento.indirizzo.civico = NullSeVuoto(titolare.Civico);
+							msgCondominio.titolareTrattamento.indirizzo.comune = NullSeVuoto(titolare.DescrizioneComune);
+							msgCondominio.titolareTrattamento.indirizzo.localita = NullSeVuoto(titolare.Localita);
+							msgCondominio.titolareTrattamento.indirizzo.provincia = NullSeVuoto(titolare.Provincia);
+							msgCondominio.titolareTrattamento.indirizzo.nazione = NullSeVuoto(titolare.Nazione);
+							msgCondominio.titolareTrattamento.indirizzo.via = NullSeVuoto(titolare.Indirizzo);
 						}
 
 						foreach (var responsabile in condomino.responsabili_privacy.Where(x => x.TipoResponsabile == TipoResponsabilePrivacy_Enum.Responsabile))
@@ -285,18 +285,18 @@ namespace TestScrapingLauncher.Classi
 
 							msgResponsabile.indirizzo = new CIndirizzo();
 
-							msgResponsabile.nominativo = yt(responsabile.RagioneSociale);
+							msgResponsabile.nominativo = NullSeVuoto(responsabile.RagioneSociale);
 							msgResponsabile.dataIncarico = responsabile.DataIncarico.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-							msgResponsabile.email = yt(responsabile.Email);
-							msgResponsabile.pec = yt(responsabile.Pec);
-							msgResponsabile.telefono = yt(responsabile.Telefono);
-							msgResponsabile.indirizzo.cap = yt(responsabile.CAP);
-							msgResponsabile.indirizzo.civico = yt(responsabile.Civico);
-							msgResponsabile.indirizzo.comune = yt(responsabile.DescrizioneComune);
-							msgResponsabile.indirizzo.localita = yt(responsabile.Localita);
-							msgResponsabile.indirizzo.provincia = yt(responsabile.Provincia);
-							msgResponsabile.indirizzo.nazione = yt(responsabile.Nazione);
-							msgResponsabile.indirizzo.via = yt(responsabile.Indirizzo);
+							msgResponsabile.email = NullSeVuoto(responsabile.Email);
+							msgResponsabile.pec = NullSeVuoto(responsabile.Pec);
+							msgResponsabile.telefono = NullSeVuoto(responsabile.Telefono);
+							msgResponsabile.indirizzo.cap = NullSeVuoto(responsabile.CAP);
+							msgResponsabile.indirizzo.civico = NullSeVuoto(responsabile.Civico);
+							msgResponsabile.indirizzo.comune = NullSeVuoto(responsabile.DescrizioneComune);
+							msgResponsabile.indirizzo.localita = NullSeVuoto(responsabile.Localita);
+							msgResponsabile.indirizzo.provincia = NullSeVuoto(responsabile.Provincia);
+							msgResponsabile.indirizzo.nazione = NullSeVuoto(responsabile.Nazione);
+							msgResponsabile.indirizzo.via = NullSeVuoto(responsabile.Indirizzo);
 
 							msgCondominio.responsabiliTrattamento.Add(msgResponsabile);
 						}
@@ -307,18 +307,18 @@ namespace TestScrapingLauncher.Classi
 
                             msgAltroIncaricato.indirizzo = new CIndirizzo();
 
-                            msgAltroIncaricato.nominativo = yt(altroIncaricato.RagioneSociale);
+                            msgAltroIncaricato.nominativo = NullSeVuoto(altroIncaricato.RagioneSociale);
                             msgAltroIncaricato.dataIncarico = altroIncaricato.DataIncarico.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                            msgAltroIncaricato.email = yt(altroIncaricato.Email);
-                            msgAltroIncaricato.pec = yt(altroIncaricato.Pec);
-                            msgAltroIncaricato.telefono = yt(altroIncaricato.Telefono);
-                            msgAltroIncaricato.indirizzo.cap = yt(altroIncaricato.CAP);
-                            msgAltroIncaricato.indirizzo.civico = yt(altroIncaricato.Civico);
-                            msgAltroIncaricato.indirizzo.comune = yt(altroIncaricato.DescrizioneComune);
-                            msgAltroIncaricato.indirizzo.localita = yt(altroIncaricato.Localita);
-                            msgAltroIncaricato.indirizzo.provincia = yt(altroIncaricato.Provincia);
-                            msgAltroIncaricato.indirizzo.nazione = yt(altroIncaricato.Nazione);
-                            msgAltroIncaricato.indirizzo.via = yt(altroIncaricato.Indirizzo);
+                            msgAltroIncaricato.email = NullSeVuoto(altroIncaricato.Email);
+                            msgAltroIncaricato.pec = NullSeVuoto(altroIncaricato.Pec);
+                            msgAltroIncaricato.telefono = NullSeVuoto(altroIncaricato.Telefono);
+                            msgAltroIncaricato.indirizzo.cap = NullSeVuoto(altroIncaricato.CAP);
+                            msgAltroIncaricato.indirizzo.civico = NullSeVuoto(altroIncaricato.Civico);
+                            msgAltroIncaricato.indirizzo.comune = NullSeVuoto(altroIncaricato.DescrizioneComune);
+                            msgAltroIncaricato.indirizzo.localita = NullSeVuoto(altroIncaricato.Localita);
+                            msgAltroIncaricato.indirizzo.provincia = NullSeVuoto(altroIncaricato.Provincia);
+                            msgAltroIncaricato.indirizzo.nazione = NullSeVuoto(altroIncaricato.Nazione);
+                            msgAltroIncaricato.indirizzo.via = NullSeVuoto(altroIncaricato.Indirizzo);
 
                             msgCondominio.altriIncaricati.Add(msgAltroIncaricato);
                         }

@@ -187,8 +187,8 @@ namespace TestScrapingLauncher.Classi
             {
                 string subject  = $"{pProfilo.codice_licenza}-{DateTime.Now.ToString("HHmmss")}";
                 var item = pDatiFatture.Select(x => new { codice_fiscale_condominio = x.IdSoggettoFiscale, codice_fiscale_fornitore = x.IdCedentePrestatore}).Distinct().ToList();
-                string email_from = "";
-                email_from = AppCaronte.Session.settings.pec_richieste_durc!;
+                string pecRichiesteDurc = "";
+                pecRichiesteDurc = AppCaronte.Session.settings.pec_richieste_durc!;
 
                 CGestoreInvioEmail gestEmail = new CGestoreInvioEmail();
                 foreach (var curr in item)
@@ -209,8 +209,8 @@ namespace TestScrapingLauncher.Classi
                     var esitoInvioEmail = await gestEmail.InviaMessaggioDurcViaPEC(
                         pProfilo.nome_mittente_smtp,
                         pProfilo.email_mittente_smtp,
-                        email_from!,
-                        email_from!,
+                        pecRichiesteDurc!,
+                        pecRichiesteDurc!,
                         pProfilo.server_smtp!,
                         pProfilo.porta_smtp.ToString(),
                         pProfilo.usa_tls_smtp,
@@ -222,7 +222,7 @@ namespace TestScrapingLauncher.Classi
                     if (esitoInvioEmail.esito != EsitoOperazioneEnum.completato)
                     {
                         esito.AggiungiEsitoSoggetto(curr.codice_fiscale_condominio, EsitoOperazioneEnum.errore, TipoErroreEnum.nessuna, $"Errore durante l'invio della richiesta Durc via PEC da {pProfilo.nome_mittente_smtp} a" +
-                            $" {email_from} per il fornitore {curr.codice_fiscale_condominio} {curr.codice_fiscale_fornitore}");
+                            $" {pecRichiesteDurc} per il fornitore {curr.codice_fiscale_condominio} {curr.codice_fiscale_fornitore}");
                     }
 
                     // Dopo aver inviato la richiesta, aggiorno la data della ultima richiesta sul DB

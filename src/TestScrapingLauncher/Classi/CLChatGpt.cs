@@ -29,12 +29,12 @@ namespace TestScrapingLauncher.Classi {
                 return risultato;
             }
             formRef.AbilitaDisabilitaPanelLog(false);
-            if (BrowserHost is UcBase browserUserControlAkt) {
+            if (BrowserHost is UcBase ucBase) {
                 TaskCompletionSource<CEsitoOperazione> tcsEsito = new TaskCompletionSource<CEsitoOperazione>();
-                browserUserControlAkt.OnAfterShow += async (s, e) => {
+                ucBase.OnAfterShow += async (s, e) => {
                     tcsEsito.TrySetResult(await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo));
                 };
-                await ((browserUserControlAkt as UcBrowser).MostraForm(pUsername: "", pProfilo, TipoOperazione));
+                await ((ucBase as UcBrowser).MostraForm(pUsername: "", pProfilo, TipoOperazione));
                 risultato = await tcsEsito.Task;
             }
             else {

@@ -22,15 +22,15 @@ namespace TestScrapingLauncher.Classi
 
         public CLPrivacy() : base()
         {
-            BeforeChoosingSubjects += CLancioOperazioneConcreta_BeforeChoosingSubjects;
+            BeforeChoosingSubjects += CLPrivacy_BeforeChoosingSubjects;
         }
 
-        private async Task CLancioOperazioneConcreta_BeforeChoosingSubjects(object sender, BeforeChoosingSubjectsEventArgs e)
+        private async Task CLPrivacy_BeforeChoosingSubjects(object sender, BeforeChoosingSubjectsEventArgs e)
         {
-            using (UcSceltaSottoOperazionePrivacy _customDialog = new UcSceltaSottoOperazionePrivacy(formRef, TipoOperazione, this))
+            using (UcSceltaSottoOperazionePrivacy sceltaSottoOperazione = new UcSceltaSottoOperazionePrivacy(formRef, TipoOperazione, this))
             {
-                await _customDialog.MostraForm(TipoOperazione);
-                this._sottoOperazione = _customDialog.SottoOperazione;
+                await sceltaSottoOperazione.MostraForm(TipoOperazione);
+                this._sottoOperazione = sceltaSottoOperazione.SottoOperazione;
 
                 if (this._sottoOperazione == Forms.Controlli.TipoSottoOperazionePrivacyEnum.annulla)
                 {

@@ -397,12 +397,12 @@ namespace TestScrapingLauncher.Controlli
         private void OrdinaLeColonne()
         {
             int q = 0;
-            yi("nome", ref q);
-            yi("cf_piva", ref q);
-            yi("IndirizzoCompleto", ref q);
-            yi("codice_fiscale_rappresentante", ref q);
-            yi("abilitato", ref q);
-            yi("PresenzaDatiPrivacy", ref q);
+            SpostaColonnaInPosizione("nome", ref q);
+            SpostaColonnaInPosizione("cf_piva", ref q);
+            SpostaColonnaInPosizione("IndirizzoCompleto", ref q);
+            SpostaColonnaInPosizione("codice_fiscale_rappresentante", ref q);
+            SpostaColonnaInPosizione("abilitato", ref q);
+            SpostaColonnaInPosizione("PresenzaDatiPrivacy", ref q);
         }
 
         private bool funzioneFiltroListView(ListViewDataItem item)
@@ -900,12 +900,12 @@ namespace TestScrapingLauncher.Controlli
             base.Dispose(disposing);
         }
     
-        private void yi(string pNomeCampo,ref int pOrdine)
+        private void SpostaColonnaInPosizione(string pNomeCampo,ref int pOrdine)
         {
-            var cc = listViewSoggetti.Columns.Where(c => c.FieldName == pNomeCampo).FirstOrDefault();
-            if (cc!=null)
+            var colonna = listViewSoggetti.Columns.Where(c => c.FieldName == pNomeCampo).FirstOrDefault();
+            if (colonna!=null)
             {
-                listViewSoggetti.Columns.Move(listViewSoggetti.Columns.IndexOf(cc), pOrdine);
+                listViewSoggetti.Columns.Move(listViewSoggetti.Columns.IndexOf(colonna), pOrdine);
                 pOrdine += 1;
             }
             

@@ -172,7 +172,7 @@ namespace TestScrapingLauncher.Forms
             this.picLogo.Name = "picLogo";
             this.picLogo.Size = new System.Drawing.Size(160, 74);
             this.picLogo.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
-            this.picLogo.Click += new System.EventHandler(this.radPictureBox1_Click);
+            this.picLogo.Click += new System.EventHandler(this.picLogo_Click);
             // 
             // cmdWizardProfilo
             // 
@@ -826,9 +826,9 @@ namespace TestScrapingLauncher.Forms
             this.Name = "FrmIniziale";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Caronte";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FrmLaunchCliente_FormClosing);
-            this.Load += new System.EventHandler(this.FrmLaunchCliente_Load);
-            this.Shown += new System.EventHandler(this.FrmLaunchCliente_Shown);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FrmIniziale_FormClosing);
+            this.Load += new System.EventHandler(this.FrmIniziale_Load);
+            this.Shown += new System.EventHandler(this.FrmIniziale_Shown);
             this.menuContestualeDebug.ResumeLayout(false);
             this.splitPanelLog.ResumeLayout(false);
             this.splitPanelOutput.ResumeLayout(false);

@@ -758,11 +758,11 @@ namespace TestScrapingLauncher.Forms
 
 
         /// <summary>
-        /// FrmLaunchCliente_Shown
+        /// FrmIniziale_Shown
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private async void FrmLaunchCliente_Shown(object sender, EventArgs e)
+        private async void FrmIniziale_Shown(object sender, EventArgs e)
         {
             try
             {
@@ -882,14 +882,14 @@ namespace TestScrapingLauncher.Forms
             CComuniStatiche.SalvaConfigurazione();
         }
 
-        private void FrmLaunchCliente_FormClosing(object sender, FormClosingEventArgs e)
+        private void FrmIniziale_FormClosing(object sender, FormClosingEventArgs e)
         {
             CComuniStatiche.TerminaApplicazioneEThreads(cancellationTokenSource);
             e.Cancel = false;
         }
 
 
-        private void FrmLaunchCliente_Load(object sender, EventArgs e)
+        private void FrmIniziale_Load(object sender, EventArgs e)
         {
             CComuniStatiche.ControllaNuovaVersioneDisponibile();
 
@@ -1636,7 +1636,7 @@ namespace TestScrapingLauncher.Forms
             }
         }
 
-        private async void radPictureBox1_Click(object sender, EventArgs e)
+        private async void picLogo_Click(object sender, EventArgs e)
         {
             await Task.CompletedTask;
 

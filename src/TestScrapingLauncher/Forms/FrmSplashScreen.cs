@@ -67,7 +67,7 @@ public class FrmSplashScreen : Form
 
             MostraStato("Verifica della scadenza delle password...");
             await _frmIniziale.VerificaScadenzaPassword();
-            // i controlli di FrmIniziale.Inizializzazioni (profili, pulsanti del marchio) li fa FrmLaunchCliente_Shown, a finestra mostrata
+            // i controlli di FrmIniziale.Inizializzazioni (profili, pulsanti del marchio) li fa FrmIniziale_Shown, a finestra mostrata
         }
         finally
         {

@@ -466,8 +466,8 @@ namespace TestScrapingLauncher.Forms
             }
 
             // Controlla che non ci siano profili con lo stesso nome 
-            var profElimina = TestScrapingLauncher.Classi.AppCaronte.Session.settings.lstProfili.Where(x => SolteDex.Classi.CUtility.StringheUguali(x.nome, txtNomeProfilo.Text.Trim())).FirstOrDefault();
-            if (profElimina != null)
+            var profiloEsistente = TestScrapingLauncher.Classi.AppCaronte.Session.settings.lstProfili.Where(x => SolteDex.Classi.CUtility.StringheUguali(x.nome, txtNomeProfilo.Text.Trim())).FirstOrDefault();
+            if (profiloEsistente != null)
             {
                 SolteDex.Classi.CUtility.CaronteMessageBox($"Esiste già un profilo con nome {txtNomeProfilo.Text}, impossibile procedere." +
                     $"Dare al profilo un nome diverso.",

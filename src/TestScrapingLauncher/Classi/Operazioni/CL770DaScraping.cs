@@ -332,8 +332,8 @@ namespace TestScrapingLauncher.Classi.Operazioni
                 return true;
             }
 
-            var pasqua = CalcolaLunedìDiPasqua(pData.Year);
-            return pData == pasqua;
+            var lunediDiPasqua = CalcolaLunedìDiPasqua(pData.Year);
+            return pData == lunediDiPasqua;
         }
 
         private static DateOnly CalcolaLunedìDiPasqua(int pAnno)

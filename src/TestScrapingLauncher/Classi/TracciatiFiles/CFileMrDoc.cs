@@ -34,8 +34,8 @@ public class CFileMrDoc : CFileExcel
             return SolteDex.Classi.CEsitoOperazione<TOggettoRisultato>.CreaEsitoErrore($"Context non valido per tracciato {GetTipoFilePerUtente()}.", SolteDex.Classi.TipoErroreEnum.Nessuno);
         }
         var retVal = new SolteDex.Classi.CEsitoOperazione<TOggettoRisultato>(SolteDex.Classi.EsitoOperazioneEnum.OK, SolteDex.Classi.TipoErroreEnum.Nessuno, $"Lettura dati da tracciato '{GetTipoFilePerUtente()}'");
-        var RetVal = new CRisultatoLetturaMrDoc();
-        retVal.datoAggiuntivo = RetVal as TOggettoRisultato;
+        var risultatoLettura = new CRisultatoLetturaMrDoc();
+        retVal.datoAggiuntivo = risultatoLettura as TOggettoRisultato;
         try
         {
             using (var fs = new FileStream(pFilePath, FileMode.Open, FileAccess.Read))
@@ -61,7 +61,7 @@ public class CFileMrDoc : CFileExcel
                     condominioCsv.nome = row[2].ToString();
                     var profiloDaElaborare = context.ProfiliDaElaborare.First();
                     condominioCsv.amministratore = profiloDaElaborare.ragsoc_amm;
-                    RetVal.Condomini.Add(condominioCsv);
+                    risultatoLettura.Condomini.Add(condominioCsv);
                 }
                 catch (Exception ex)
                 {
@@ -92,11 +92,11 @@ public class CFileMrDoc : CFileExcel
                         newRow.Titolarita = riga[15].ToString();
                         newRow.Quota = riga[16].ToString();
                         newRow.AltriDati2 = riga[17].ToString();
-                        RetVal.Dettagli.Add(newRow);
+                        risultatoLettura.Dettagli.Add(newRow);
                     }
 
                     CRigaDettaglioExcelMrDoc? datoRigaPadre = null;
-                    foreach (var item in RetVal.Dettagli)
+                    foreach (var item in risultatoLettura.Dettagli)
                     {
                         if (string.IsNullOrEmpty(item.Num) &&
                            string.IsNullOrEmpty(item.Foglio) &&
@@ -131,7 +131,7 @@ public class CFileMrDoc : CFileExcel
                         }
                         ParsingIndirizzo(item);
                     }
-                    CalcolaPercentualiProprieta(RetVal.Dettagli);
+                    CalcolaPercentualiProprieta(risultatoLettura.Dettagli);
 
                 }
                 catch (Exception ex)

@@ -29,9 +29,9 @@ namespace TestScrapingLauncher.Forms.Controlli
         public bool IsOpened(Type userControlType)
         {            
 
-            foreach (UcBase usvControl in userControlStack)
+            foreach (UcBase userControl in userControlStack)
             {
-                if (usvControl.GetType() == userControlType) return true;                
+                if (userControl.GetType() == userControlType) return true;                
             }
 
             return false;

@@ -7,7 +7,7 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
 {
 
     /// <summary>
-    /// Viene utilizzata nella scelta del condominio da parte della pagina <seealso cref="UcSceltaCondominio"/>
+    /// Viene utilizzata nella scelta del condominio da parte della pagina <seealso cref="UcSceltaCondominioWiz"/>
     /// </summary>
     public class CSceltaCondominio
     {

@@ -4,7 +4,7 @@ using SolteDex.Classi;
 namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
 {
     /// <summary>
-    /// Viene utilizzata nella scelta del profilo da parte della pagina <seealso cref="UcSceltaProfilo"/>
+    /// Viene utilizzata nella scelta del profilo da parte della pagina <seealso cref="UcSceltaProfiloWiz"/>
     /// </summary>
     public class CSceltaProfilo
     {

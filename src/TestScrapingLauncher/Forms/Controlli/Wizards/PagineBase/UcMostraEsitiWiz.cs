@@ -349,19 +349,19 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
 
         private void GrdEsiti_CommandCellClick(object sender, GridViewCellEventArgs e)
         {
-            CEsitoSoggetto faktura = e.Row.DataBoundItem as CEsitoSoggetto;
-            if (faktura == null)
+            CEsitoSoggetto esitoSoggetto = e.Row.DataBoundItem as CEsitoSoggetto;
+            if (esitoSoggetto == null)
                 return;
 
-            if (!string.IsNullOrEmpty(faktura.percorsoFile))
+            if (!string.IsNullOrEmpty(esitoSoggetto.percorsoFile))
             {
-                if (Directory.Exists(faktura.percorsoFile))
+                if (Directory.Exists(esitoSoggetto.percorsoFile))
                 {
-                    CUtility.ApriCartellaExploraRisorse(faktura.percorsoFile);
+                    CUtility.ApriCartellaExploraRisorse(esitoSoggetto.percorsoFile);
                 }
                 else
                 {
-                    CUtility.ApriFileConProgrammaAssociato(faktura.percorsoFile);
+                    CUtility.ApriFileConProgrammaAssociato(esitoSoggetto.percorsoFile);
                 }
             }
         }

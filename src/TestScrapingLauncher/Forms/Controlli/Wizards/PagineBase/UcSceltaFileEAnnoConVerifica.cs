@@ -10,7 +10,7 @@ using TestScrapingLauncher.Forms.Controlli.Wizards.Engine;
 namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
 {
    /// <summary>
-   /// Classi di base wizard EE
+   /// Classi di base wizard
    /// </summary>
    public partial class UcSceltaFileEAnnoConVerifica : UcWizardPageBase, IWizardStepPage
    {

@@ -220,9 +220,9 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.WizardExportCsv
 
             // file anagrafiche
 
-            UcFaiDomanda CanaloaioFileAnagrafico = new UcFaiDomanda("Disponi di un file 'Anagrafiche' proveniente da altro gestionale ?", "DisponeFile", MotoreWizard.Stato.SceltaFileAnagrafica);
-            CanaloaioFileAnagrafico.TestoDescrizione = cTestoFileAnagrafiche;
-            MotoreWizard.AggiungiPagina(CanaloaioFileAnagrafico, pagHaiAnagrafiche, "Richiesta file 'Anagrafiche'");
+            UcFaiDomanda ctrlFileAnagrafiche = new UcFaiDomanda("Disponi di un file 'Anagrafiche' proveniente da altro gestionale ?", "DisponeFile", MotoreWizard.Stato.SceltaFileAnagrafica);
+            ctrlFileAnagrafiche.TestoDescrizione = cTestoFileAnagrafiche;
+            MotoreWizard.AggiungiPagina(ctrlFileAnagrafiche, pagHaiAnagrafiche, "Richiesta file 'Anagrafiche'");
 
             MotoreWizard.AggiungiPagina(
             new UcSceltaFileConVerifica("Seleziona un tipo di file 'Anagrafiche' proveniente da altro gestionale",

@@ -4,7 +4,7 @@ using System.Numerics;
 namespace MelreRenDLL.Classi.Dati.ImportDati.TracciatiFiles.CsvPerGeco
 {
     /// <summary>
-    /// Classe che rappresenta un anagrafico nominativo e le sue informazioni correlate.
+    /// Classe che rappresenta un'unità immobiliare e le sue informazioni correlate.
     /// </summary>
     public class CUnitaImmobiliareCSV
     {
