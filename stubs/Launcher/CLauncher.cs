@@ -1,4 +1,4 @@
-// Sostituto del Launcher (Tray Geco, host H5 di shared/notes/jobs.md): il programma che avvia Caronte con -N/-I e gli fa da tramite
+// Sostituto del Launcher (Tray Geco): il programma che avvia Caronte con -N/-I e gli fa da tramite
 // verso licenze e servizi. Apre il canale named pipe con il server del progetto (NorriNo.CNamedPipesServer), che risponde all'HELLO;
 // alla richiesta di licenza e servizi (CMessaggioRichiestaInfoServizi) risponde che la licenza non è valida, a ogni altra richiesta
 // con la risposta del suo tipo segnata in errore.

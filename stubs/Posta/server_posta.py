@@ -1,4 +1,4 @@
-# Sostituto del server SMTP/PEC (host H4 di shared/notes/jobs.md): riceve con aiosmtpd (pacchetto Debian python3-aiosmtpd) la posta
+# Sostituto del server SMTP/PEC: riceve con aiosmtpd (pacchetto Debian python3-aiosmtpd) la posta
 # che il programma invia (richieste DURC via PEC, mail di prova del profilo) e la salva nella cartella indicata, in formato Maildir
 # (un file per messaggio in <cartella>/new). Il programma accede sempre al server (CGestoreInvioEmail: AuthenticateAsync), mentre
 # la riga di comando di aiosmtpd offre AUTH solo dopo STARTTLS e rifiuta ogni accesso: qui AUTH è offerto anche senza TLS e ogni

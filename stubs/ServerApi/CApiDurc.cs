@@ -1,4 +1,4 @@
-// Sostituto dell'API DURC (host H3 di shared/notes/jobs.md, indirizzo nell'impostazione url_api_durc), servito da CServerApi.
+// Sostituto dell'API DURC (indirizzo nell'impostazione url_api_durc), servito da CServerApi.
 // Le pratiche stanno in <cartella dati>/durc/pratiche.json, i DURC consegnati in <cartella dati>/durc/<cf>.pdf:
 // - POST /geco: lo stato del DURC dei codici fiscali chiesti; per un codice senza pratica del cliente registra la richiesta;
 // - POST /geco/richieste: le richieste del cliente nel periodo e negli stati indicati;

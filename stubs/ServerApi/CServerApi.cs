@@ -1,5 +1,5 @@
-// Sostituto del web service del produttore (host H1 di shared/notes/jobs.md: CRM/API, /script e /api, che qui non si raggiunge)
-// e, sulla stessa porta, dell'API DURC (host H3, CApiDurc). Server HTTP su 127.0.0.1; i dati stanno nella cartella indicata:
+// Sostituto del web service del produttore (CRM/API, /script e /api, che qui non si raggiunge)
+// e, sulla stessa porta, dell'API DURC (CApiDurc). Server HTTP su 127.0.0.1; i dati stanno nella cartella indicata:
 // - licenze: /script/verifica_servizio.php, /api/dati_anagrafica.php e /api/lista_condomini.php rifiutano sempre, per ogni codice
 //   e password (nessun servizio, nessun tipo di profilo);
 // - ticket/<n>/: i ticket di /api/crea_ticket.php con i loro allegati;

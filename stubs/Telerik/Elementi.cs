@@ -339,9 +339,9 @@ namespace Telerik.WinControls.UI
     }
 
     /// <summary>Elemento in primo piano di un controllo: ne riporta la visibilità sul controllo.</summary>
-    public class RadControlElement : LightVisualElement
+    public class RadPictureBoxElement : LightVisualElement
     {
-        internal RadControlElement(Control pProprietario)
+        internal RadPictureBoxElement(Control pProprietario)
         {
             Proprietario = pProprietario;
         }

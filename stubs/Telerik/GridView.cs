@@ -305,6 +305,11 @@ namespace Telerik.WinControls.UI
     public class GridViewNewRowInfo : GridViewRowInfo
     {
         internal GridViewNewRowInfo(RadGridView pGriglia, DataGridViewRow pRiga) : base(pGriglia, pRiga) { }
+
+        public void CancelAddNewRow()
+        {
+            Griglia.AnnullaNuovaRiga();
+        }
     }
 
     /// <summary>Le righe di dati della griglia (senza la riga di inserimento), nell'ordine mostrato.</summary>
@@ -382,23 +387,11 @@ namespace Telerik.WinControls.UI
         void ISupportInitialize.EndInit() { }
     }
 
-    public class GridViewNewRowContext
-    {
-        private readonly RadGridView _griglia;
-
-        internal GridViewNewRowContext(RadGridView pGriglia) { _griglia = pGriglia; }
-
-        public void CancelAddNewRow()
-        {
-            _griglia.AnnullaNuovaRiga();
-        }
-    }
-
     public class GridViewInfo
     {
-        internal GridViewInfo(RadGridView pGriglia) { TableAddNewRow = new GridViewNewRowContext(pGriglia); }
+        internal GridViewInfo(RadGridView pGriglia) { TableAddNewRow = new GridViewNewRowInfo(pGriglia, null); }
 
-        public GridViewNewRowContext TableAddNewRow { get; }
+        public GridViewNewRowInfo TableAddNewRow { get; }
     }
 
     public class GridTableElement
