@@ -186,9 +186,9 @@ public partial class UcAcquistaOperazioni : UcBase
         if (e.CellElement is Telerik.WinControls.UI.DetailListViewDataCellElement dataCell)
         {
             COpzioniOperazione rd = dataCell.Row.DataBoundItem as COpzioniOperazione;
-            if (((Telerik.WinControls.UI.DetailListViewCellElement)dataCell).Data.FieldName == "prezzo_annuale")
+            if (dataCell.Data.FieldName == "prezzo_annuale")
             {
-                ((Telerik.WinControls.RadItem)dataCell).Text = CUtility.ConvertiImportoItaliano(rd.prezzo_annuale);
+                dataCell.Text = CUtility.ConvertiImportoItaliano(rd.prezzo_annuale);
             }
 
         }

@@ -296,7 +296,7 @@ namespace TestScrapingLauncher
 			else if (e.Column.FieldName == "icona")
 			{
 				cell.Image = Classi.CComuniStatiche.getIconaDaEsitoSoggetto(currentItem, 24, 24);
-				((RadElement)cell).ToolTipText = currentItem.esito.ToString();
+				cell.ToolTipText = currentItem.esito.ToString();
 			}
 			else if (e.Column.FieldName == "codiceErrore")
 			{

@@ -447,7 +447,7 @@ namespace TestScrapingLauncher
 
             List<CSelezionabileInElenco> scelta = new List<CSelezionabileInElenco>();
 
-            using (UcSceltaElementi<CSelezionabileInElenco> formScegli = new UcSceltaElementi<CSelezionabileInElenco>((FrmIniziale)this.formRef, OperazioniDisponibiliEnum.nonDefinito, this))
+            using (UcSceltaElementi<CSelezionabileInElenco> formScegli = new UcSceltaElementi<CSelezionabileInElenco>(this.formRef, OperazioniDisponibiliEnum.nonDefinito, this))
             {
                 scelta = await formScegli.MostraForm(formRef.getForm(), selezionabili, "Scegli fornitori per richiesta Durc", true, true);
 
@@ -495,7 +495,7 @@ namespace TestScrapingLauncher
                             esito.esito = EsitoOperazioneEnum.ConErroriNessunaModifica;
                             esito.descrizione = "Si sono verificati errori durante l'invio di uno o più Pec.";
 
-                            using (UcListaEsiti frmMostraEsiti = new UcListaEsiti((FrmIniziale)this.formRef, OperazioniDisponibiliEnum.nonDefinito, this))
+                            using (UcListaEsiti frmMostraEsiti = new UcListaEsiti(this.formRef, OperazioniDisponibiliEnum.nonDefinito, this))
                             {
                                 await frmMostraEsiti.MostraEsiti(esito, false, false, false);
                             }
@@ -527,7 +527,7 @@ namespace TestScrapingLauncher
 
             List<CSelezionabileInElenco> scelta = new List<CSelezionabileInElenco>();
 
-            using (UcSceltaElementi<CSelezionabileInElenco> formScegli = new UcSceltaElementi<CSelezionabileInElenco>((FrmIniziale)this.formRef, OperazioniDisponibiliEnum.nonDefinito, this))
+            using (UcSceltaElementi<CSelezionabileInElenco> formScegli = new UcSceltaElementi<CSelezionabileInElenco>(this.formRef, OperazioniDisponibiliEnum.nonDefinito, this))
             {
                 scelta = await formScegli.MostraForm(formRef.getForm(), selezionabili, "Scegli il fornitore del quale scaricare il durc", false, true);
 

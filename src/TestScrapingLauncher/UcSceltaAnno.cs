@@ -90,7 +90,7 @@ namespace TestScrapingLauncher
             lblDallaData.Text = _parametri.EtichettaAnnoDa.Testo;
 
             if (pAnnoDa < txtAnno.Minimum)
-                pAnnoDa = (int)DateTime.Now.Year;
+                pAnnoDa = DateTime.Now.Year;
 
             if (pAnnoDa.HasValue)
                 txtAnno.Value = (int)pAnnoDa;

@@ -921,7 +921,7 @@ namespace SolteDex.Classi
                     CCoordinateCatasto cc = new CCoordinateCatasto { sezione = ui.sezione, foglio = ui.foglio, particella = ui.particella, est_particella = ui.est_particella, sub = ui.sub };
                     string chiave = GetIdUI(cc, condominio.c_fisc);
                     if (!string.IsNullOrEmpty(chiave))
-                        ui.Id = chiave.ToString();
+                        ui.Id = chiave;
                     else 
                        throw new Exception("Errore nel recupero dell'id univoco per l'unità immobiliare " + ui.codice_fiscale);
                     ui.interno = cc.interno.ToString();
@@ -959,7 +959,7 @@ namespace SolteDex.Classi
                     CEsitoOperazione<CNominativoCSV> nominativoEsito = CreaNominativoDaUI(ui);
                     if (nominativoEsito.esito == EsitoOperazioneEnum.ok)
                     {
-                        CNominativoCSV nominativo = nominativoEsito.datoAggiuntivo as CNominativoCSV;
+                        CNominativoCSV nominativo = nominativoEsito.datoAggiuntivo;
                         ui.id_nominativo = nominativo.Id;                        
                         // Ricerca di ulteriori dati nei nominativi
                         nominativo = _listaNominativi.FirstOrDefault(n => n.Id == ui.id_nominativo);
@@ -1341,7 +1341,7 @@ namespace SolteDex.Classi
         string getCfSconosciuto(string pSezione,string pFoglio,string pParticella,string pEstParticella,string pSubalterno)
         {
             string retVal=pSezione + pFoglio + pParticella + pEstParticella + pSubalterno;
-            if(retVal.Count()<16)
+            if(retVal.Length<16)
                 retVal = retVal.PadLeft(16,'X');
             return retVal;
         }
@@ -1410,7 +1410,7 @@ namespace SolteDex.Classi
                             ui.tipo_abit = ValoreCampo(r, 31, 1);
                             string chiave = GetIdUI(cc, condominio.c_fisc);
                             if (!string.IsNullOrEmpty(chiave))
-                                ui.Id = chiave.ToString();
+                                ui.Id = chiave;
                             else
                                 throw new Exception("Errore nel recupero dell'id univoco per l'unità immobiliare " + ui.codice_fiscale);
                             string titolarita = ValoreCampo(r, 120, 1);
@@ -1447,7 +1447,7 @@ namespace SolteDex.Classi
                             CEsitoOperazione<CNominativoCSV> nominativoEsito = CreaNominativoDaUI(ui);
                             if (nominativoEsito.esito == EsitoOperazioneEnum.ok)
                             {
-                                CNominativoCSV nominativo = nominativoEsito.datoAggiuntivo as CNominativoCSV;
+                                CNominativoCSV nominativo = nominativoEsito.datoAggiuntivo;
                                 ui.id_nominativo = nominativo.Id;
                             }
                         }
@@ -1835,7 +1835,7 @@ namespace SolteDex.Classi
                 n.Citta = pCondominio.comune;
                 n.Provincia = pCondominio.sigla_provincia;
             }
-            n.Subalterno = pNominativi.ToArray()[0].Subalterno;
+            n.Subalterno = pNominativi[0].Subalterno;
             CreaIdEAggiuntiNominativo(n);
             return n;
         }

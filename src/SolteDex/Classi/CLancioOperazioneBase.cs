@@ -823,7 +823,7 @@ namespace SolteDex.Classi
         protected void Logga(string pTesto, Color pColore)
         {
 
-            ((Control)formRef.getForm()).Invoke(new Action(() =>
+            formRef.getForm().Invoke(new Action(() =>
             {
                 formRef.Logga(pTesto, pColore);
             }));

@@ -406,7 +406,7 @@ namespace TestScrapingLauncher.Classi
             if (opInCorso.esito == EsitoOperazioneEnum.ErroreNelMerito)
                 return opInCorso;
 
-            if (ParametriLancio.MostraBrowser) ((Form)formRef.FinestraBrowser).Show();
+            if (ParametriLancio.MostraBrowser) formRef.FinestraBrowser.Show();
 
             var parametriLancio = this.ParametriLancio as CParametriLancioOperazioneScaricoFatture;
             var gestore = new CGestoreFatture(formRef.FinestraBrowser);
@@ -449,7 +449,7 @@ namespace TestScrapingLauncher.Classi
                     lstNomiCartelleDaPrunare,
                     parametriLancio.MostraBrowser,
                     soloVerifica,
-                    this.progress ?? null,
+                    this.progress,
                     pProfilo.tipologiaUtenzaEnum,
                     pCredenzialiCorrenti.listaSoggettiFiscali,
                     parametriLancioAggiuntivi.SuddividiPerSDI,

@@ -939,12 +939,12 @@ namespace TestScrapingLauncher.Forms
                 this.lblCopyRightCaronte.Visible = !string.IsNullOrEmpty(lblCopyRightCaronte.Text);
                 this.lblDistributore.Visible = !string.IsNullOrEmpty(lblDistributore.Text);
 
-                ((RadButton)cmdInterrompi).ButtonElement.ImagePrimitive.AutoSize = false;
-                ((RadButton)cmdInterrompi).ButtonElement.ImagePrimitive.StretchHorizontally = true;
-                ((RadButton)cmdInterrompi).ButtonElement.ImagePrimitive.StretchVertically = true;
-                ((RadButton)cmdInterrompi).ButtonElement.ImagePrimitive.ImageLayout = ImageLayout.Stretch;
-                ((RadButton)cmdInterrompi).ButtonElement.ImagePrimitive.Alignment = ContentAlignment.MiddleCenter;
-                ((RadButton)cmdInterrompi).ButtonElement.ImagePrimitive.Size = new Size(36, 36);
+                cmdInterrompi.ButtonElement.ImagePrimitive.AutoSize = false;
+                cmdInterrompi.ButtonElement.ImagePrimitive.StretchHorizontally = true;
+                cmdInterrompi.ButtonElement.ImagePrimitive.StretchVertically = true;
+                cmdInterrompi.ButtonElement.ImagePrimitive.ImageLayout = ImageLayout.Stretch;
+                cmdInterrompi.ButtonElement.ImagePrimitive.Alignment = ContentAlignment.MiddleCenter;
+                cmdInterrompi.ButtonElement.ImagePrimitive.Size = new Size(36, 36);
 
                 CEstensioni.SetAllineamentoImmagine(cmdInterrompi, ContentAlignment.MiddleCenter);
             }

@@ -99,7 +99,7 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
 
         protected override void EffettuaBinding()
         {
-            ImpostaBindingSource((object)OggettoBinding);
+            ImpostaBindingSource(OggettoBinding);
             base.CreaBindings((txtFileClpcMrDoc, "Text", "Path", DataSourceUpdateMode.OnValidation), (lblAvvisi, "Text", "ErroriAvvisi", DataSourceUpdateMode.OnValidation));
         }
 

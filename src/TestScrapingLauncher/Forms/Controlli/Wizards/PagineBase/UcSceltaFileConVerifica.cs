@@ -150,7 +150,7 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
 
         protected override void EffettuaBinding()
         {
-            ImpostaBindingSource((object)OggettoBinding);
+            ImpostaBindingSource(OggettoBinding);
             base.CreaBindings((txtFileClpcMrDoc, "Text", "PathFile", DataSourceUpdateMode.OnValidation), (lblAvvisi, "Text", "ErroriAvvisi", DataSourceUpdateMode.OnValidation));
         }
 
