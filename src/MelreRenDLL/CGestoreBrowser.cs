@@ -121,8 +121,7 @@ namespace MelreRenDLL
 		{
 			try
 			{
-				CoreWebView2Environment env = null;
-				env = await CoreWebView2Environment.CreateAsync(null, CUtility.GetPercorsoRuntimeWebView2());
+				CoreWebView2Environment env = await CoreWebView2Environment.CreateAsync(null, CUtility.GetPercorsoRuntimeWebView2());
 
 				await webBrowser.EnsureCoreWebView2Async(env);
 			}
@@ -166,7 +165,7 @@ namespace MelreRenDLL
             }
             catch (Exception ex)
 			{
-				logWriter.LogWrite($"Errore imprevisto in {"InizializzaWebBrowser"}: {ex}", LogGravitaEnum.dettagliato);
+				logWriter.LogWrite($"Errore imprevisto in {nameof(InizializzaWebBrowser)}: {ex}", LogGravitaEnum.dettagliato);
 				return new CEsitoOperazione(EsitoOperazioneEnum.errore, TipoErroreEnum.nonDefinito,
 												"Errore nella fase di inizializzazione del modulo webBrowser/webView2, verificare che l'aggiornamento sia andato a buon fine.");
 			}
@@ -241,7 +240,7 @@ namespace MelreRenDLL
 			}
 			catch (Exception ex)
 			{
-				logWriter.LogWrite($"Errore imprevisto in {"IstanziaBrowserSeNull"} : {ex}", LogGravitaEnum.dettagliato);
+				logWriter.LogWrite($"Errore imprevisto in {nameof(IstanziaBrowserSeNull)} : {ex}", LogGravitaEnum.dettagliato);
 				return false;
 			}
 		}
@@ -471,15 +470,13 @@ namespace MelreRenDLL
 
 		public async Task<bool> querySelectorAll(String pID)
 		{
-			string result = "0";
-			result = await webBrowser.ExecuteScriptAsync("document.querySelectorAll('" + pID.Replace("'", @"\'") + "').length");
+			string result = await webBrowser.ExecuteScriptAsync("document.querySelectorAll('" + pID.Replace("'", @"\'") + "').length");
 			return result != "0" && result != "null";
 		}
 
 		public async Task<string> getTextContent(String pID)
 		{
-			string result = "0";
-			result = await webBrowser.ExecuteScriptAsync("document.querySelectorAll('" + pID.Replace("'", @"\'") + "')[0].textContent");
+			string result = await webBrowser.ExecuteScriptAsync("document.querySelectorAll('" + pID.Replace("'", @"\'") + "')[0].textContent");
 			if (result == null || result == "null") result = "";
 			else result = JsonSerializer.Deserialize<string>(result) ?? "";
 			result = result.Replace("\n", "").Replace("\t", "").Trim();
@@ -488,8 +485,7 @@ namespace MelreRenDLL
 
 		public async Task<string> getTextValue(String pID)
 		{
-			string result = "0";
-			result = await webBrowser.ExecuteScriptAsync("document.querySelectorAll('" + pID.Replace("'", @"\'") + "')[0].value");
+			string result = await webBrowser.ExecuteScriptAsync("document.querySelectorAll('" + pID.Replace("'", @"\'") + "')[0].value");
 			if (result == null || result == "null") result = "";
 			result = result.Replace("\\n", "").Replace("\\t", "").Trim();
 			return result;
@@ -595,17 +591,14 @@ namespace MelreRenDLL
 			}
 
 
-			string result = "0";
-			result = await webBrowser.ExecuteScriptAsync(javascript);
+			string result = await webBrowser.ExecuteScriptAsync(javascript);
 			return result == "true";
 		}
 
 		public async Task<bool> querySelectorAllClick(String pID)
 		{
-			string result = "0";
-
 			string javascript = "document.querySelectorAll('" + pID.Replace("'", @"\'") + "')[0].click();";
-			result = await webBrowser.ExecuteScriptAsync(javascript);
+			await webBrowser.ExecuteScriptAsync(javascript);
 			return true;
 		}
 
@@ -664,10 +657,8 @@ namespace MelreRenDLL
 
 		public async Task<bool> ImpostaTestoCampoFormQuerySelectorAll(String pID, String pTesto)
 		{
-			string result = "0";
-
 			string javascript = "document.querySelectorAll('" + pID.Replace("'", @"\'") + "')[0].value = " + JsonSerializer.Serialize(pTesto);
-			result = await webBrowser.ExecuteScriptAsync(javascript);
+			await webBrowser.ExecuteScriptAsync(javascript);
 			return true;
 		}
 
@@ -727,7 +718,7 @@ namespace MelreRenDLL
 				double diffInSeconds = (DateTime.Now - tempoStart).TotalSeconds;
 				if (diffInSeconds > pTimeoutSeconds)
 				{
-					logWriter.LogWrite($"Timeout raggiunto durante l'attesa in {"WaitForUserVisibility"}, Id: {pID}", LogGravitaEnum.dettagliato);
+					logWriter.LogWrite($"Timeout raggiunto durante l'attesa in {nameof(WaitForUserVisibility)}, Id: {pID}", LogGravitaEnum.dettagliato);
 					break;
 				}
 			}

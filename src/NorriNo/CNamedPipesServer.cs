@@ -371,7 +371,7 @@ namespace NorriNo
 
         private void SendMessageToClient(PipeConnection<CMessaggioNamedPipesBase> client, CMessaggioNamedPipesBase message)
         {
-            var task = client.WriteAsync(message);
+            _ = client.WriteAsync(message);
         }
 
         public Guid GetClientId()

@@ -460,9 +460,7 @@ namespace TestScrapingLauncher
 
             if (scelta != null && scelta.Count > 0)
             {
-                List<CDatiFattura> listaDaChiedere = new List<CDatiFattura>();
-
-                listaDaChiedere = lstFatture.Where(x => scelta.Select(y => y.Codice).Contains(x.IdCedentePrestatore)).ToList();
+                List<CDatiFattura> listaDaChiedere = lstFatture.Where(x => scelta.Select(y => y.Codice).Contains(x.IdCedentePrestatore)).ToList();
 
                 var numDistinctItems = scelta.Select(x => x.Descrizione).Count();
                 int maxOnError = 10;

@@ -1025,10 +1025,8 @@ namespace SolteDex.Classi
         /// <returns></returns>
         string GetIdUIDaCoordinateCatastali(CCoordinateCatasto pCoordinate)
         {
-            string idUni=string.Empty;
             string idUniString = pCoordinate.sezione + pCoordinate.foglio + pCoordinate.particella + pCoordinate.est_particella + pCoordinate.sub;
             string id = CUtility.GeneraHashNumerico(idUniString, 18).ToString();
-            idUni = id?.ToUpper() ?? "";
             return id;
         }
 
@@ -1039,10 +1037,8 @@ namespace SolteDex.Classi
         /// <returns></returns>
         string GetIdUIDaCoordinateCatastaliVuote(string pCFCondominio)
         {
-            string idUni = string.Empty;
             string idUniString = $"FITTIZIO_{pCFCondominio}_{_contatoreIdFittizi}";
             string id = CUtility.GeneraHashNumerico(idUniString, 18).ToString();
-            idUni = id?.ToUpper() ?? "";
             return id;
         }
 

@@ -59,7 +59,6 @@ namespace SolteDex.Classi
                     }
                     else
                     {
-                        string pPercorsoPdf = esitoConvertiPdf.datoAggiuntivo;
                         percorsoXml = convertitoreXml.nomeFileXml;
                         percorsoPdf = convertitoreXml.nomeFilePdf;
                         CEsitoOperazione sotto = new CEsitoOperazione(EsitoOperazioneEnum.ok, TipoErroreEnum.nonDefinito, "ok conversione in pdf del file xml " + pPercorsoFileXml);
@@ -86,14 +85,13 @@ namespace SolteDex.Classi
                     }
                 }
                 var extPercorso = Path.GetExtension(percorsoXml).ToLower();
-                if (extPercorso == ".xml".ToLower())
+                if (extPercorso == ".xml")
                 {
                     var esitoDeserializza = CDatiFatturaADE.LeggiDatiFatturaDaFileXML(percorsoXml);
                     if (esitoDeserializza.esito == EsitoOperazioneEnum.ok)
                     {
                         CDatiFatturaADE fattura = esitoDeserializza.datoAggiuntivo;
                         pDatiFattura.datiFatturaADE = fattura;
-                        var nomeParlante = "ok parsing Fattura numero " + fattura.numero + " del " + fattura.data + " CedentePrestatore " + fattura.denominazioneCedentePrestatore + "  " + fattura.denominazioneCessionarioCommittente;
 
                         pDatiFattura.NomeCliente = pDatiFattura.datiFatturaADE.denominazioneCessionarioCommittente;
                         pDatiFattura.HaAllegati = fattura.Allegati != null && fattura.Allegati.Count > 0;

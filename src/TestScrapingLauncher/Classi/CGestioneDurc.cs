@@ -187,8 +187,7 @@ namespace TestScrapingLauncher.Classi
             {
                 string subject  = $"{pProfilo.codice_licenza}-{DateTime.Now.ToString("HHmmss")}";
                 var item = pDatiFatture.Select(x => new { codice_fiscale_condominio = x.IdSoggettoFiscale, codice_fiscale_fornitore = x.IdCedentePrestatore}).Distinct().ToList();
-                string pecRichiesteDurc = "";
-                pecRichiesteDurc = AppCaronte.Session.settings.pec_richieste_durc!;
+                string pecRichiesteDurc = AppCaronte.Session.settings.pec_richieste_durc!;
 
                 CGestoreInvioEmail gestEmail = new CGestoreInvioEmail();
                 foreach (var curr in item)

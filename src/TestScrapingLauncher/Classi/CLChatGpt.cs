@@ -38,8 +38,7 @@ namespace TestScrapingLauncher.Classi {
                 risultato = await tcsEsito.Task;
             }
             else {
-                CEsitoOperazione risultatoOperazione = await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo);
-                risultato = risultatoOperazione;
+                risultato = await EseguiOperazioneAsync(pCredenzialiCorrenti, profilo);
             }
             return risultato;
         }

@@ -78,8 +78,7 @@ namespace TestScrapingLauncher.Classi
 
             #endregion
 
-            IBrowserHost host = BrowserHost; // salva in variabile per usare in evento
-            UcBase? bh = host as UcBase; // cast esplicito
+            UcBase? bh = BrowserHost as UcBase; // salva in variabile per usare in evento
 
             if (bh != null)
             {

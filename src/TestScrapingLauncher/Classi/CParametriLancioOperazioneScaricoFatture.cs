@@ -58,8 +58,7 @@ namespace TestScrapingLauncher.Classi
                     esito.AggiungiSottoEsito(new CEsitoOperazione<Fiscali.CTracciatoADE>(EsitoOperazioneEnum.Errore, cTracciatoADEEsito.Descrizione), true);
                     return esito;
                 }
-                var cTracciatoADE = cTracciatoADEEsito.Dato;
-                esito.datoAggiuntivo = cTracciatoADE;
+                esito.datoAggiuntivo = cTracciatoADEEsito.Dato;
             }
             catch (Exception ex)
             {

@@ -55,15 +55,13 @@ namespace TestScrapingLauncher.Classi.API
         public async Task<string> PostAsync(HttpMethod method = null)
         {
             method = method ?? HttpMethod.Post;
-            string response = "";
-            response = await CComunicaConWeb.GestoreRichieste.InviaFormPostAsync(
+            return await CComunicaConWeb.GestoreRichieste.InviaFormPostAsync(
                 this.urlCompleto,
                 this._listaParametri,
                 method,
                 TimeoutMillisecondi,
                 this._listaIntestazioni
                 ).ConfigureAwait(false);
-            return (response);
         }
 
         /// <summary>

@@ -39,11 +39,7 @@ namespace TestScrapingLauncher.Forms.Controlli
 
         public List<T> GetUcBaseFromType<T>() where T : UcBase
         {
-            List<T> returnList = new List<T>();
-
-            returnList = this.userControlStack.Where(uc => uc is T).Cast<T>().ToList();
-
-            return returnList;
+            return this.userControlStack.Where(uc => uc is T).Cast<T>().ToList();
         }
 
 

@@ -64,8 +64,7 @@ namespace TestScrapingLauncher.Forms.Controlli
         }
         Control CercaParentDelTipo(Control pControllo, Type pTipo)
         {
-            Control result = null;
-            if (pControllo.Parent == null) { return result; }
+            if (pControllo.Parent == null) { return null; }
             if (pControllo.Parent.GetType() == pTipo) { return pControllo.Parent; }
             else
             {
@@ -160,13 +159,12 @@ namespace TestScrapingLauncher.Forms.Controlli
             {
                 if (toolTip != null) { toolTip.Dispose(); }
                 toolTip = new Telerik.WinControls.RadToolTip();
-                ToolTip toolTipNew = toolTip;
-                toolTipNew.Active = true;
-                toolTipNew.AutoPopDelay = 4000;
-                toolTipNew.InitialDelay = 300;
-                toolTipNew.IsBalloon = false;
-                toolTipNew.ToolTipIcon = ToolTipIcon.Error;
-                toolTipNew.Show(Errori, parentControlRef, parentControlRef.Width - 400, 100);
+                toolTip.Active = true;
+                toolTip.AutoPopDelay = 4000;
+                toolTip.InitialDelay = 300;
+                toolTip.IsBalloon = false;
+                toolTip.ToolTipIcon = ToolTipIcon.Error;
+                toolTip.Show(Errori, parentControlRef, parentControlRef.Width - 400, 100);
                 ErroriVisibili = true;
                 delayedWork(3);
             }
