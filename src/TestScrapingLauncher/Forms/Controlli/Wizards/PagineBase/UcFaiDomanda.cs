@@ -1,6 +1,5 @@
 using Telerik.WinControls.UI;
 using TestScrapingLauncher.Forms.Controlli.Wizards.Engine;
-using TestScrapingLauncher.Forms.Controlli.Wizards.TestWizard;
 using SolteDex.Classi;
 
 
@@ -66,7 +65,7 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.PagineBase
 
             // elimino errori precedenti e verifico la validazione della pagina
             // in questa pagina non verifico nulla, sono solo per fare domande
-            if (!Validazione()) return WizardEngine.ErroreProcedi(CWizardEngine<CStatoWizardTest>.cTestoErroreValidazioneDefault);
+            if (!Validazione()) return WizardEngine.ErroreProcedi(WizardEngine.cTestoErroreValidazioneDefault);
          
             // vado avanti
             return WizardEngine.OkProcediVersoPagina("");

@@ -65,7 +65,7 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.WizardExportCsv
                 gruppo.Coordinate = coordCatDistinte.FirstOrDefault(c => c.ChiaveUnivoca == gruppo.CoordinateChiave);
             }
 
-                return WizardEngine.OkProcediVersoPagina("pagSceltaCartellaDest");
+                return WizardEngine.OkProcediVersoPagina(CWizardExportCsv.pagSceltaCartellaDest);
 
         }
 

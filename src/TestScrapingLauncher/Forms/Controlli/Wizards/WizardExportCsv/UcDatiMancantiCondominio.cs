@@ -78,7 +78,7 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.WizardExportCsv
             {
                 return WizardEngine.ErroreProcedi(WizardEngine.cTestoErroreValidazioneDefault);
             }
-            return WizardEngine.OkProcediVersoPagina("pagOpzioniVarie");
+            return WizardEngine.OkProcediVersoPagina(CWizardExportCsv.pagOpzioniVarie);
         }
 
 

@@ -28,7 +28,7 @@ namespace TestScrapingLauncher.Forms.Controlli.Wizards.WizardExportCsv
                 return WizardEngine.ErroreProcedi(CWizardEngine<CStatoExportCsv>.cTestoErroreValidazioneDefault);
             }
 
-            return WizardEngine.OkProcediVersoPagina("pagSceltaCartellaDest");
+            return WizardEngine.OkProcediVersoPagina(CWizardExportCsv.pagSceltaCartellaDest);
         }
 
         protected override void EffettuaBinding()
