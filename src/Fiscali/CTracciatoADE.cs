@@ -17,6 +17,8 @@ namespace Fiscali
     public abstract class CTracciatoADE
     {
         internal const int LUNGHEZZA_RECORD = 1898;
+        /// <summary>Codifica del file telematico: un byte per carattere, così ogni record resta di 1900 byte</summary>
+        public static readonly Encoding CodificaFile = Encoding.GetEncoding("ISO-8859-1");
         private const int INIZIO_CAMPI_NON_POSIZIONALI = 90;
         private const int CAMPI_NON_POSIZIONALI_PER_RECORD = 75;
 
@@ -53,7 +55,7 @@ namespace Fiscali
         {
             try
             {
-                File.WriteAllText(pPercorsoFile, string.Concat(GeneraRecord().Select(r => r + "\r\n")), Encoding.GetEncoding("ISO-8859-1"));
+                File.WriteAllText(pPercorsoFile, string.Concat(GeneraRecord().Select(r => r + "\r\n")), CodificaFile);
                 return Esito(EsitoOperazione.eseguitoOK, $"Salvato il file telematico {pPercorsoFile}");
             }
             catch (Exception ex)

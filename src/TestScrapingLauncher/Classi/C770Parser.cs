@@ -25,7 +25,7 @@ namespace TestScrapingLauncher.Classi
 
         public void Parse(string pPercorsoFile)
         {
-            var esito = CFiscali.CreaTracciatoADE(File.ReadAllText(pPercorsoFile, System.Text.Encoding.GetEncoding("ISO-8859-1")));
+            var esito = CFiscali.CreaTracciatoADE(File.ReadAllText(pPercorsoFile, CTracciatoADE.CodificaFile));
             if (esito.IsErrore)
                 throw new InvalidDataException(esito.Descrizione);
             if (esito.Dato is not C770_Tracciato tracciato)

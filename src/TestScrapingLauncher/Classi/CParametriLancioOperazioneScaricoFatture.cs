@@ -37,7 +37,7 @@ namespace TestScrapingLauncher.Classi
                 {
                     throw new System.IO.FileNotFoundException($"Il file telematico '{percorsoFile}' non esiste");
                 }
-                return System.IO.File.ReadAllText(percorsoFile, System.Text.Encoding.GetEncoding("ISO-8859-1"));
+                return System.IO.File.ReadAllText(percorsoFile, Fiscali.CTracciatoADE.CodificaFile);
             }
             catch (Exception ex)
             {
