@@ -62,6 +62,36 @@ namespace Caronte.Tests
             });
         }
 
+        // Profili: in caronte.db la password di un servizio sta solo crittografata; quella in chiaro di un caronte.db della versione
+        // precedente torna nel profilo e, al salvataggio successivo, è crittografata anch'essa
+        [Fact]
+        public void PasswordDeiServizi_CrittografateNelDb_AncheQuelleInChiaroDellaVersionePrecedente()
+        {
+            ThreadUI.Esegui(async () =>
+            {
+                using var frm = new FrmIniziale { SplashInFaseInizializzazione = true };
+                string ConfigurazioneNelDb() { using var db = CLiteDB.getLiteDBConnection(); return LiteDB.JsonSerializer.Serialize(db.GetCollection("configurazione").FindAll().Single()); }
+                await frm.CaricaConfigurazione(false);
+                AppCaronte.Session.settings.lstProfili.Add(new CConfigurazioneProfiloCaronte { nome = "Studio Rossi", password_mrdoc = "SegretaMrDoc77" });
+                frm.SalvaConfigurazione();
+                Assert.DoesNotContain("SegretaMrDoc77", ConfigurazioneNelDb());
+
+                using (var db = CLiteDB.getLiteDBConnection())
+                {
+                    var configurazione = db.GetCollection("configurazione");
+                    LiteDB.BsonDocument versionePrecedente = configurazione.FindAll().Single();
+                    versionePrecedente["lstProfili"][0].AsDocument.Remove("_password_mrdoc_cript");
+                    versionePrecedente["lstProfili"][0]["password_mrdoc"] = "SegretaMrDoc77";
+                    configurazione.Update(versionePrecedente);
+                }
+                AppCaronte.Session.settings = null;
+                await frm.CaricaConfigurazione(false);
+                Assert.Equal("SegretaMrDoc77", Assert.Single(AppCaronte.Session.settings.lstProfili).password_mrdoc);
+                frm.SalvaConfigurazione();
+                Assert.DoesNotContain("SegretaMrDoc77", ConfigurazioneNelDb());
+            });
+        }
+
         // Profili (UcProfilo): il CAP salvato (Milano, 20129: non il primo CAP del comune) resta quando il profilo si mostra e si salva di nuovo
         [Fact]
         public void Profilo_CapSalvatoRestaMostrandoEsalvandoIlProfilo()

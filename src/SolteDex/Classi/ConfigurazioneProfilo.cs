@@ -112,21 +112,27 @@ namespace SolteDex.Classi
 
         public string hashpwdlic { get { return CUtility.GetMD5Hash(codice_licenza + password_licenza); } }
 
+        // Password dei servizi crittografate come le altre credenziali, ma senza JsonIgnore: il configurazione.json delle versioni precedenti le ha in chiaro
         // Credenziali vmeet
         public string login_vmeet { get; set; } = "";
-        public string password_vmeet { get; set; } = "";
+        public string _password_vmeet_cript { get; set; } = "";
+        public string password_vmeet { get { return CUtility.DecrittografareStringa(_password_vmeet_cript); } set { _password_vmeet_cript = CUtility.CrittografareStringa(value); } }
         // Credenziali tphone
         public string login_tphone { get; set; } = "";
-        public string password_tphone { get; set; } = "";
+        public string _password_tphone_cript { get; set; } = "";
+        public string password_tphone { get { return CUtility.DecrittografareStringa(_password_tphone_cript); } set { _password_tphone_cript = CUtility.CrittografareStringa(value); } }
         // Credenziali mrdoc
         public string login_mrdoc { get; set; } = "";
-        public string password_mrdoc { get; set; } = "";
+        public string _password_mrdoc_cript { get; set; } = "";
+        public string password_mrdoc { get { return CUtility.DecrittografareStringa(_password_mrdoc_cript); } set { _password_mrdoc_cript = CUtility.CrittografareStringa(value); } }
         // Credenziali qrtime
         public string login_qrtime { get; set; } = "";
-        public string password_qrtime { get; set; } = "";
+        public string _password_qrtime_cript { get; set; } = "";
+        public string password_qrtime { get { return CUtility.DecrittografareStringa(_password_qrtime_cript); } set { _password_qrtime_cript = CUtility.CrittografareStringa(value); } }
         // Credenziali postalizzazione
         public string login_postalizzazione { get; set; } = "";
-        public string password_postalizzazione { get; set; } = "";
+        public string _password_postalizzazione_cript { get; set; } = "";
+        public string password_postalizzazione { get { return CUtility.DecrittografareStringa(_password_postalizzazione_cript); } set { _password_postalizzazione_cript = CUtility.CrittografareStringa(value); } }
 
         // Dati fatturazione
         public string cf_piva_fatturazione { get; set; }

@@ -100,6 +100,13 @@ namespace TestScrapingLauncher.Classi.Mapping.Dto
 
         public string indirizzo_risposta_smtp { get; set; } = "";
 
+        // password dei servizi crittografate come le altre credenziali; i campi password_... in chiaro sono solo letti, dai caronte.db delle versioni precedenti
+        public string _password_vmeet_cript { get; set; } = "";
+        public string _password_tphone_cript { get; set; } = "";
+        public string _password_mrdoc_cript { get; set; } = "";
+        public string _password_qrtime_cript { get; set; } = "";
+        public string _password_postalizzazione_cript { get; set; } = "";
+
         public string login_vmeet { get; set; } = "";
         public string password_vmeet { get; set; } = "";
         public string login_tphone { get; set; } = "";
