@@ -101,7 +101,7 @@ namespace TestScrapingLauncher.Classi
                 {
                     CRichiestaWebService webServiceReq = new CRichiestaWebService("/api/filexml_condomini.php");
                     webServiceReq.AggiungiParametro("file", pPercorsoFile, TipoParametroEnum.file);
-                    webServiceReq.AggiungiParametro("aggiorna", "1", TipoParametroEnum.normale);
+                    webServiceReq.AggiungiParametro("aggiorna", pAggiorna ? "1" : "0", TipoParametroEnum.normale);
 
                     if (CIstanzaScraping.modalitaDebug)
                     {
