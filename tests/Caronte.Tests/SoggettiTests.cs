@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using SolteDex.Classi;
 using TestScrapingLauncher;
 using TestScrapingLauncher.Classi;
+using TestScrapingLauncher.Controlli;
 using TestScrapingLauncher.Forms;
 using Xunit;
 
@@ -74,6 +75,34 @@ namespace Caronte.Tests
             Directory.Delete(cartella, true);
             Assert.Equal(2, righe.Length);
             Assert.StartsWith("C80012345676;Studio Rossi srl;", righe[1]);
+        }
+
+        // Scelta dei soggetti (UcGridSoggettiFiscali): la spunta messa, e quella tolta, restano quando la lista si ricarica
+        // con "Mostra anche i soggetti senza licenza"
+        [Fact]
+        public void SceltaSoggetti_SpuntaConservataRicaricandoLaLista()
+        {
+            var profilo = new CConfigurazioneProfiloCaronte { nome = "Studio Rossi" };
+            profilo.listaCondominiAmministrati.Add(new CSoggettoFiscale("Condominio Aurora", "80012345676"));
+            profilo.listaCondominiAmministrati.Add(new CSoggettoFiscale("Condominio Borea", "93012345679"));
+
+            ThreadUI.Esegui(async () =>
+            {
+                using var uc = new UcGridSoggettiFiscali { AttivaSelezione = true, DisattivaControlloServizi = true };
+                uc.setListaProfili(new List<CConfigurazioneProfiloCaronte> { profilo });
+                await uc.Inizializza();
+                void CliccaMostraTutti() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Membro(uc, "chkMostraTutti"), new object[] { EventArgs.Empty });
+                Telerik.WinControls.UI.ListViewDataItem Aurora() => uc.getListView().Items.Single(i => ((CSoggettoFiscale)i.DataBoundItem).nome == "Condominio Aurora");
+                string[] Spuntati() => uc.getListView().Items.Where(i => i.CheckState == Telerik.WinControls.Enumerations.ToggleState.On).Select(i => ((CSoggettoFiscale)i.DataBoundItem).nome).ToArray();
+
+                Aurora().CheckState = Telerik.WinControls.Enumerations.ToggleState.On;
+                CliccaMostraTutti();
+                Assert.Equal(new[] { "Condominio Aurora" }, Spuntati());
+
+                Aurora().CheckState = Telerik.WinControls.Enumerations.ToggleState.Off;
+                CliccaMostraTutti();
+                Assert.Empty(Spuntati());
+            });
         }
 
         // Menu di debug "Rimozione soggetti duplicati": per ogni codice fiscale resta un soggetto, quello inviato al crm più di recente

@@ -260,6 +260,7 @@ namespace TestScrapingLauncher.Controlli
         {
             if (pMantieniSelezione)
             {
+                _listaSelezionati.Clear();
                 foreach (ListViewDataItem Item in listViewSoggetti.Items)
                 {
                     if (Item.CheckState == Telerik.WinControls.Enumerations.ToggleState.On)
@@ -295,6 +296,8 @@ namespace TestScrapingLauncher.Controlli
 
         private void EffettuaDataBinding(bool pMantieniSelezione = true, List<CSoggettoFiscale> pListaDataSource = null)
         {
+            SalvaSelezionePrecedente(pMantieniSelezione);
+
             _listaSoggettiFiscali = pListaDataSource;
 
             listViewSoggetti.DataSource = _listaSoggettiFiscali;
@@ -304,7 +307,6 @@ namespace TestScrapingLauncher.Controlli
                 chkMostraTutti.Checked = true;
                 chkMostraTutti.Enabled = false;
             }
-            SalvaSelezionePrecedente(pMantieniSelezione);
 
             _lstForDataBinding.Clear();
             lstCompletaSoggetti.Clear();
