@@ -232,7 +232,7 @@ namespace TestScrapingLauncher
             cmdRichiediDurc.Visible = this.GestioneDurc;
             cmdDownloadDurc.Visible = this.GestioneDurc;
 
-            EffettuaDataBinding(true);
+            await EffettuaDataBinding(true);
             cmdSelTutti.Enabled = this.AttivaSelezione;
 
             var dialResult = await ShowIntoPanelAsync(formRef.RenderingZone);
@@ -258,7 +258,7 @@ namespace TestScrapingLauncher
         /// Carica dati nella griglia.
         /// </summary>
         /// <param name="pMantieniSelezione"></param>
-        private void EffettuaDataBinding(bool pMantieniSelezione)
+        private async Task EffettuaDataBinding(bool pMantieniSelezione)
         {
             //Se siamo in modalità richiesta licenze vengono mostrati anche gli elementi senza licenze come selezionabili
             if (this.ModalitaRichiestaLicenze)
@@ -285,7 +285,7 @@ namespace TestScrapingLauncher
 
             if (GestioneDurc)
             {
-                ElaborazioneDurc();
+                await ElaborazioneDurc();
             }
 
 
@@ -328,7 +328,7 @@ namespace TestScrapingLauncher
         }
 
 
-        private async void ElaborazioneDurc()
+        private async Task ElaborazioneDurc()
         {
             var profilo = AppCaronte.Session.settings.lstProfili.Where(x => x.nome == this.nomeProfiloFatture).FirstOrDefault();
 
@@ -502,7 +502,7 @@ namespace TestScrapingLauncher
                     }
 
                     //rinfresca griglia
-                    EffettuaDataBinding(true);
+                    await EffettuaDataBinding(true);
                 }
             }
         }
@@ -559,9 +559,9 @@ namespace TestScrapingLauncher
 
         }
 
-        private void ChkMostraAncheSenzaLic_CheckedChanged(object sender, EventArgs e)
+        private async void ChkMostraAncheSenzaLic_CheckedChanged(object sender, EventArgs e)
         {
-            EffettuaDataBinding(true);
+            await EffettuaDataBinding(true);
         }
 
 

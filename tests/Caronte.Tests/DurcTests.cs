@@ -57,7 +57,7 @@ namespace Caronte.Tests
             Assert.Equal(FORNITORE, Assert.Single(richieste).CodiceFiscalePiva);
         }
 
-        // Fatture elettroniche con "Verifica il Durc": la lista delle fatture chiede all'API DURC lo stato dei fornitori dopo averle mostrate
+        // Fatture elettroniche con "Verifica il Durc": la lista delle fatture chiede all'API DURC lo stato dei fornitori prima di mostrarle
         // e lo porta alla fattura, nella prima colonna ("Stato Durc")
         [Fact]
         public void ListaFatture_StatoDurcDelFornitoreNellaFattura()
@@ -71,10 +71,9 @@ namespace Caronte.Tests
                 var fatture = new List<CDatiFattura> { new CDatiFattura { NumeroFattura = "7/A", IdCedentePrestatore = FORNITORE, RagSocCedentePrestatore = "Impresa Edile" } };
                 Task<List<CDatiFattura>> mostrata = uc.MostraForm(fatture, true, profilo.nome);
                 var lista = (RadListView)uc.Controls.Find("listViewDocumenti", true)[0];
-                CDatiFattura Fattura() => (CDatiFattura)lista.Items.Single().DataBoundItem;
-                for (int i = 0; i < 100 && Fattura().InfoDurc == null; i++) await Task.Delay(100);
+                for (int i = 0; i < 100 && lista.Items.Count == 0; i++) await Task.Delay(100);
 
-                Assert.Equal(CStatoDurcFornitoreEnum.RichiestaNuova, Fattura().InfoDurc?.Stato);
+                Assert.Equal(CStatoDurcFornitoreEnum.RichiestaNuova, ((CDatiFattura)lista.Items.Single().DataBoundItem).InfoDurc?.Stato);
                 Assert.Equal("Stato Durc", lista.Columns.First(c => c.Visible).HeaderText);
                 await uc.ChiudiAnnulla();
                 await mostrata;
